@@ -1,0 +1,12 @@
+using UnityEngine;
+using WeltelixAPI;
+
+public class AwardGoodButton : MonoBehaviour {
+
+	public GameObject target;
+	public int index;
+	
+	public void OnClick() {
+		target.SendMessage("exchange", index);
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class BackButton : ScenesBase
+{
+	public GameObject target;
+	public void OnClick(){
+		if(target != null){
+			target.SendMessage("OnBackClick");
+		}
+	}
+}

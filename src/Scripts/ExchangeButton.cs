@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ExchangeButton : ScenesBase
+{
+	public GameObject target;
+	public string type;
+	public void OnClick () {
+		target.SendMessage("exchangeClick", type);
+	}
+}

@@ -1,0 +1,5 @@
+public class BigRewardPayResult
+{
+    public float RewardPoolSize;
+    public bool BigRewardCatch;
+}
