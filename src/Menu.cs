@@ -147,6 +147,10 @@ public enum PKCatcherType
 {
 	Silver = 0,
 	Gold   = 1,
+	SILVER = 0,
+	GOLD   = 1,
+	C_TYPE_PK   = 0,
+	C_TYPE_TEST = 1,
 }
 
 public enum PKCatcherSubType

@@ -362,6 +362,27 @@ public class StartPage : MonoBehaviour
 		Debug.Log("onLoginXiaomi : " + uid);
 	}
 	
+	// UC登录成功(UC SDK回调，参数为sid)：用sid向服务器换取ucid，再以UC账号登录
+	public void onUCLoginSucc(string sid) {
+		if (sid == null || sid.Length <= 0) {
+			sid = UCGameSdk.getSid();
+		}
+		WeltelixAPI.Validate.getUCID(sid, UCConfig.cpid, UCConfig.gameid, UCConfig.serverid, UCConfig.channelid, UCConfig.apikey, UCConfig.servername,
+			new RPC.Callback(delegate(string res, System.Net.WebHeaderCollection headers) {
+				GetUCIDResult result = JsonUtil.DeserializeObject<GetUCIDResult>(res);
+				if (result == null || result.code != 0 || result.data == null || result.data.ucid == null) {
+					OnLoginFailed(result != null && result.code != null ? (int)result.code : -1000, result != null ? result.msg : null, null);
+					return;
+				}
+				LoginParam param = new LoginParam ();
+				param.uid = result.data.ucid;
+				param.type = Constants.Binding.TPYE_UC;
+				doThirdPlatformLogin (param);
+			}, delegate(string msg) {
+				OnLoginFailed(-1000, msg, null);
+			}));
+	}
+	
 	public void toUCCenter() {
 		if (UCGameSdk.getSid () == null || UCGameSdk.getSid().Length <= 0) {
 			ScenesManager.showToast(this.gameObject, "请先点击Start登录~", 3, new Vector3(0, 0, 0), "xiaoxiong_2");

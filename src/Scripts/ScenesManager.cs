@@ -309,7 +309,7 @@ public class ScenesManager
 		scenesMain.switchDialogItem(go);
 	}
 	
-	public static void hideDialogItem(GameObject go)
+	public static void hideDialogItem(GameObject go = null)
 	{
 		if(mGOPanelDialog != null && mGOPanelDialog.active)
 		{

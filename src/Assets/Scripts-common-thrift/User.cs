@@ -1,5 +1,5 @@
 using System.Text;
-using Constants;
+using static Constants;
 using UnityEngine;
 
 public class User{

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using WeltelixAPI;
+using static WeltelixAPI;
 using JsonFx.Json;
 
 public class AwardExchangeInner : MonoBehaviour {

@@ -1,5 +1,5 @@
 using UnityEngine;
-using WeltelixAPI;
+using static WeltelixAPI;
 
 public class AwardGoodButton : MonoBehaviour {
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using WeltelixAPI;
+using static WeltelixAPI;
 
 public class AwardTop2 : MonoBehaviour {
 	

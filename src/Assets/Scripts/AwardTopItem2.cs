@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using WeltelixAPI;
+using static WeltelixAPI;
 
 public class AwardTopItem2 : MonoBehaviour {
 	

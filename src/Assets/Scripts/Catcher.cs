@@ -3,8 +3,8 @@ using System.Collections;
 using System;
 using System.Collections.Generic;
 
-using TaskFlow;
-using WeltelixAPI;
+using static TaskFlow;
+using static WeltelixAPI;
 
 public class Catcher : MonoBehaviour
 {
@@ -80,7 +80,7 @@ public class Catcher : MonoBehaviour
 		this.claw = c;
 	}
 
-	protected void InitControls(bool isFight)
+	protected void InitControls(bool isFight = false)
 	{
 		this.mControlPanel = gameObject.AddComponent<ControlPanel>();
 		this.mControlPanel.isFight = isFight;
@@ -238,7 +238,7 @@ public class Catcher : MonoBehaviour
 		}
 	}
 
-	protected Toy GetToy(int toyId)
+	protected Toy GetToy(long toyId)
 	{
 		foreach (KeyValuePair<Toy, ToyInfo> toyInfo in mToyInfos)
 		{
@@ -250,7 +250,7 @@ public class Catcher : MonoBehaviour
 		return null;
 	}
 
-	protected ToyInfo GetToyInfo(int toyId)
+	protected ToyInfo GetToyInfo(long toyId)
 	{
 		foreach (KeyValuePair<Toy, ToyInfo> toyInfo in mToyInfos)
 		{

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using WeltelixAPI;
+using static WeltelixAPI;
 using JsonFx.Json;
 
 public class CatcherResult : MonoBehaviour
@@ -246,7 +246,7 @@ public class CatcherResult : MonoBehaviour
 			mToyInfo.id.levelNo.Value, 
 			0,
 			-1,
-			new WeltelixAPI.RPC.Callback(
+			new RPC.Callback(
 				delegate()
 				{
 					// do nothing
@@ -282,7 +282,7 @@ public class CatcherResult : MonoBehaviour
 
     public void getPhoneNum()
     {
-        WeltelixAPI.User.getPhoneNum(new WeltelixAPI.RPC.Callback(null,
+        WeltelixAPI.User.getPhoneNum(new RPC.Callback(null,
                                                        delegate(string res, System.Net.WebHeaderCollection headers)
             {
                  if (res != null && res.Length > 0)
@@ -304,7 +304,7 @@ public class CatcherResult : MonoBehaviour
 
     public void getUserdetail()
     {
-        WeltelixAPI.User.getUserDetail(new WeltelixAPI.RPC.Callback(
+        WeltelixAPI.User.getUserDetail(new RPC.Callback(
             null,
             delegate(string res, System.Net.WebHeaderCollection headers)
             {

@@ -297,7 +297,7 @@ public class GoldUserLevelListItem : UserLevelListItem {
 			if (res != null && res.Length > 0) {
 				GetPhoneNumResult result = JsonUtil.DeserializeObject<GetPhoneNumResult>(res);
 				if (result != null && result.code != null && result.code == 0) {
-					GetPhoneNumResult.GetPhoneNumResultData phoneNums = result.data;
+					GetPhoneNumResult.PhoneNum phoneNums = result.data;
 					if ((phoneNums != null) && (!string.IsNullOrEmpty(phoneNums.phone)) && isPhone(phoneNums.phone)) {
 						UserManager.getUser().phoneNum = phoneNums.phone;
 						isPhoneNum = true;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Platform;
+using static Platform;
 
 public class SystemSetting : ScenesBase{
 	public GameObject musicObj;

@@ -1,4 +1,3 @@
-using com.nd.jygame.Ui;
 using UnityEngine;
 using System.Collections.Generic;
 using System.Text;
@@ -910,7 +909,7 @@ public class WeltelixAPI
 			return RPC.request ("user", "changeUserNickname", prams, 0, cb);
 		}
 
-        public static RPC.RPCTask changeUserGender(int gender, RPC.Callback cb)
+        public static RPC.RPCTask changeUserGender(int gender, RPC.Callback cb = null)
         {
             Dictionary<string, string> prams = new Dictionary<string, string> ();
             prams.Add ("gender", gender.ToString());

@@ -1,4 +1,4 @@
-using Platform;
+using static Platform;
 
 public class Statistic
 {

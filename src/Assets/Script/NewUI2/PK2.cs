@@ -1,7 +1,6 @@
 using System;
 
 using UnityEngine;
-using Proto;
 using Thrift.Protocol;
 
 public class PK2 : MonoBehaviour

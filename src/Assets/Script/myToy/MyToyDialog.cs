@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
-using RPC;
-using WeltelixAPI;
+using static RPC;
+using static WeltelixAPI;
 
 public class MyToyDialog : ScenesBase
 {

@@ -2,8 +2,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using RPC;
-using WeltelixAPI;
+using static RPC;
+using static WeltelixAPI;
 
 public class MyToyItem : ScenesBase
 {		

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using com.weltelix.service;
 using System.Net;
 
 public class LevelCatcher : Catcher

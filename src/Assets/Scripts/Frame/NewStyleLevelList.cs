@@ -6,7 +6,6 @@ using System.Net;
 using Ionic.Zlib;
 using Thrift.Protocol;
 using Thrift.Transport;
-using NetworkService;
 
 using UnityEngine;
 

@@ -3,7 +3,6 @@ using System.IO.Compression;
 using Ionic.Zlib;
 using Thrift.Protocol;
 using Thrift.Transport;
-using NetworkService;
 
 using UnityEngine;
 

@@ -1,5 +1,5 @@
 using System;
-using WeltelixAPI;
+using static WeltelixAPI;
 using UnityEngine;
 using System.Collections.Generic;
 

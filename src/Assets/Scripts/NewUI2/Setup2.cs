@@ -2,7 +2,7 @@ using JsonFx.Json;
 using UnityEngine;
 using System;
 using System.Text.RegularExpressions;
-using Platform;
+using static Platform;
 
 public class Setup2 : MonoBehaviour {
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Timers;
 using System.Xml.Serialization;
-using Boomlagoon.JSON;
 public class GoldGoodsItem : MonoBehaviour
 {	
 	private GoodItem mGoodItem;

@@ -5,7 +5,6 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using UnityEngine;
-using Boomlagoon.JSON;
 
 public class InStoreGold : ScenesBase {
 	public const string GOODS_ITEM = "Prefab/NewUI/ShelfItem";

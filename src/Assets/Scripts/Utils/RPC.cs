@@ -13,6 +13,10 @@ using UnityEngine; // Debug
 public class RPC : MonoBehaviour
 {
 	public static bool LOG = true;
+	/// <summary>
+	/// 服务器API地址（设置）
+	/// </summary>
+	public static string API_URL = "https://www.clawgame.example/api/";
     /// <summary>
     /// 网络不稳定的阈值为10秒
     /// </summary>
@@ -123,6 +127,10 @@ public class RPC : MonoBehaviour
             this.mOnFailure = onFailure;
             this.mOnCancelled = null;
         }
+
+        public Callback(OnStart onStart, OnSuccess onSuccess) : this(onStart, onSuccess, null)
+        {
+        }
     }
 
     public class CryptType
@@ -176,7 +184,7 @@ public class RPC : MonoBehaviour
             }
             else
             {
-                this.mUrl = "https://www.clawgame.example/api/" + service + "/" + api;
+                this.mUrl = RPC.API_URL + service + "/" + api;
             }
 
             Uri uri = new Uri(this.mUrl);

@@ -18,14 +18,18 @@ public class Constants
 	public static string CACHE_IMG = "img/";
 	public static string CACHE_MODEL = "model/";
 
-	public const string SERVER_URL = "http://www.clawgame-server.example/";
-	public const string RPC_URL = SERVER_URL + "api/";
+	public static string SERVER_URL = "http://www.clawgame-server.example/";
+	public static string RPC_URL = SERVER_URL + "api/";
 	
 	
 	public const string TEXTURE_DIR =  "Textures/";
 	public const string PREFAB_DIR =  "Prefab/";
 	public const string CATCHER_TEXTURE_DIR =  "Catcher/";
 	public const string UI_TEXTURE_DIR =  "UI/";
+	
+	//定位更新：首次延迟和周期(秒)
+	public const float LOCATION_REPEAT_INTERVAL = 300f;
+	public const float LOCATION_REPEAT_CYCLE = 1800f;
 	
 	public static void setupConstants(LoginResult.ConstantsArgs cons)
 	{

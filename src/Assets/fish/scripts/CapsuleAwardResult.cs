@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using WeltelixAPI;
+using static WeltelixAPI;
 
 public class CapsuleAwardResult : MonoBehaviour
 {

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System;
-using com.garrilin.thrift.util;
-using com.garrilin.thrift.model;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -309,7 +307,7 @@ public class MainPage2 : MonoBehaviour {
 
     public void toStoreRmb() {
         if (mouseLeft || mouseRight) {
-            List<Good> listResultGood = StoreManager.GetGoodList();
+            List<GoodItem> listResultGood = StoreManager.GetGoodList();
             if (listResultGood != null) {
                 GameStore2.storeType = 0;
                 ScenesManager2.showPanel("Prefab/NewUI2/GameStore");
@@ -319,7 +317,7 @@ public class MainPage2 : MonoBehaviour {
 
     public void toStoreGold() {
         if (mouseLeft || mouseRight) {
-            List<Good> listResultGood = StoreManager.GetGoodList();
+            List<GoodItem> listResultGood = StoreManager.GetGoodList();
             if (listResultGood != null) {
                 GameStore2.storeType = 1;
                 ScenesManager2.showPanel("Prefab/NewUI2/GameStore");
@@ -349,7 +347,7 @@ public class MainPage2 : MonoBehaviour {
 
     public void gotoBuyCatcher() {
         if (mouseLeft || mouseRight) {
-            List<Good> listResultGood = StoreManager.GetGoodList();
+            List<GoodItem> listResultGood = StoreManager.GetGoodList();
             if (listResultGood != null) {
                 if (isCapsule) {
                     GameStore2.storeType = 0; //钻石区

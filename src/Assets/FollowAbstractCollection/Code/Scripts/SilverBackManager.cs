@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Platform;
+using static Platform;
 
 public class SilverBackManager {
 

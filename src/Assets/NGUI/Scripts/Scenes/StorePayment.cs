@@ -1,7 +1,6 @@
 using UnityEngine;
 
 
-using Telroro;
 
 public class StorePayment : ScenesBase
 {

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using GuiElement;
-using PMath;
 
 public class AwardToyMapItem2 : MonoBehaviour
 {

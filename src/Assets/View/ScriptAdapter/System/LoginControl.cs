@@ -3,7 +3,6 @@ using System.Net;
 using System.Collections.Generic;
 
 using UnityEngine;
-using Framework;
 
 class LoginControl {
 	

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 
 
-using Telroro;
 
 public class VipJiaruDialog : ScenesBase
 {

@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Constants;
+using static Constants;
 using System.Net;
-using CatchPKService.Thrift;
-using CatchPKService.Thrift.Protocol;
-using CatchPKService.Thrift.Transport;
 
 public class ChooseMachine : ScenesBase
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Constants;
+using static Constants;
 
 public class ChooseSilverMachine : ScenesBase
 {

@@ -71,7 +71,7 @@ public class AlertDialog2 : MonoBehaviour
 		ScenesManager2.dismissDialog();
 	}
 
-	public static void show(string icon, string content, string btnIcon, onClick oc, onClose oc2)
+	public static void show(string icon, string content, string btnIcon, onClick oc, onClose oc2 = null)
 	{
 		GameObject gameObject = Object.Instantiate(Resources.Load("Prefab/NewUI2/AlertDialog2")) as GameObject;
 		if (gameObject != null)
@@ -108,7 +108,7 @@ public class AlertDialog2 : MonoBehaviour
 		}
 	}
 
-	public static void show(string path, onClick oc, onClose oc2)
+	public static void show(string path, onClick oc, onClose oc2 = null)
 	{
 		GameObject gameObject = Object.Instantiate(Resources.Load(path)) as GameObject;
 		if (gameObject != null)

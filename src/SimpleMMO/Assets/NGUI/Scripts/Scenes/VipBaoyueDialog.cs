@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 
-using Telroro;
 
 public class VipBaoyueDialog : ScenesBase
 {

@@ -99,7 +99,7 @@ public class ImageCache : MonoBehaviour
 	{
         ThreadPool.QueueUserWorkItem(new WaitCallback(internalCallback), entity);
     } 
-    private static void internalCallback(Object state)
+    private static void internalCallback(object state)
     { 
         ImageEntity entity = (ImageEntity)state;
         byte[] bytes = getLocalTextureBytes(entity.fileName); 

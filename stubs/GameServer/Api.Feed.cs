@@ -1,0 +1,14 @@
+// Part of the game-server stand-in: feed/* — the latest prize exchanges of all players (the old UI's marquee).
+using System.Linq;
+
+namespace GameServer
+{
+	public partial class Api
+	{
+		[Route("feed/getGlobalExchangeFeed")]
+		object GetGlobalExchangeFeed(Request r)
+		{
+			return Ok(r.State.ExchangeFeed.AsEnumerable().Reverse().Take(20).ToList());
+		}
+	}
+}

@@ -1,0 +1,11 @@
+// Stand-in for NGUI's UILabel: a widget showing a text
+public class UILabel : UIWidget
+{
+	string mText = "";
+
+	public string text
+	{
+		get { return mText; }
+		set { if (value != null) mText = value; }
+	}
+}

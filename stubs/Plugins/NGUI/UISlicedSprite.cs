@@ -1,0 +1,4 @@
+// Stand-in for NGUI's UISlicedSprite: a nine-sliced sprite
+public class UISlicedSprite : UISprite
+{
+}

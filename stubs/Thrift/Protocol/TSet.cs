@@ -1,0 +1,16 @@
+// Stand-in for the Thrift 0.9 C# runtime: TSet, a set header (element type, count).
+namespace Thrift.Protocol
+{
+	public struct TSet
+	{
+		public TSet(TType elementType, int count) : this()
+		{
+			ElementType = elementType;
+			Count = count;
+		}
+
+		public TType ElementType { get; set; }
+
+		public int Count { get; set; }
+	}
+}

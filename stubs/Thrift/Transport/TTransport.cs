@@ -1,0 +1,45 @@
+// Stand-in for the Thrift 0.9 C# runtime: TTransport, the synchronous byte transport under a protocol.
+using System;
+
+namespace Thrift.Transport
+{
+	public abstract class TTransport : IDisposable
+	{
+		public abstract bool IsOpen { get; }
+
+		public abstract void Open();
+
+		public abstract void Close();
+
+		public abstract int Read(byte[] buf, int off, int len);
+
+		public int ReadAll(byte[] buf, int off, int len)
+		{
+			int got = 0;
+			while (got < len)
+			{
+				int ret = Read(buf, off + got, len - got);
+				if (ret <= 0)
+				{
+					throw new TTransportException("Cannot read, Remote side has closed");
+				}
+				got += ret;
+			}
+			return got;
+		}
+
+		public virtual void Write(byte[] buf)
+		{
+			Write(buf, 0, buf.Length);
+		}
+
+		public abstract void Write(byte[] buf, int off, int len);
+
+		public void Dispose()
+		{
+			Dispose(true);
+		}
+
+		protected abstract void Dispose(bool disposing);
+	}
+}

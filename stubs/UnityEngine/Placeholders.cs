@@ -1,0 +1,98 @@
+// Stand-in for the scene and prefab content that was never written: the placeholder rules of DESIGN.md (UnityEngine)
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	internal static class Placeholders
+	{
+		// a script of the game (not an engine or NGUI component)
+		internal static bool IsScript(Type t) { return Host.GameAssembly != null && t.Assembly == Host.GameAssembly; }
+
+		internal static Type Concrete(Type t)
+		{
+			if (!t.IsAbstract) return t;
+			if (t == typeof(Collider)) return typeof(BoxCollider);
+			if (t == typeof(Renderer)) return typeof(MeshRenderer);
+			return t.Assembly.GetTypes().Where(s => !s.IsAbstract && t.IsAssignableFrom(s)).OrderBy(s => s.Name).FirstOrDefault();
+		}
+
+		// GetComponent of a missing engine or NGUI component on a placeholder adds it
+		internal static Component AddMissing(GameObject go, Type type)
+		{
+			if (!typeof(Component).IsAssignableFrom(type) || IsScript(type) || go.destroyed) return null;
+			Type concrete = Concrete(type);
+			return concrete == null ? null : go.AddComponent(concrete);
+		}
+
+		// a placeholder child (found or created), carrying a component of that type when given
+		internal static Transform Child(Transform parent, string name, Type type)
+		{
+			Transform t = null;
+			foreach (Transform c in parent.children)
+				if (c.name == name && !c.destroyed) { t = c; break; }
+			if (t == null)
+			{
+				GameObject go = Host.NewObject(name, parent.gameObject.asset, true);
+				go.layer = parent.gameObject.layer;
+				go.transform.SetParentRaw(parent);
+				t = go.transform;
+			}
+			if (type != null && !typeof(Transform).IsAssignableFrom(type) && t.gameObject.GetComponents(type).Length == 0)
+				t.gameObject.AddComponent(Concrete(type));
+			return t;
+		}
+
+		internal static bool Serialized(FieldInfo f)
+		{
+			if (f.IsStatic || f.IsInitOnly || f.IsNotSerialized) return false;
+			return (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && SerializableType(f.FieldType);
+		}
+		static bool SerializableType(Type t)
+		{
+			if (t.IsArray) return t.GetArrayRank() == 1 && SerializableType(t.GetElementType());
+			if (t.IsGenericType) return t.GetGenericTypeDefinition() == typeof(List<>) && SerializableType(t.GetGenericArguments()[0]);
+			return t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)
+				|| (t.Assembly == typeof(Object).Assembly && (t.IsValueType || t == typeof(GUIStyle)))
+				|| (t.IsSerializable && !t.IsInterface && !t.IsAbstract && !typeof(Delegate).IsAssignableFrom(t) && t.Assembly != typeof(object).Assembly);
+		}
+
+		// fills a script's null serialized fields as its scene or prefab would have them
+		internal static void Fill(Component c)
+		{
+			for (Type t = c.GetType(); t != null && IsScript(t); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (!Serialized(f) || f.GetValue(c) != null) continue;
+					Type ft = f.FieldType;
+					object value = null;
+					if (ft == typeof(GameObject)) value = Child(c.transform, f.Name, null).gameObject;
+					else if (ft == typeof(Transform)) value = Child(c.transform, f.Name, null);
+					else if (typeof(Component).IsAssignableFrom(ft)) value = Above(c.transform, ft) ?? Child(c.transform, f.Name, ft).GetComponent(ft);
+					else if (ft == typeof(string)) value = "";
+					else if (typeof(Object).IsAssignableFrom(ft) && ft != typeof(Object) && !ft.IsAbstract)
+					{
+						value = Activator.CreateInstance(ft, true);   // a blank texture, clip, material...
+						((Object)value).name = f.Name;
+					}
+					else if (ft.IsArray) value = Array.CreateInstance(ft.GetElementType(), 0);
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) value = Activator.CreateInstance(ft);
+					else if (ft.IsClass && ft.GetConstructor(Type.EmptyTypes) != null) value = Activator.CreateInstance(ft);
+					if (value != null) f.SetValue(c, value);
+				}
+		}
+
+		// a game script of that type on the object or above it (a reference to it, rather than a new one without end)
+		static Component Above(Transform t, Type type)
+		{
+			if (!IsScript(type)) return null;
+			for (; t != null; t = t.parent)
+				foreach (Component c in t.gameObject.components)
+					if (type.IsInstanceOfType(c)) return c;
+			return null;
+		}
+	}
+}
