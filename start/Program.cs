@@ -38,6 +38,7 @@ public static class Game
 		}
 		RPC.API_URL = serverUrl + "api/";
 		Constants.SERVER_URL = serverUrl;
+		LocationUtil.GEO_URL = serverUrl + "maps/geo?";
 		if (!string.IsNullOrEmpty(dataPath)) {
 			Application.persistentDataPath = dataPath;
 		}

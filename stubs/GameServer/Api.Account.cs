@@ -1,4 +1,7 @@
-// Part of the game-server stand-in: account/* — balances and the free coins top-up ("silver back").
+// Part of the game-server stand-in: account/* — balances, the free coins top-up ("silver back"), the daily exchange, PK stakes, VIP count.
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
 namespace GameServer
 {
 	public partial class Api
@@ -28,6 +31,49 @@ namespace GameServer
 			r.User.Balance1 += sb.Num;
 			r.User.LastSilverBack = State.Now();
 			return Ok(new { silverBackNum = sb.Num });
+		}
+
+		/// <summary>The old UI's exchange (type 1): as store/transBalance, once a day (code 13).</summary>
+		[Route("account/transBalance")]
+		object AccountTransBalance(Request r)
+		{
+			if (r.User.TransDay == State.Day(State.Now())) {
+				return Fail(13, "每天只能兑换一次");
+			}
+			JObject g;
+			Reply refusal = Spend(r, 1, out g);
+			if (refusal != null) {
+				return refusal;
+			}
+			r.User.Balance1 += (long)g["good"];
+			r.User.TransDay = State.Day(State.Now());
+			return Ok(new { code = 0 });
+		}
+
+		/// <summary>How many players are VIP now (the count parameter, what the client adds on its side, is not stored).</summary>
+		[Route("account/getVipCount")]
+		object GetVipCount(Request r)
+		{
+			return Ok(new { vipCount = r.State.Accounts.Values.Count(a => a.IsVip) });
+		}
+
+		/// <summary>A PK won: money diamonds (balance0).</summary>
+		[Route("account/addExpense")]
+		object AddExpense(Request r)
+		{
+			r.User.Balance0 += r.Long("money");
+			return Ok();
+		}
+
+		/// <summary>A PK lost: money diamonds (balance0); code 20 when short.</summary>
+		[Route("account/decreaseExpense")]
+		object DecreaseExpense(Request r)
+		{
+			if (r.User.Balance0 < r.Long("money")) {
+				return Fail(20, "钱币不够了");
+			}
+			r.User.Balance0 -= r.Long("money");
+			return Ok();
 		}
 
 		static Reply SilverBackRefusal(Request r)

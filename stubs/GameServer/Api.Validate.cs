@@ -72,6 +72,7 @@ namespace GameServer
 		{
 			State s = r.State;
 			a.LoggedIn(State.Now(), s.Seed.LoginAwards.Count);
+			a.Location = System.Uri.UnescapeDataString(r.Str("location") ?? "");
 			r.SignIn(a);
 			JObject data = a.User();
 			data["playInfo"] = a.PlayInfo(s);

@@ -4,6 +4,7 @@ using System.IO;
 using System.IO.Compression;
 using System.Net;
 using System.Text;
+using System.Threading;
 
 namespace GameServer
 {
@@ -22,12 +23,27 @@ namespace GameServer
 			} else if (ext == ".unity3d" || ext == ".assetbundle") {
 				Write(ctx, "application/octet-stream", BlankBundle);
 			} else if (ext == ".gz") {
-				Write(ctx, "application/gzip", AssetPackage);
+				WritePaced(ctx, "application/gzip", AssetPackage);
 			} else {
 				return false;
 			}
 			Console.WriteLine("[server] GET /" + path);
 			return true;
+		}
+
+		/// <summary>An asset package goes out in four parts a quarter second apart, as over a slow mobile link.</summary>
+		static void WritePaced(HttpListenerContext ctx, string contentType, byte[] bytes)
+		{
+			ctx.Response.ContentType = contentType;
+			ctx.Response.ContentLength64 = bytes.Length;
+			int part = (bytes.Length + 3) / 4;
+			for (int at = 0; at < bytes.Length; at += part) {
+				if (at > 0) {
+					Thread.Sleep(250);
+				}
+				ctx.Response.OutputStream.Write(bytes, at, Math.Min(part, bytes.Length - at));
+				ctx.Response.OutputStream.Flush();
+			}
 		}
 
 		static byte[] Gzip(byte[] data)

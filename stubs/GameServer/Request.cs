@@ -28,6 +28,8 @@ namespace GameServer
 		public State State;
 		/// <summary>The form body (POST) or the query (GET). POST values arrive as sent: not URL-decoded.</summary>
 		public Dictionary<string, string> Form = new Dictionary<string, string>();
+		/// <summary>The body as sent (a JSON body: the BestPay gateway).</summary>
+		public string Body;
 		/// <summary>The account of the JSESSIONID cookie, or null.</summary>
 		public Account User;
 		/// <summary>Set by <see cref="SignIn"/>: the new JSESSIONID the answer sets as a cookie.</summary>

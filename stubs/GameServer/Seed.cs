@@ -27,6 +27,9 @@ namespace GameServer
 		public JObject Configs;                // name -> value (config/getConfigByName; a non-string value is sent as JSON text)
 		public SilverBackSeed SilverBack;
 		public PkSeed Pk;
+		public MachineSeed Machine;
+		public List<CapsulePrize> PropBox;     // what a box key opens (store/openPropBox), weighted
+		public List<WeiboFriendSeed> WeiboFriends;   // the Weibo stand-in's friends of every Weibo user (social/getFriendsSina)
 		public List<AwardToySeed> AwardToys;
 		public List<AwardCycleSeed> AwardCycles;
 		public List<GuideSeed> Guide;
@@ -94,7 +97,7 @@ namespace GameServer
 		}
 	}
 
-	/// <summary>A machine: Level.type 0 silver, 1 gold, 2 big reward. Toys[i] is toy i of the machine (null: no toy at i; 11 is the boss).</summary>
+	/// <summary>A machine: Level.type 0 silver, 1 gold, 2 big reward. Toys[i] is toy i of the machine (null: no toy at i; 8 is the boss, or the big prize).</summary>
 	public class LevelSeed
 	{
 		public int Type;
@@ -181,10 +184,25 @@ namespace GameServer
 
 	public class PkSeed
 	{
+		public int UnlockToys;           // toys caught in all that unlock PK (PlayInfo.status bit 0)
 		public int MinPush;
 		public long PushMinInterval;
 		public int FightLimit;
+		public long MatchTime;           // ms a PK match lasts (PlayRoom.timeInterval)
 		public List<JObject> Catchers;   // NewPkCatcher (pk/loadCatcher)
+	}
+
+	/// <summary>The claw machine: toys in a round, and the five claws (CatcherConfig: extra cost, force, rate).</summary>
+	public class MachineSeed
+	{
+		public int Toys;
+		public JObject Catcher;
+	}
+
+	public class WeiboFriendSeed
+	{
+		public string BindId;
+		public string Name;
 	}
 
 	public class AwardToySeed

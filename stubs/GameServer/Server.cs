@@ -123,7 +123,7 @@ namespace GameServer
 				MethodInfo m;
 				if (mRoutes.TryGetValue(route, out m)) {
 					string body = post ? new StreamReader(ctx.Request.InputStream, Encoding.UTF8).ReadToEnd() : ctx.Request.Url.Query.TrimStart('?');
-					Call(ctx, route, m, Request.Parse(body, !post));
+					Call(ctx, route, m, body, !post);
 				} else if (!post && ServeFile(ctx, path)) {
 					// an image, asset bundle or asset package
 				} else {
@@ -137,9 +137,10 @@ namespace GameServer
 			}
 		}
 
-		void Call(HttpListenerContext ctx, string route, MethodInfo m, Dictionary<string, string> form)
+		void Call(HttpListenerContext ctx, string route, MethodInfo m, string body, bool decode)
 		{
-			var r = new Request { Server = this, State = State, Form = form };
+			Dictionary<string, string> form = Request.Parse(body, decode);
+			var r = new Request { Server = this, State = State, Form = form, Body = body };
 			object reply;
 			string json;
 			lock (State) {

@@ -56,13 +56,14 @@ namespace UnityEngine
 			return go;
 		}
 
-		// game scripts: their serialized fields, as Unity copies them; engine and plug-in stand-ins: their whole state
+		// game scripts: their serialized fields, as Unity copies them; engine and plug-in stand-ins: their state (not event handlers)
 		static void CopyFields(Component from, Component to, Dictionary<object, object> map)
 		{
 			for (Type t = from.GetType(); t != null && Array.IndexOf(engineBases, t) < 0; t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsInitOnly || (Placeholders.IsScript(t) && !Placeholders.Serialized(f))) continue;
+					if (f.IsInitOnly || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
+					if (Placeholders.IsScript(t) && !Placeholders.Serialized(f)) continue;
 					f.SetValue(to, Remap(f.GetValue(from), map));
 				}
 		}

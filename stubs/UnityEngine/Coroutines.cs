@@ -9,7 +9,7 @@ namespace UnityEngine
 	{
 		internal static List<Coroutine> running = new List<Coroutine>();
 
-		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null) return null;
 			if (!owner.gameObject.activeInHierarchy)
@@ -17,7 +17,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			Coroutine c = new Coroutine { owner = owner, methodName = methodName };
+			Coroutine c = new Coroutine { owner = owner };
 			c.stack.Push(routine);
 			running.Add(c);
 			Step(c, false);
@@ -36,14 +36,13 @@ namespace UnityEngine
 				if (c.owner.mGameObject == go) c.done = true;
 		}
 
-		// resumes the coroutines whose wait is over; endOfFrame: only those waiting for the end of the frame
-		internal static void Run(bool endOfFrame)
+		// resumes the coroutines whose wait is over
+		internal static void Run()
 		{
 			foreach (Coroutine c in running.ToArray())
 			{
 				if (c.done) continue;
-				if ((c.waitingFor is WaitForEndOfFrame) != endOfFrame) continue;
-				if (!endOfFrame && c.steppedFrame == Time.frameCount) continue;   // yielded during this frame's Update: resumes next frame
+				if (c.steppedFrame == Time.frameCount) continue;   // yielded during this frame's Update: resumes next frame
 				if (c.owner.destroyed || !c.owner.gameObject.activeInHierarchy) { c.done = true; continue; }
 				Step(c, true);
 			}
@@ -53,7 +52,6 @@ namespace UnityEngine
 		static bool Ready(Coroutine c)
 		{
 			object w = c.waitingFor;
-			if (w == null || w is WaitForEndOfFrame || w is WaitForFixedUpdate) return true;
 			if (w is WaitForSeconds) return Time.time >= c.resumeAt;
 			if (w is WWW) return ((WWW)w).isDone;
 			if (w is AsyncOperation) return ((AsyncOperation)w).isDone;
@@ -101,12 +99,8 @@ namespace UnityEngine
 		internal static void Cancel(MonoBehaviour owner, string method)
 		{
 			foreach (Call c in calls)
-				if (c.owner == (object)owner && (method == null || c.method == method)) c.cancelled = true;
+				if (c.owner == (object)owner && c.method == method) c.cancelled = true;
 			calls.RemoveAll(c => c.cancelled);
-		}
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return calls.Exists(c => !c.cancelled && c.owner == (object)owner && (method == null || c.method == method));
 		}
 		internal static void Run()
 		{

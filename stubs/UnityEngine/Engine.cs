@@ -1,5 +1,4 @@
 // Stand-in for Unity's rendering, animation and audio components and assets: blank placeholders that keep their settings (UnityEngine)
-using System;
 
 namespace UnityEngine
 {
@@ -13,29 +12,18 @@ namespace UnityEngine
 				return go != null ? go.GetComponent<Camera>() : null;
 			}
 		}
-		public bool orthographic { get; set; }
 		public float orthographicSize { get; set; } = 5f;
-		public float fieldOfView { get; set; } = 60f;
-		public float depth { get; set; }
 		public int cullingMask { get; set; } = -1;
 		public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
 
-		// half the view's height at that distance
-		float HalfHeight(float z) { return orthographic ? orthographicSize : z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); }
+		// an orthographic view of orthographicSize half-height, looking along the camera's forward
 		public Vector3 WorldToScreenPoint(Vector3 p)
 		{
-			Vector3 local = transform.InverseTransformDirection(p - transform.position);
+			Vector3 local = Quaternion.Inverse(transform.rotation) * (p - transform.position);
 			float w = Screen.width * rect.width, h = Screen.height * rect.height;
-			float halfH = HalfHeight(local.z), halfW = halfH * w / h;
+			float halfH = orthographicSize, halfW = halfH * w / h;
 			return new Vector3(Screen.width * rect.x + (local.x / halfW * 0.5f + 0.5f) * w,
 				Screen.height * rect.y + (local.y / halfH * 0.5f + 0.5f) * h, local.z);
-		}
-		public Vector3 ScreenToWorldPoint(Vector3 s)
-		{
-			float w = Screen.width * rect.width, h = Screen.height * rect.height;
-			float halfH = HalfHeight(s.z), halfW = halfH * w / h;
-			Vector3 local = new Vector3(((s.x - Screen.width * rect.x) / w - 0.5f) * 2f * halfW, ((s.y - Screen.height * rect.y) / h - 0.5f) * 2f * halfH, s.z);
-			return transform.position + transform.TransformDirection(local);
 		}
 	}
 
@@ -43,9 +31,7 @@ namespace UnityEngine
 	{
 		Material mMaterial;
 		public bool enabled { get; set; } = true;
-		public Material material { get { return mMaterial ?? (mMaterial = new Material((Shader)null)); } set { mMaterial = value; } }
-		public Material sharedMaterial { get { return material; } set { material = value; } }
-		public Material[] materials { get { return new Material[] { material }; } set { material = value.Length > 0 ? value[0] : null; } }
+		public Material material { get { return mMaterial ?? (mMaterial = new Material()); } set { mMaterial = value; } }
 		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
 	}
 	public class MeshRenderer : Renderer { }
@@ -57,27 +43,24 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
-		Material() { }
-		public Material(Shader shader) { this.shader = shader; }
-		public Material(Material source) { shader = source.shader; color = source.color; mainTexture = source.mainTexture; }
-		public Shader shader { get; set; }
+		internal Material() { }
+		public Material(Shader shader) { }
 		public Color color { get; set; } = Color.white;
 		public Texture mainTexture { get; set; }
 	}
 
 	public class Texture : Object
 	{
-		public virtual int width { get; set; }
-		public virtual int height { get; set; }
+		public int width { get; set; }
+		public int height { get; set; }
 	}
 
-	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7 }
+	public enum TextureFormat { ARGB4444 = 2 }
 
 	public class Texture2D : Texture
 	{
-		Texture2D() : this(2, 2) { }
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
+		Texture2D() : this(2, 2, TextureFormat.ARGB4444, false) { }
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = width; this.height = height; }
 		// reads the size from PNG or JPEG bytes; other bytes leave a blank image as it was
 		public bool LoadImage(byte[] data)
 		{
@@ -86,23 +69,18 @@ namespace UnityEngine
 			width = w; height = h;
 			return true;
 		}
-		public void Apply() { }
 	}
 
-	public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8 }
+	public enum WrapMode { Default = 0, Loop = 2 }
 
 	public class Animation : Behaviour
 	{
 		public WrapMode wrapMode { get; set; }
-		public bool isPlaying { get; private set; }
-		public bool Play() { isPlaying = true; return true; }
-		public bool Play(string animation) { isPlaying = true; return true; }
-		public void Stop() { isPlaying = false; }
+		public bool Play(string animation) { return false; }   // a placeholder holds no clips: nothing by that name plays
 	}
 
 	public class AudioClip : Object
 	{
-		public float length { get { return 0f; } }
 	}
 
 	public class AudioSource : Behaviour
@@ -113,10 +91,8 @@ namespace UnityEngine
 		public bool loop { get; set; }
 		public bool mute { get; set; }
 		public bool playOnAwake { get; set; } = true;
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = clip != null; }
-		public void Stop() { isPlaying = false; }
-		public void PlayOneShot(AudioClip clip) { }
+		public void Play() { }
+		public void Stop() { }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 	}
 
@@ -125,9 +101,7 @@ namespace UnityEngine
 	public class ParticleSystem : Component
 	{
 		public Color startColor { get; set; } = Color.white;
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
+		public void Play() { }
 	}
 
 	// PNG and JPEG sizes, read from the bytes

@@ -6,7 +6,6 @@ namespace UnityEngine
 	public class GUIStyleState
 	{
 		public Texture2D background { get; set; }
-		public Color textColor { get; set; }
 	}
 
 	public class GUIStyle
@@ -22,15 +21,15 @@ namespace UnityEngine
 
 	public static class GUI
 	{
-		static List<string> drawn = new List<string>(), lastDrawn = new List<string>();
+		static List<string> drawn = new List<string>();   // what the last frame's OnGUI drew
 		static string pressed;
 
 		public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
 		public static int depth { get; set; }
 
-		internal static void Reset() { drawn.Clear(); lastDrawn.Clear(); pressed = null; }
-		internal static void BeginFrame() { lastDrawn = drawn; drawn = new List<string>(); }
-		internal static List<string> LastFrame() { return drawn.Count > 0 ? drawn : lastDrawn; }
+		internal static void Reset() { drawn.Clear(); pressed = null; }
+		internal static void BeginFrame() { drawn = new List<string>(); }
+		internal static List<string> LastFrame() { return drawn; }
 		internal static void Press(string text) { pressed = text; }
 
 		// a button's name: its text, else its background texture's name
@@ -40,7 +39,6 @@ namespace UnityEngine
 			return style != null && style.normal.background != null ? style.normal.background.name : "";
 		}
 
-		public static bool Button(Rect position, string text) { return Button(position, text, null); }
 		public static bool Button(Rect position, string text, GUIStyle style)
 		{
 			string label = Label(text, style);

@@ -4,6 +4,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Reflection;
+using System.Runtime.Loader;
 using System.Threading;
 
 namespace UnityEngine
@@ -12,6 +13,7 @@ namespace UnityEngine
 	{
 		public static Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
 		public static Dictionary<string, Type> Prefabs = new Dictionary<string, Type>();
+		public static Dictionary<string, Action<GameObject>> PrefabParts = new Dictionary<string, Action<GameObject>>();   // prefab path's last part -> gives its children the scripts they carry
 		public static Assembly GameAssembly;
 		public static string DeviceSettingsPath;
 
@@ -23,6 +25,7 @@ namespace UnityEngine
 		[ThreadStatic] internal static GameObject constructingFor;
 		[ThreadStatic] internal static bool creatingAsset, creatingPlaceholder;
 		static Stopwatch clock = Stopwatch.StartNew();
+		static bool sceneLoading;   // a scene's objects all exist before the first Awake
 
 		internal static void Register(GameObject go) { objects.Add(go); }
 		internal static List<GameObject> Objects() { return objects.FindAll(g => !g.destroyed); }
@@ -58,12 +61,10 @@ namespace UnityEngine
 				Debug.LogError("AddComponent asking for invalid type " + type);
 				return null;
 			}
-			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-				if (go.GetComponents(req.m_Type0).Length == 0) go.AddComponent(Placeholders.Concrete(req.m_Type0));
 			Component c = Construct(type, go);
 			go.components.Add(c);
 			if (go.placeholder && Placeholders.IsScript(type)) Placeholders.Fill(c);
-			if (!go.asset && go.activeInHierarchy) Awaken(c);
+			if (!go.asset && !sceneLoading && go.activeInHierarchy) Awaken(c);
 			return c;
 		}
 
@@ -98,7 +99,7 @@ namespace UnityEngine
 			List<GameObject> sub = Subtree(go);
 			bool[] before = sub.ConvertAll(g => g.activeInHierarchy).ToArray();
 			change();
-			if (go.asset) return;
+			if (go.asset || sceneLoading) return;
 			for (int i = 0; i < sub.Count; i++)
 			{
 				GameObject g = sub[i];
@@ -190,12 +191,10 @@ namespace UnityEngine
 			return !rooted || t == null;
 		}
 
+		// a type of the assemblies loaded beside this engine (the plug-ins' UIInput, ...)
 		internal static Type FindType(string name)
 		{
-			if (GameAssembly != null)
-				foreach (Type t in GameAssembly.GetTypes())
-					if (t.Name == name || t.FullName == name) return t;
-			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+			foreach (Assembly a in AssemblyLoadContext.GetLoadContext(typeof(Host).Assembly).Assemblies)
 			{
 				Type t = a.GetType(name, false);
 				if (t != null) return t;
@@ -216,15 +215,13 @@ namespace UnityEngine
 			}
 			Input.BeginFrame();
 			StartPending();
-			Broadcast("FixedUpdate");
 			Physics.Step();
 			Broadcast("Update");
-			Coroutines.Run(false);
+			Coroutines.Run();
 			Invokes.Run();
 			Broadcast("LateUpdate");
 			GUI.BeginFrame();
 			Broadcast("OnGUI");
-			Coroutines.Run(true);
 			EndOfFrame();
 		}
 
@@ -267,7 +264,7 @@ namespace UnityEngine
 			}
 		}
 
-		// destroys the scene's objects (all but DontDestroyOnLoad ones) and runs the scene's builder
+		// destroys the scene's objects and runs the scene's builder
 		public static void LoadScene(string name)
 		{
 			Action build;
@@ -277,9 +274,14 @@ namespace UnityEngine
 				return;
 			}
 			foreach (GameObject g in Objects())
-				if (g.transform.parent == null && !g.keep) DestroyNow(g);
+				if (g.transform.parent == null) DestroyNow(g);
 			Application.loadedLevelName = name;
-			build();
+			int first = objects.Count;
+			sceneLoading = true;
+			try { build(); }
+			finally { sceneLoading = false; }
+			foreach (GameObject g in objects.GetRange(first, objects.Count - first))
+				if (!g.destroyed && g.activeInHierarchy) Activated(g);
 		}
 
 		// runs frames for that long, 30 a second at real time

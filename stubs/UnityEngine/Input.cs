@@ -1,33 +1,30 @@
-// Stand-in for Unity's Input: one touch (and the mouse) driven by the console's `touch down|move|up X Y` (UnityEngine)
+// Stand-in for Unity's Input: one touch driven by the console's `touch down|move|up X Y` (UnityEngine)
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public struct Touch
 	{
-		public int fingerId { get; internal set; }
 		public Vector2 position { get; internal set; }
 		public Vector2 deltaPosition { get; internal set; }
 		public float deltaTime { get; internal set; }
 		public TouchPhase phase { get; internal set; }
-		public int tapCount { get; internal set; }
 	}
 
 	public static class Input
 	{
 		static Queue<KeyValuePair<TouchPhase, Vector2>> events = new Queue<KeyValuePair<TouchPhase, Vector2>>();
-		static bool touching, down, up;
+		static bool touching;
 		static Touch current;
 		static float lastEventTime;
 
-		internal static void Reset() { events.Clear(); touching = down = up = false; current = new Touch(); }
+		internal static void Reset() { events.Clear(); touching = false; current = new Touch(); }
 
 		// the console's touch: takes effect in the next frame, one event a frame
 		internal static void Queue(TouchPhase phase, Vector2 position) { events.Enqueue(new KeyValuePair<TouchPhase, Vector2>(phase, position)); }
 
 		internal static void BeginFrame()
 		{
-			down = up = false;
 			if (current.phase == TouchPhase.Ended) touching = false;
 			if (events.Count == 0)
 			{
@@ -40,18 +37,11 @@ namespace UnityEngine
 			current.deltaPosition = e.Value - last;
 			current.position = e.Value;
 			current.deltaTime = Time.time - lastEventTime;
-			current.tapCount = 1;
 			lastEventTime = Time.time;
 			touching = true;
-			down = e.Key == TouchPhase.Began;
-			up = e.Key == TouchPhase.Ended;
 		}
 
 		public static int touchCount { get { return touching ? 1 : 0; } }
 		public static Touch GetTouch(int index) { return current; }
-		public static Vector3 mousePosition { get { return current.position; } }
-		public static bool GetMouseButton(int button) { return button == 0 && touching && current.phase != TouchPhase.Ended; }
-		public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's message dispatch: SendMessage/BroadcastMessage and script methods reached by name, private ones too (UnityEngine)
+// Stand-in for Unity's message dispatch: SendMessage and script methods reached by name, private ones too (UnityEngine)
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -91,22 +91,6 @@ namespace UnityEngine
 		{
 			if (!Deliver(go, name, value, hasValue) && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + name + " has no receiver!");
-		}
-
-		internal static void Broadcast(GameObject go, string name, object value, bool hasValue, SendMessageOptions options)
-		{
-			bool received = false;
-			foreach (GameObject g in Host.Subtree(go)) received |= Deliver(g, name, value, hasValue);
-			if (!received && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("BroadcastMessage " + name + " has no receiver!");
-		}
-
-		internal static void Upwards(GameObject go, string name, object value, bool hasValue, SendMessageOptions options)
-		{
-			bool received = false;
-			for (Transform t = go.transform; t != null; t = t.parent) received |= Deliver(t.gameObject, name, value, hasValue);
-			if (!received && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessageUpwards " + name + " has no receiver!");
 		}
 	}
 }

@@ -8,7 +8,7 @@ namespace UnityEngine
 	{
 		public bool enabled { get; set; } = true;
 		public bool isTrigger { get; set; }
-		public Rigidbody attachedRigidbody { get { return GetComponentUp<Rigidbody>(transform); } }
+		internal Rigidbody attachedRigidbody { get { return GetComponentUp<Rigidbody>(transform); } }
 		static T GetComponentUp<T>(Transform t) where T : Component
 		{
 			for (; t != null; t = t.parent)
@@ -36,21 +36,10 @@ namespace UnityEngine
 		protected override Vector3 LocalCenter { get { return center; } }
 	}
 
-	public class SphereCollider : Collider
-	{
-		public Vector3 center { get; set; } = Vector3.zero;
-		public float radius { get; set; } = 0.5f;
-		protected override Vector3 LocalSize { get { return Vector3.one * radius * 2f; } }
-		protected override Vector3 LocalCenter { get { return center; } }
-	}
-
-	public class MeshCollider : Collider
-	{
-		public bool convex { get; set; }
-	}
+	public class MeshCollider : Collider { }
 
 	[Flags]
-	public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
+	public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64 }
 
 	public class Rigidbody : Component
 	{
@@ -58,34 +47,19 @@ namespace UnityEngine
 		public bool useGravity { get; set; } = true;
 		public bool isKinematic { get; set; }
 		public RigidbodyConstraints constraints { get; set; }
-		public Vector3 velocity { get; set; }
-		public Vector3 angularVelocity { get; set; }
 	}
 
 	public class ConstantForce : Behaviour
 	{
 		public Vector3 force { get; set; }
-		public Vector3 relativeForce { get; set; }
-		public Vector3 torque { get; set; }
 		public Vector3 relativeTorque { get; set; }
-	}
-
-	public struct ContactPoint
-	{
-		public Vector3 point;
-		public Collider thisCollider, otherCollider;
 	}
 
 	public class Collision
 	{
 		internal Collider mCollider;
-		internal ContactPoint[] mContacts;
 		public Collider collider { get { return mCollider; } }
 		public GameObject gameObject { get { return mCollider.gameObject; } }
-		public Transform transform { get { return mCollider.transform; } }
-		public Rigidbody rigidbody { get { return mCollider.attachedRigidbody; } }
-		public ContactPoint[] contacts { get { return mContacts; } }
-		public Vector3 relativeVelocity { get { return Vector3.zero; } }
 	}
 
 	public static class Physics
@@ -116,16 +90,24 @@ namespace UnityEngine
 		internal static void Step()
 		{
 			List<Collider> all = new List<Collider>();
+			List<Rigidbody> bodies = new List<Rigidbody>();
+			List<Bounds> bounds = new List<Bounds>();
 			foreach (GameObject go in Host.Objects())
 				if (go.activeInHierarchy)
 					foreach (Component c in go.components)
-						if (c is Collider && ((Collider)c).enabled && !c.destroyed) all.Add((Collider)c);
+						if (c is Collider && ((Collider)c).enabled && !c.destroyed)
+						{
+							all.Add((Collider)c);
+							bodies.Add(((Collider)c).attachedRigidbody);
+						}
 			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
-			for (int i = 0; i < all.Count; i++)
+			if (bodies.Exists(r => r != null))
+				foreach (Collider c in all) bounds.Add(c.bounds);
+			for (int i = 0; i < bounds.Count; i++)
 				for (int j = i + 1; j < all.Count; j++)
 				{
 					Collider a = all[i], b = all[j];
-					if (ignored.Contains((a, b)) || !Moved(a, b) || !a.bounds.Intersects(b.bounds)) continue;
+					if (!Moved(a, bodies[i], b, bodies[j]) || ignored.Contains((a, b)) || !bounds[i].Intersects(bounds[j])) continue;
 					now.Add((a, b));
 				}
 			foreach ((Collider, Collider) f in forced)
@@ -138,9 +120,8 @@ namespace UnityEngine
 			touching = now;
 		}
 
-		static bool Moved(Collider a, Collider b)
+		static bool Moved(Collider a, Rigidbody ra, Collider b, Rigidbody rb)
 		{
-			Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
 			if (ra == null && rb == null) return false;
 			if (a.isTrigger || b.isTrigger) return ra != rb;
 			return (ra != null && !ra.isKinematic) || (rb != null && !rb.isKinematic);
@@ -154,13 +135,8 @@ namespace UnityEngine
 				Messages.Deliver(b.gameObject, "OnTrigger" + phase, a, true);
 				return;
 			}
-			Vector3 point = (a.bounds.center + b.bounds.center) * 0.5f;
-			Messages.Deliver(a.gameObject, "OnCollision" + phase, Hit(b, a, point), true);
-			Messages.Deliver(b.gameObject, "OnCollision" + phase, Hit(a, b, point), true);
-		}
-		static Collision Hit(Collider other, Collider self, Vector3 point)
-		{
-			return new Collision { mCollider = other, mContacts = new[] { new ContactPoint { point = point, thisCollider = self, otherCollider = other } } };
+			Messages.Deliver(a.gameObject, "OnCollision" + phase, new Collision { mCollider = b }, true);
+			Messages.Deliver(b.gameObject, "OnCollision" + phase, new Collision { mCollider = a }, true);
 		}
 	}
 }

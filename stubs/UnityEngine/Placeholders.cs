@@ -1,8 +1,6 @@
 // Stand-in for the scene and prefab content that was never written: the placeholder rules of DESIGN.md (UnityEngine)
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -12,12 +10,12 @@ namespace UnityEngine
 		// a script of the game (not an engine or NGUI component)
 		internal static bool IsScript(Type t) { return Host.GameAssembly != null && t.Assembly == Host.GameAssembly; }
 
+		// the component added for a type asked: itself, or the engine's usual kind of an abstract one (none for others)
 		internal static Type Concrete(Type t)
 		{
-			if (!t.IsAbstract) return t;
 			if (t == typeof(Collider)) return typeof(BoxCollider);
 			if (t == typeof(Renderer)) return typeof(MeshRenderer);
-			return t.Assembly.GetTypes().Where(s => !s.IsAbstract && t.IsAssignableFrom(s)).OrderBy(s => s.Name).FirstOrDefault();
+			return t.IsAbstract ? null : t;
 		}
 
 		// GetComponent of a missing engine or NGUI component on a placeholder adds it
@@ -29,11 +27,11 @@ namespace UnityEngine
 		}
 
 		// a placeholder child (found or created), carrying a component of that type when given
-		internal static Transform Child(Transform parent, string name, Type type)
+		internal static Transform Child(Transform parent, string name, Type type, bool always)
 		{
 			Transform t = null;
 			foreach (Transform c in parent.children)
-				if (c.name == name && !c.destroyed) { t = c; break; }
+				if (!always && c.name == name && !c.destroyed) { t = c; break; }
 			if (t == null)
 			{
 				GameObject go = Host.NewObject(name, parent.gameObject.asset, true);
@@ -41,15 +39,15 @@ namespace UnityEngine
 				go.transform.SetParentRaw(parent);
 				t = go.transform;
 			}
-			if (type != null && !typeof(Transform).IsAssignableFrom(type) && t.gameObject.GetComponents(type).Length == 0)
+			if (type != null && Concrete(type) != null && !typeof(Transform).IsAssignableFrom(type) && t.gameObject.GetComponents(type).Length == 0)
 				t.gameObject.AddComponent(Concrete(type));
 			return t;
 		}
 
 		internal static bool Serialized(FieldInfo f)
 		{
-			if (f.IsStatic || f.IsInitOnly || f.IsNotSerialized) return false;
-			return (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && SerializableType(f.FieldType);
+			if (f.IsStatic || f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) return false;
+			return f.IsPublic && SerializableType(f.FieldType);
 		}
 		static bool SerializableType(Type t)
 		{
@@ -57,7 +55,7 @@ namespace UnityEngine
 			if (t.IsGenericType) return t.GetGenericTypeDefinition() == typeof(List<>) && SerializableType(t.GetGenericArguments()[0]);
 			return t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)
 				|| (t.Assembly == typeof(Object).Assembly && (t.IsValueType || t == typeof(GUIStyle)))
-				|| (t.IsSerializable && !t.IsInterface && !t.IsAbstract && !typeof(Delegate).IsAssignableFrom(t) && t.Assembly != typeof(object).Assembly);
+				|| (t.IsDefined(typeof(SerializableAttribute), false) && !t.IsInterface && !t.IsAbstract && !typeof(Delegate).IsAssignableFrom(t) && t.Assembly != typeof(object).Assembly);
 		}
 
 		// fills a script's null serialized fields as its scene or prefab would have them
@@ -69,11 +67,11 @@ namespace UnityEngine
 					if (!Serialized(f) || f.GetValue(c) != null) continue;
 					Type ft = f.FieldType;
 					object value = null;
-					if (ft == typeof(GameObject)) value = Child(c.transform, f.Name, null).gameObject;
-					else if (ft == typeof(Transform)) value = Child(c.transform, f.Name, null);
-					else if (typeof(Component).IsAssignableFrom(ft)) value = Above(c.transform, ft) ?? Child(c.transform, f.Name, ft).GetComponent(ft);
+					if (ft == typeof(GameObject)) value = Child(c.transform, f.Name, null, false).gameObject;
+					else if (ft == typeof(Transform)) value = Child(c.transform, f.Name, null, false);
+					else if (typeof(Component).IsAssignableFrom(ft)) value = Above(c.transform, ft) ?? Child(c.transform, f.Name, ft, false).gameObject.GetComponent(ft);
 					else if (ft == typeof(string)) value = "";
-					else if (typeof(Object).IsAssignableFrom(ft) && ft != typeof(Object) && !ft.IsAbstract)
+					else if (typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null && ft != typeof(Object))
 					{
 						value = Activator.CreateInstance(ft, true);   // a blank texture, clip, material...
 						((Object)value).name = f.Name;

@@ -1,6 +1,5 @@
 // Stand-in for Unity's Time, Debug, Application and Screen (UnityEngine)
 using System;
-using System.Diagnostics;
 using System.IO;
 
 namespace UnityEngine
@@ -9,30 +8,24 @@ namespace UnityEngine
 	{
 		static float mTime, mDelta;
 		static int mFrames;
-		static Stopwatch real = Stopwatch.StartNew();
 		public static float time { get { return mTime; } }
 		public static float deltaTime { get { return mDelta; } }
 		public static int frameCount { get { return mFrames; } }
-		public static float realtimeSinceStartup { get { return (float)real.Elapsed.TotalSeconds; } }
-		public static float timeScale { get; set; } = 1f;
 		internal static void Advance(float dt)
 		{
-			mDelta = dt * timeScale;
+			mDelta = dt;
 			mTime += mDelta;
 			mFrames++;
 		}
-		internal static void Reset() { mTime = 0; mDelta = 0; mFrames = 0; timeScale = 1f; }
+		internal static void Reset() { mTime = 0; mDelta = 0; mFrames = 0; }
 	}
 
 	public static class Debug
 	{
 		public static void Log(object message) { Host.Print(message == null ? "Null" : message.ToString()); }
-		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Host.Print("[warning] " + message); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Host.Print("[error] " + message); }
-		public static void LogError(object message, Object context) { LogError(message); }
-		public static void LogException(Exception e) { Host.Print("[exception] " + e); }
+		internal static void LogException(Exception e) { Host.Print("[exception] " + e); }
 	}
 
 	public static class Application

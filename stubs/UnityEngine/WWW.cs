@@ -52,7 +52,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				Texture2D t = new Texture2D(8, 8);
+				Texture2D t = new Texture2D(8, 8, TextureFormat.ARGB4444, false);
 				t.name = Path.GetFileNameWithoutExtension(new Uri(mUrl).AbsolutePath);
 				t.LoadImage(bytes);
 				return t;

@@ -84,6 +84,7 @@ public class GoldUserLevelListItem : UserLevelListItem {
 	public void toMachine()
 	{
                 LoadingScene.nextScene = "CatcherLevelGold";
+                LoadingScene.PrepareNext = true;
                 LoadingScene.rewardItemName = gameObject.name;
                 LoadingScene.userlevel = mUserLevel;
                 

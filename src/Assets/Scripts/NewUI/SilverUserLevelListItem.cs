@@ -79,6 +79,7 @@ public class SilverUserLevelListItem : UserLevelListItem {
 
 	public void toMachine() {
 		LoadingScene.nextScene = "CatcherLevel";
+		LoadingScene.PrepareNext = true;
 		LoadingScene.userlevel = mUserLevel;
 
         MyToyStorage.userLevel = mUserLevel;

@@ -223,6 +223,7 @@ public class BigRewardMachineDetail : MonoBehaviour {
 			return;
 		}
 		LoadingScene.nextScene = "BigRewardLevel";
+		LoadingScene.PrepareNext = true;
 		if(mUserLevel == null)
 		{
 			mUserLevel = new UserLevel();

@@ -461,6 +461,7 @@ class LoginControl {
                 }
                 try
                 {
+                    mLogining = false;
                     Statistic.Login.OnMobileLoginFailed();
                     if (onFailure == null)
                     {
@@ -483,6 +484,7 @@ class LoginControl {
         {
             try
             {
+                mLogining = false;
                 Statistic.Login.OnMobileLoginFailed();
                 if (onFailure == null)
                 {

@@ -183,6 +183,7 @@ public class ChooseMachine : ScenesBase
 
     public void toPK()
     {
+        registPKListener();
         if (PKManager.getPKCatchers() != null)
         {
             ScenesBase.showContentWithName("Prefab/NewUI/NewPKList", false);

@@ -8,9 +8,12 @@ public class LocationUtil : MonoBehaviour {
 
 	private static bool hasSuccessed = false;
 
+	// 地图反查地址（设置）
+	public static string GEO_URL = "http://ditu.google.cn/maps/geo?";
+
 	public string buildGoogleGeoUrl(string format, string key, double latitude, double longitude) {
 		StringBuilder sb = new StringBuilder();
-		sb.Append("http://ditu.google.cn/maps/geo?").Append(string.Join("&",
+		sb.Append(GEO_URL).Append(string.Join("&",
 			new string[] {
 				"output=" + format,
 				"key=" + key,
