@@ -139,8 +139,8 @@ public class FindPk : ScenesBase
 		    }
 			
 			Platform.callAndroid("startBinding", new object[]{
-				"FindPKCamera",
-				"BindEnd",
+				"FindPkCamera",
+				"LoginEnd",
 				Constants.Binding.getBindingUrl(Constants.Binding.TYPE_WEIBO, userId, null, false), 
 				Constants.Binding.TYPE_WEIBO,
 				(long) -1, 
@@ -367,7 +367,7 @@ public class FindPk : ScenesBase
 	
     public override void OnStart()
     {
-        gameObject.name = "LoginCamera";
+        gameObject.name = "FindPkCamera";
 		mGOPanelMain.SetActiveRecursively(true);
 		mGOPanelSearchByName.SetActiveRecursively(false);
 		mGOPanelSearchResult.SetActiveRecursively(false);

@@ -14,6 +14,8 @@ public static class Program
 		Host.LoadScene(args.Length > 0 ? args[0] : "Main2");
 		Host.RunConsole(Console.In, Console.Out);
 		Game.Stop();
+		// the player's process ends, and the threads the game started with it (the PK socket's, when it quits in a scene without its Client)
+		Environment.Exit(0);
 		return 0;
 	}
 }

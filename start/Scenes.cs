@@ -15,15 +15,19 @@ public static class Scenes
 			Host.Placeholder("MessageReceiver", typeof(MessageReceiver));
 			Host.Placeholder("AssetManager", typeof(AssetManager));   // runs the resource update's callbacks (AssetLoading2)
 			Host.Placeholder("LocationUtil", typeof(LocationUtil));   // looks up the device's place for the login
+			Host.Placeholder("BestPayReceiver", typeof(BestPayReceiver2));   // BestPay and SMS billing report here (GameStoreItem2)
 		};
 		Host.Scenes["ScenesMain"] = delegate {
-			Host.Placeholder("ScenesMain", typeof(ScenesMain), typeof(AudioSource));
+			GameObject main = Host.Placeholder("ScenesMain", typeof(ScenesMain), typeof(AudioSource));
+			// the exchange marquee on its panel, with the two labels it slides
+			Paomadeng marquee = main.GetComponent<ScenesMain>().mGOPanelPaomadeng.AddComponent<Paomadeng>();
+			marquee.mGOLbl = Children(marquee.gameObject, "mGOLbl", 2);
 			Host.Placeholder("main_top");
 			Host.Placeholder("LocationUtil", typeof(LocationUtil));
 			Host.Placeholder("TimeCounter", typeof(TimeCounter));
 			Host.Placeholder("MachineToastCamera", typeof(Camera));
 			Host.Placeholder("Client", typeof(Client));
-			Host.Placeholder("MessageReceiver", typeof(MessageReceiver));
+			// no MessageReceiver: its dialogs are the newer UI's (ScenesManager2), which this scene has not
 		};
 		Host.Scenes["LoadingScene"] = delegate {
 			Host.Placeholder("LoadingScene", typeof(LoadingScene));
@@ -36,14 +40,16 @@ public static class Scenes
 		Host.Scenes["BigRewardLevel"] = delegate { Machine(typeof(LevelCatcher), null); };
 		Host.Prefabs["LevelListItem"] = typeof(NewStyleLevelListItem);
 		Host.Prefabs["LevelUpAnim"] = typeof(LevelUPAnim);
-		Host.Prefabs["SilverMachineChoose"] = typeof(ChooseSilverMachine);
-		Host.Prefabs["GoldMachineChoose"] = typeof(ChooseGoldMachine);
 		Host.Prefabs["YanhuaPanel"] = typeof(Yanhua);
 		Host.Prefabs["GetCoinDialog"] = typeof(GetCoinInnerDialog);
+		// the big-reward detail's pictures: the prize (0) and the eight toys (1..8), set in its prefab
+		Host.PrefabParts["BigRewardMachineDetail"] = delegate(GameObject go) {
+			go.GetComponent<BigRewardMachineDetail>().mGOTxtrIcon = Children(go, "mGOTxtrIcon", 9);
+		};
 		// the machine rows' toy grids: five toys a line (an inspector value; 0 divides by zero)
-		foreach (string row in new string[] { "SilverUserLevelListItem", "GoldUserLevelListItem" }) {
-			((GameObject)Resources.Load("Prefab/NewUI/" + row)).GetComponent<UserLevelListItem>().mAutoSizeBG.mMaxPreLine = 5;
-		}
+		Host.PrefabParts["SilverUserLevelListItem"] = Host.PrefabParts["GoldUserLevelListItem"] = delegate(GameObject go) {
+			go.GetComponent<UserLevelListItem>().mAutoSizeBG.mMaxPreLine = 5;
+		};
 		// the PK scene
 		Host.Scenes["CatcherPK"] = delegate {
 			Machine(typeof(PKCatcher), delegate(Catcher c) {
@@ -70,6 +76,23 @@ public static class Scenes
 		Host.Prefabs["FindPK"] = typeof(FindPk);
 		Host.Prefabs["FindPkResultItem"] = typeof(FindPKResultItem);
 		Host.Prefabs["FindPKResultItemNoIcon"] = typeof(FindPKResultItem);
+		Host.PrefabParts["PKList"] = delegate(GameObject go) {
+			go.GetComponent<PKList>().mGOPanelList.name = "list";   // the fight list's grid (PKItemMainUI finds it by name)
+		};
+		Host.PrefabParts["PKItem"] = delegate(GameObject go) {
+			// a fight's labels lie on their button and panel
+			PKItemMainUI item = go.GetComponent<PKItemMainUI>();
+			item.mGOBtnLabel.transform.parent = item.mGOBtn.transform;
+			item.mGODelBtnLabel.transform.parent = item.mGODelBtn.transform;
+			item.mGOLblTime.transform.parent = item.mGOTimePanel.transform;
+		};
+		Host.PrefabParts["PK2"] = delegate(GameObject go) {
+			// the opponent's side: shown once there is one
+			PK2 pk = go.GetComponent<PK2>();
+			foreach (GameObject part in new GameObject[] { pk.mGORightNickname, pk.mGORightWin, pk.mGORightLose, pk.mGOTxtrRightIcon, pk.rightFigure, pk.mGOSprtRightReady }) {
+				part.transform.parent = pk.mPanelRight.transform;
+			}
+		};
 		// the toast: its root carries no script, its first child carries Toast (Toast.showToast reads child 0)
 		Host.Prefabs["Toast"] = null;
 		Host.PrefabParts["Toast"] = delegate(GameObject go) { go.transform.GetChild(0).gameObject.AddComponent<Toast>(); };
@@ -84,10 +107,19 @@ public static class Scenes
 		Host.Prefabs["AlertDialogFirework"] = typeof(AlertDialog2);
 		Host.Prefabs["FavoritesDialog"] = typeof(AlertDialog2);
 		Host.Prefabs["ShowOffItemNew"] = typeof(ShowOffItem);
+		Host.Prefabs["LevelUpDialog"] = typeof(LevelUpAwardDialog);
 		Host.PrefabParts["AwardCenterItem2"] = delegate(GameObject go) {
 			for (int i = 0; i < 12; i++) {
 				go.transform.FindChild("award" + i).gameObject.AddComponent<AwardGoodButton>();
 			}
+		};
+		Host.PrefabParts["ExchangeDialogItem"] = delegate(GameObject go) { go.transform.FindChild("sprite").gameObject.AddComponent<ExchangeButton>(); };
+		// set in code only, for the ones inside a machine (a prefab can't hold the scene's machine)
+		Host.PrefabParts["MyToyStorage"] = delegate(GameObject go) { go.GetComponent<MyToyStorage>().mGOLevelCatcherObj = null; };
+		Host.PrefabParts["FeedbackByGold"] = delegate(GameObject go) {
+			FeedbackByGold f = go.GetComponent<FeedbackByGold>();
+			f.closeObj = null;
+			f.toastCamera = null;
 		};
 		// the store and payment
 		Host.Prefabs["GameStore"] = typeof(GameStore2);
@@ -95,6 +127,11 @@ public static class Scenes
 		Host.PrefabParts["GameStoreItem"] = delegate(GameObject go) {
 			go.transform.FindChild("button").gameObject.AddComponent<GameStoreButton>().target = go;   // its click goes to the item
 		};
+		Host.Prefabs["AppstoreAlert"] = typeof(AppStoreAlert2);
+		Host.Prefabs["VipZhongshenDialog"] = typeof(VipDialog);   // the lifetime member's dialog: nothing more to buy, only close
+		Host.Prefabs["ShelfGrid"] = null;   // an empty root: its users add ShelfGrid themselves
+		Host.Prefabs["AccountInfo"] = typeof(AccountInfoSetup);
+		Host.Prefabs["CapsuleGuizeDialog"] = typeof(AlertDialog2);
 		// main page, settings, help: the arrays their inspectors held
 		Host.PrefabParts["MainPage"] = delegate(GameObject go) {
 			MainPage2 m = go.GetComponent<MainPage2>();
@@ -105,12 +142,33 @@ public static class Scenes
 			s.mGOPanel = Children(go, "mGOPanel", 3);     // settings, info, about
 			s.mGOSprt1 = Children(go, "mGOSprt1", 3);     // tab buttons
 			s.mGOSprt2 = Children(go, "mGOSprt2", 6);     // two sprites a selected tab
+			Checkbox(s.musicObj, go, "setMusic");
+			Checkbox(s.soundObj, go, "setSound");
+		};
+		Host.PrefabParts["SystemSetting"] = delegate(GameObject go) {
+			SystemSetting s = go.GetComponent<SystemSetting>();
+			Checkbox(s.musicObj, go, "setMusic");
+			Checkbox(s.soundObj, go, "setSound");
+		};
+		Host.PrefabParts["AccountInfo"] = delegate(GameObject go) {
+			AccountInfoSetup s = go.GetComponent<AccountInfoSetup>();
+			Checkbox(s.mGOCheckBoxBoy, go, "changeGenderBoy").startsChecked = false;   // the player's gender checks one when shown
+			Checkbox(s.mGOCheckBoxGirl, go, "changeGenderGirl").startsChecked = false;
 		};
 		Host.PrefabParts["Help"] = delegate(GameObject go) {
 			Help h = go.GetComponent<Help>();
 			h.mGOBtns = Children(go, "mGOBtns", 3);
 			h.mGOSprts = Children(go, "mGOSprts", 3);
 		};
+	}
+
+	// a checkbox that tells the script when it changes
+	static UICheckbox Checkbox(GameObject box, GameObject receiver, string function)
+	{
+		UICheckbox c = box.GetComponent<UICheckbox>();
+		c.eventReceiver = receiver;
+		c.functionName = function;
+		return c;
 	}
 
 	static GameObject[] Children(GameObject go, string name, int n)
@@ -187,6 +245,8 @@ public static class Scenes
 		if (lc != null) {
 			// the balance bar's refill countdown (its own label: Catcher.mGOLblCountdown is the big-reward countdown)
 			manager.GetComponent<UpdateCountDown>().mGOLblCountdown = manager.transform.FindChild("mGOLblSilverCountdown").gameObject;
+			// the refill's progress beside the coin count
+			lc.coinCountProgress.AddComponent<AddSilverTimecounter>();
 			// the claws by VIP (ChangeCatcher), the rope between carriage and claw
 			lc.mChangeCatcher.mGOCatcher = claws;
 			Wire(ref lc.mChangeCatcher.mGORepo, rope.gameObject);

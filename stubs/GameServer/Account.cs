@@ -34,6 +34,7 @@ namespace GameServer
 		public DateTime AwardDay;          // the day the login award was last taken
 		public string SmsPhone, SmsCode;   // the phone being bound by SMS and the code sent to it
 		public long LastSilverBack;
+		public long ReturnSilverDate;      // Account.returnSilverDate: the gold coins' refill counts from here (Api.Refill)
 		public DateTime CapsuleDay;
 		public Dictionary<int, int> CapsuleUsed = new Dictionary<int, int>();   // capsule id → free draws used on CapsuleDay
 		public List<UserLevelRec> UserLevels = new List<UserLevelRec>();
@@ -102,7 +103,7 @@ namespace GameServer
 		{
 			SilverBackSeed sb = state.Seed.SilverBack;
 			return JObject.FromObject(new { userId = Id, status = 1, balance0 = Balance0, balance1 = Balance1,
-				returnSilverDate = LastSilverBack == 0 ? (long?)null : LastSilverBack, returnSilverTimeInterval = sb.Interval,
+				returnSilverDate = ReturnSilverDate, returnSilverTimeInterval = sb.Interval,
 				silverReturnNum = sb.ReturnNum, maxReturnNum = sb.MaxReturnNum, version = UpdateDate, updateDate = UpdateDate,
 				createDate = RegisterDate }, Api.Json);
 		}

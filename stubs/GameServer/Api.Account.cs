@@ -10,7 +10,23 @@ namespace GameServer
 		[Route("account/getAccount")]
 		object GetAccount(Request r)
 		{
+			Refill(r.User, r.State.Seed.SilverBack);
 			return Ok(r.User.AccountInfo(r.State));
+		}
+
+		/// <summary>
+		/// The gold coins' refill (UpdateCountDown counts it on the client): below maxReturnNum, returnNum every interval
+		/// from ReturnSilverDate, up to maxReturnNum; at the top the count starts again from now.
+		/// </summary>
+		public static void Refill(Account a, SilverBackSeed sb)
+		{
+			long now = State.Now();
+			if (a.Balance1 >= sb.MaxReturnNum || a.ReturnSilverDate == 0) {
+				a.ReturnSilverDate = now;
+			}
+			for (; a.Balance1 < sb.MaxReturnNum && now - a.ReturnSilverDate >= sb.Interval; a.ReturnSilverDate += sb.Interval) {
+				a.Balance1 = System.Math.Min(sb.MaxReturnNum, a.Balance1 + sb.ReturnNum);
+			}
 		}
 
 		[Route("account/canGetSilverBack")]

@@ -5,7 +5,7 @@ namespace GameServer
 {
 	public partial class Api
 	{
-		[Route("feed/getGlobalExchangeFeed")]
+		[Route("feed/getGlobalExchangeFeed", Public = true)]   // the marquee runs on the sign-in page too
 		object GetGlobalExchangeFeed(Request r)
 		{
 			return Ok(r.State.ExchangeFeed.AsEnumerable().Reverse().Take(20).ToList());

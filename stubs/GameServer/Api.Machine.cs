@@ -108,6 +108,7 @@ namespace GameServer
 			if (closed != null) {
 				return closed;
 			}
+			Refill(a, r.State.Seed.SilverBack);
 			long cost = Cfg(a.Round.Level, "catchCost", 1) + ClawCost(r.State, r.Int("catcherLevel"));
 			if (a.Balance1 < cost) {
 				return Fail(20, "钱币不够了");

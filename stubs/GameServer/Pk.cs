@@ -12,7 +12,7 @@ namespace GameServer
 	public partial class Server
 	{
 		/// <summary>How long a match waits past the room's time for the players' RequestEndPK (they load the PK scene first) before the server ends it.</summary>
-		const long PkGrace = 5000;
+		const long PkGrace = 10000;
 
 		TcpListener mPkListener;
 		readonly object mPkLock = new object();

@@ -72,6 +72,9 @@ namespace UnityEngine
 					GameObject go = Target(a[1]);
 					if (go == null) return;
 					bool got = a[3] == null ? Messages.Deliver(go, a[2], null, false) : Messages.Deliver(go, a[2], a[3], true);
+					string[] xy = a[3] != null ? a[3].Split(',') : null;
+					if (!got && xy != null && xy.Length == 2)   // a drag's delta "x,y" (NGUI's OnDrag(Vector2))
+						got = Messages.Deliver(go, a[2], new Vector2(float.Parse(xy[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(xy[1], System.Globalization.CultureInfo.InvariantCulture)), true);
 					Print("sent " + a[2] + (a[3] == null ? "" : "(" + a[3] + ")") + " to " + PathOf(go) + (got ? "" : " (no receiver)"));
 					break;
 				}

@@ -44,6 +44,18 @@ namespace UnityEngine
 			}
 		}
 
+		// the phone's contacts (setting "contacts": [{name, phone}]) as the contacts database answers them: people to invite by SMS
+		static string Contacts(int index, int count)
+		{
+			var list = new List<Dictionary<string, object>>();
+			JsonElement contacts;
+			if (Settings.TryGetValue("contacts", out contacts))
+				foreach (JsonElement c in contacts.EnumerateArray())
+					list.Add(new Dictionary<string, object> { ["id"] = -1, ["bindType"] = 12, ["bindId"] = c.GetProperty("phone").GetString(),
+						["name"] = c.GetProperty("name").GetString(), ["status"] = -3 });
+			return JsonSerializer.Serialize(list.GetRange(Math.Min(index, list.Count), Math.Max(0, Math.Min(count, list.Count - index))));
+		}
+
 		internal static object Call(string method, object[] args)
 		{
 			switch (method)
@@ -85,7 +97,7 @@ namespace UnityEngine
 					Host.Post(() => UnitySendMessage((string)args[0], (string)args[1], ""));
 					return null;
 				case "getContactsByIndex":
-					Host.Post(() => UnitySendMessage((string)args[0], (string)args[1], "[]"));
+					Host.Post(() => UnitySendMessage((string)args[0], (string)args[1], Contacts(System.Convert.ToInt32(args[2]), System.Convert.ToInt32(args[3]))));
 					return true;
 				case "exit": Host.Print("[device] exit"); Host.Quit(); return null;
 				default:
@@ -133,7 +145,7 @@ namespace UnityEngine
 			Host.Post(() =>
 			{
 				UnitySendMessage("ShowOff", "pictureCallback", name);
-				UnitySendMessage("ShowOff", "getIconUrlCallback", new Uri(path).AbsoluteUri);
+				UnitySendMessage("ShowOff", "getIconUrlCallback", path);   // the picture where the game's ImageCache reads local files
 			});
 		}
 

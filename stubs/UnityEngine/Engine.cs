@@ -91,8 +91,9 @@ namespace UnityEngine
 		public bool loop { get; set; }
 		public bool mute { get; set; }
 		public bool playOnAwake { get; set; } = true;
-		public void Play() { }
-		public void Stop() { }
+		internal bool playing;   // what the console's dump shows
+		public void Play() { playing = clip != null; }
+		public void Stop() { playing = false; }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 	}
 

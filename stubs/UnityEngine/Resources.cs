@@ -32,6 +32,7 @@ namespace UnityEngine
 		// what an untyped Load finds there: the asset folders of the game's Resources, else a prefab
 		static Type AssetType(string path)
 		{
+			if (Host.Prefabs.ContainsKey(path.Substring(path.LastIndexOf('/') + 1))) return typeof(GameObject);   // a prefab the start names, wherever it lies
 			if (path.StartsWith("Audio/")) return typeof(AudioClip);
 			if (path.StartsWith("Textures/")) return typeof(Texture2D);
 			if (path.StartsWith("Skins/")) return typeof(GUISkin);

@@ -40,7 +40,7 @@ namespace UnityEngine
 			Host.pendingLevel = name;
 			return Host.pendingLevelOp = new AsyncOperation();
 		}
-		public static void Quit() { Host.Quit(); }
+		public static void Quit() { Host.Print("[application] quit"); Host.Quit(); }
 		public static void OpenURL(string url) { Host.Print("[open url] " + url); }
 	}
 

@@ -39,6 +39,7 @@ namespace UnityEngine
 				sb.Append(c.GetType().Name.EndsWith("Input") ? " input=\"" : " text=\"").Append(v).Append('"');
 			if (TryGet(c, "spriteName", out v) && v is string && (string)v != "") sb.Append(" sprite=").Append(v);
 			if (TryGet(c, "isChecked", out v) && v is bool) sb.Append(" checked=").Append((bool)v ? "true" : "false");
+			if (c is AudioSource && ((AudioSource)c).playing) sb.Append(" playing=").Append(((AudioSource)c).clip.name);
 			if (TryGet(c, "mainTexture", out v) && v is Texture && (Texture)v)
 				sb.Append(" texture=").Append(((Texture)v).name).Append('(').Append(((Texture)v).width).Append('x').Append(((Texture)v).height).Append(')');
 		}

@@ -1,11 +1,22 @@
-// Issue 2: the program starts and a player logs in.
+// Issue 2: the program starts and a player logs in: the Start button (newer UI), the phone login and the auto login
+// (older UI), the 91 and Xiaomi sign-in callbacks, no server, and the place sent with the login.
 using System;
+using System.Collections.Concurrent;
+using System.IO;
 using System.Linq;
+using System.Net;
+using System.Text;
+using System.Text.Json;
+using System.Text.Json.Nodes;
+using System.Threading.Tasks;
 using GameServer;
+using ServerAccount = GameServer.Account;
 using Xunit;
+using static MainPageTests;
 
 public class LoginTests : IDisposable
 {
+	const string Imei = "860000000000001";   // the default device's IMEI: its device id
 	readonly Server server = new Server();
 
 	public LoginTests()
@@ -18,6 +29,49 @@ public class LoginTests : IDisposable
 		server.Stop();
 	}
 
+	/// <summary>The default device settings file with some settings changed (name, value, name, value...).</summary>
+	internal static string Device(params object[] changes)
+	{
+		JsonNode d = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "device.json")));
+		for (int i = 0; i < changes.Length; i += 2) {
+			d[(string)changes[i]] = JsonValue.Create(changes[i + 1]);
+		}
+		string path = Path.Combine(Directory.CreateTempSubdirectory("clawgame-device-").FullName, "device.json");
+		File.WriteAllText(path, d.ToJsonString());
+		return path;
+	}
+
+	/// <summary>A PlayerPrefs value the program saved in its data folder, or null.</summary>
+	internal static string Pref(Player p, string key)
+	{
+		string file = Path.Combine(p.DataPath, "playerprefs.json");
+		JsonElement v;
+		if (!File.Exists(file) || !JsonDocument.Parse(File.ReadAllText(file)).RootElement.TryGetProperty(key, out v)) {
+			return null;
+		}
+		return v.ValueKind == JsonValueKind.String ? v.GetString() : v.ToString();
+	}
+
+	T Read<T>(Func<T> f)
+	{
+		lock (server.State) {
+			return f();
+		}
+	}
+
+	/// <summary>The older UI's phone login dialog: the phone and the password typed, the login button.</summary>
+	static void PhoneLogin(Player p, string phone, string password)
+	{
+		p.Do("send LoginCamera showPhoneLogin");
+		p.Do("wait 0.2");
+		p.Do("type mGOIptPhone " + phone);
+		if (password != null) {
+			p.Do("type mGOIptPasswd " + password);
+		}
+		p.Do("send PhoneLogin(Clone) doLoginWithPhone");
+		p.Do("wait 1");
+	}
+
 	[Fact]
 	public void StartShowsTheStartPage()
 	{
@@ -27,13 +81,189 @@ public class LoginTests : IDisposable
 	}
 
 	[Fact]
-	public void StartButtonSignsInTheDeviceAccount()
+	public void StartButtonSignsInTheDeviceAccountAndTheNextStartSignsInTheSameOne()
+	{
+		ServerAccount a = Read(() => server.State.NewAccount(15, "device-account-1", null));
+		lock (server.State) {
+			a.Balance1 = 345;
+			a.ExpLevel = 2;
+			a.Exp = 150;
+		}
+		string data;
+		using (Player p = new Player(server)) {
+			data = p.DataPath;
+			p.Do("send StartPage onBtnStart");
+			p.Do("wait 1.5");
+			string d = p.Do("dump");
+			Assert.True(Shows(d, "StartPageGuide2(Clone)"));
+			Assert.True(Shows(d, "mGOPanel1"));
+			p.Do("send StartPageGuide2(Clone) startPage1");
+			p.Do("wait 0.2");
+			Assert.True(Shows(p.Do("dump"), "mGOPanel2"));
+			p.Do("send StartPageGuide2(Clone) startPageGuide2");
+			p.Do("wait 0.2");
+			Assert.False(Shows(p.Do("dump"), "StartPageGuide2(Clone)"));
+
+			p.Do("send StartPage onBtnStart");
+			p.Do("wait 0.5");
+			d = p.Do("dump");
+			Assert.True(Shows(d, "MainPage(Clone)"));
+			Assert.Equal("345", Text(d, "mGOLblJinbiCount"));
+			Assert.Equal("3", Text(d, "mGOLblLevelCount"));
+			Assert.Equal("150/300", Text(d, "mGOLblExpCount"));
+		}
+		// again, with the same data folder: the guide was seen, the Start button leads to the main page of the same account
+		using (Player p = new Player(server, "Main2", data)) {
+			p.Do("send StartPage onBtnStart");
+			p.Do("wait 1.5");
+			string d = p.Do("dump");
+			Assert.False(Shows(d, "StartPageGuide2(Clone)"));
+			Assert.Equal("345", Text(d, "mGOLblJinbiCount"));
+		}
+		Assert.Equal(1, Read(() => server.State.Accounts.Count));
+	}
+
+	[Fact]
+	public void PhoneLoginOpensTheMachinesAndTheNextStartLogsInWithTheSavedCookie()
+	{
+		string data;
+		using (Player p = new Player(server, "ScenesMain")) {
+			data = p.DataPath;
+			Assert.True(Shows(p.Do("dump"), "LoginCamera"));
+			PhoneLogin(p, "13900000002", "secret1");
+			string d = p.Do("dump");
+			Assert.True(Shows(d, "MainChoose(Clone)"));
+			Assert.Equal("100", Text(d, "mGOLblAccountSilver"));
+		}
+		ServerAccount a = Read(() => server.State.FindPhone("13900000002"));
+		Assert.Equal(Api.Md5("secret1"), a.Password);
+
+		using (Player p = new Player(server, "ScenesMain", data)) {
+			p.Do("wait 1");
+			string d = p.Do("dump");
+			Assert.True(Shows(d, "MainChoose(Clone)"));
+			Assert.Equal(a.Nickname, Text(d, "mGOLblNickname"));
+			Assert.Same(a, Read(() => server.State.UserOf(Pref(p, "Cookie"))));
+		}
+		Assert.Equal(1, Read(() => server.State.Accounts.Count));
+	}
+
+	[Fact]
+	public void PhoneLoginSendsNothingWithAnEmptyFieldAndStaysWithTheServersMessageOnAWrongPassword()
+	{
+		ServerAccount a = Read(() => server.State.NewAccount(12, "13900000003", null));
+		lock (server.State) {
+			a.Phone = "13900000003";
+			a.Password = Api.Md5("secret1");
+		}
+		using (Player p = new Player(server, "ScenesMain")) {
+			PhoneLogin(p, "13900000003", null);
+			Assert.True(Shows(p.Do("dump"), "PhoneLogin(Clone)"));
+			Assert.Equal(0L, Read(() => a.LastLoginDate));
+
+			p.Do("type mGOIptPasswd wrong");
+			p.Do("send PhoneLogin(Clone) doLoginWithPhone");
+			p.Do("wait 1");
+			string d = p.Do("dump");
+			Assert.Equal("密码不对哦~", Text(d, "mGOLblToast"));
+			Assert.True(Shows(d, "LoginCamera"));
+			Assert.False(Shows(d, "MainChoose(Clone)"));
+			Assert.Contains("mGOIptPhone [UIInput] input=\"13900000003\"", d);   // the dialog again, the phone kept
+			Assert.Null(Pref(p, "Cookie"));
+		}
+		Assert.Equal(0L, Read(() => a.LastLoginDate));
+	}
+
+	[Fact]
+	public void NinetyOneAndXiaomiSignInCallbacksLogIn()
+	{
+		using (Player p = new Player(server, "ScenesMain")) {
+			p.Do("send LoginCamera CallbackBaseInfo {\"uin\":\"91000123\",\"nickName\":\"nd91user\",\"checkSum\":\"c\",\"sessionId\":\"s-1\"}");
+			p.Do("wait 1");
+			string d = p.Do("dump");
+			Assert.True(Shows(d, "MainChoose(Clone)"));
+			Assert.Equal("nd91user", Text(d, "mGOLblNickname"));
+		}
+		Assert.Equal("91000123", Read(() => server.State.FindLogin(13, "91000123").Uin91));
+
+		using (Player p = new Player(server)) {
+			p.Do("send StartPage onLoginXiaomi mi-778899");
+			p.Do("wait 1");
+			Assert.True(Shows(p.Do("dump"), "StartPageGuide2(Clone)"));   // signed in: a new user's guide
+		}
+		Assert.NotNull(Read(() => server.State.FindLogin(16, "mi-778899")));
+	}
+
+	[Fact]
+	public void WithNoServerTheStartButtonEndsInTheAlertAfterTheRetries()
+	{
+		using (Player p = new Player("http://127.0.0.1:" + Server.FreePort() + "/")) {
+			p.Do("send StartPage onBtnStart");
+			p.Do("wait 1.5");
+			string d = p.Do("dump");
+			Assert.Equal("连接服务器失败，请稍后重试～", Text(d, "mGOLblContent"));
+			Assert.False(Shows(d, "MainPage(Clone)"));
+		}
+	}
+
+	[Fact]
+	public void ALoginAnswerWithoutTheSessionCookieIsAFailure()
+	{
+		int port = Server.FreePort();
+		ConcurrentQueue<string> asked = new ConcurrentQueue<string>();
+		using (HttpListener l = new HttpListener()) {
+			l.Prefixes.Add("http://127.0.0.1:" + port + "/");
+			l.Start();
+			Task.Run(delegate {
+				byte[] answer = Encoding.UTF8.GetBytes("{\"code\":0,\"msg\":\"ok\",\"data\":{\"ucid\":\"u1\",\"id\":1,\"nickname\":\"n\"}}");
+				while (true) {
+					HttpListenerContext ctx;
+					try {
+						ctx = l.GetContext();
+					} catch (Exception) {
+						return;
+					}
+					asked.Enqueue(ctx.Request.Url.AbsolutePath);
+					ctx.Response.OutputStream.Write(answer, 0, answer.Length);
+					ctx.Response.Close();
+				}
+			});
+			using (Player p = new Player("http://127.0.0.1:" + port + "/")) {
+				p.Do("send StartPage onBtnStart");
+				p.Do("wait 1.5");
+				string d = p.Do("dump");
+				Assert.Equal("连接服务器失败，请稍后重试～", Text(d, "mGOLblContent"));
+				Assert.Null(Pref(p, "Cookie"));
+			}
+		}
+		Assert.Equal(6, asked.Count(a => a == "/api/validate/loginWithBinding"));   // the UC account, then 5 device retries
+	}
+
+	[Fact]
+	public void AnAnswerWithCode4SignsTheDeviceInAgain()
 	{
 		using (Player p = new Player(server)) {
 			p.Do("send StartPage onBtnStart");
-			p.Do("wait 3");
-			Assert.Single(server.State.Accounts);
-			Assert.Contains("StartPageGuide2", p.Do("dump"));
+			p.Do("wait 1.5");
+			lock (server.State) {
+				server.State.Sessions.Clear();   // the server forgot the session
+			}
+			p.Do("send StartPage enterMainPage");
+			p.Do("wait 1");
+			ServerAccount device = Read(() => server.State.FindLogin(14, Imei));
+			Assert.NotNull(device);
+			Assert.Same(device, Read(() => server.State.UserOf(Pref(p, "Cookie"))));
 		}
+	}
+
+	[Fact]
+	public void TheDevicesPlaceIsLookedUpSavedAndSentWithTheLogin()
+	{
+		using (Player p = new Player(server, "Main2", null, Device("latitude", 23.13, "longitude", 113.26))) {
+			p.Do("send StartPage onBtnStart");
+			p.Do("wait 1.5");
+			Assert.Equal("中国,广东省,广州市", Pref(p, "setting_mgr.location"));
+		}
+		Assert.Equal("中国,广东省,广州市", Read(() => server.State.FindLogin(15, "device-account-1").Location));
 	}
 }

@@ -25,11 +25,17 @@ public sealed class Player : IDisposable
 	public readonly string DataPath;
 
 	public Player(GameServer.Server server, string scene = "Main2", string dataPath = null, string device = null)
+		: this(server.BaseUrl, scene, dataPath, device)
+	{
+	}
+
+	/// <summary>A run against the server at that URL (for a server that is not there, or not the stand-in).</summary>
+	public Player(string serverUrl, string scene = "Main2", string dataPath = null, string device = null)
 	{
 		DataPath = dataPath ?? Directory.CreateTempSubdirectory("clawgame-").FullName;
 		Context context = new Context();
 		Assembly start = context.LoadFromAssemblyName(new AssemblyName("start"));
-		start.GetType("Game").GetMethod("Setup").Invoke(null, new object[] { server.BaseUrl, DataPath, device });
+		start.GetType("Game").GetMethod("Setup").Invoke(null, new object[] { serverUrl, DataPath, device });
 		Type host = context.LoadFromAssemblyName(new AssemblyName("UnityEngine")).GetType("UnityEngine.Host");
 		execute = (Func<string, string>)host.GetMethod("Execute").CreateDelegate(typeof(Func<string, string>));
 		host.GetMethod("LoadScene").Invoke(null, new object[] { scene });

@@ -96,7 +96,7 @@ public class Util : MonoBehaviour
 
 	public static long getCurrentTimeInMilliseconds()
 	{
-		return (long)(System.DateTime.Now - DateTime.Parse("1970-1-1 8:00:00")).TotalMilliseconds;
+		return TimeUtil.currentTimeMillis();
 	}
 
 	public static bool IsHd()

@@ -8,7 +8,7 @@ public class AppStoreAlert2 : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		ImageCache.get(gameObject, "http://www.images.example/appstore_alert.png", (Texture2D tt, object tag)=>{
+		ImageCache.get(gameObject, Constants.SERVER_URL + "appstore_alert.png", (Texture2D tt, object tag)=>{
 			if(tt != null){
 				NGUIUtil.setTextureContent(mGOImg, tt);
 			}

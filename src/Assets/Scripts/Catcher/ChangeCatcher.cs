@@ -9,7 +9,7 @@ public class ChangeCatcher : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        mLevel = UserManager.getUserVip();
+        mLevel = System.Array.IndexOf(new int[] { 0, 1, 10, 100 }, UserManager.getUserVip());
         changeCatcher(mLevel);
 	}
 

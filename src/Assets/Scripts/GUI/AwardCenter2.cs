@@ -243,6 +243,7 @@ public class AwardCenter2 : MonoBehaviour
                         AwardExchange2.mAwardToy = rt.data;
                         ScenesManager2.showPanel("Prefab/NewUI2/AwardExchangeNew");
                     }
+                    else { mGoExchange = true; Loading2.dismiss(); }
                 }
             }, msg => { mGoExchange = true; Loading2.dismiss(); }, null));
         }

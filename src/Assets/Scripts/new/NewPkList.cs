@@ -197,6 +197,11 @@ public class NewPkList : ScenesBase {
 		setDirectionBtnAble(true);
 	}
 	
+	public override bool onBtnMyToyClick(GameObject btn) {
+		showContentWithName(ScenesManager.ContentItems.PKList, false);
+		return true;
+	}
+	
 	public override bool setupTopTitle(GameObject btn) {
 		btn.SetActiveRecursively(true);
 		NGUIUtil.setSpriteContent(btn, "pk_title");

@@ -63,6 +63,7 @@ public class PKCatcher : Catcher
 
         SetGameState(GameState.USER_CONTROL);
 
+        if (mPlayRoom != null)
         InitPanel();
         InitControls(true);
         StartCoroutine(EnableClawWithDelay(3.0f));

@@ -112,7 +112,7 @@ public class AwardToyMap2 : MonoBehaviour
 	/// <param name="count">截取结束位置（不含）</param>
 	public static List<Toy> subList(List<Toy> list,int start,int count){
 		List<Toy> toys = new List<Toy>();
-		for (int h = start; h < count; h++) {
+		for (int h = start; h < count && h < list.Count; h++) {
 			toys.Add(list[h]);
 		}
 		return toys;

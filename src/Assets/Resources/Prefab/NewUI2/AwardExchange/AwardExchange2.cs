@@ -347,6 +347,7 @@ public class AwardExchange2 : MonoBehaviour
                                     mPayAward = true;
                                 });
                             }
+                            else { mPayAward = true; Loading2.dismiss(); }
                         }
                     }
                    
@@ -371,6 +372,8 @@ public class AwardExchange2 : MonoBehaviour
     //初始化ui界面
     private void initUi()
     {
+        mExchangeCount = 0;
+        mExchange0 = mExchange1 = mExchange2 = mExchange3 = mExchange4 = mExchange5 = mExchange6 = mExchange7 = false;
         Account account = UserManager.getAccount();
         NGUIUtil.setLblContent(priceLabel, mAwardToy.awardExchangeDiamond + string.Empty); 
         if(name != null && desc != null){

@@ -32,9 +32,10 @@ public class UpdateCountDown : MonoBehaviour
         mAccount = account;
         if (mAccount.balance1 <= (mAccount.maxReturnNum - mAccount.silverReturnNum))
         {
-            if (mArriveTop && !mIsCounting)
+            if (mArriveTop)
             {
                 mIsCounting = true;
+                mArriveTop = false;
                 addSilverBalance();
             }
         }
