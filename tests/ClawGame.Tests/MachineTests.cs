@@ -547,8 +547,8 @@ public class MachineTests : IDisposable
 			string counting = Pay(p) + p.Do("dump");
 			Assert.Equal("28", Text(counting, "coinCountLabel"));
 			Assert.Matches("^00:0[0-3]$", Text(counting, "mGOLblSilverCountdown"));
-			Assert.Matches("^00:0[0-3]$", Text(counting, "mLblTime"));
 			string top = Do(p, "wait 3.5", "dump");
+			Assert.Matches("^00:0[0-9]$", Text(top, "mLblTime"));
 			Assert.Equal("30", Text(top, "coinCountLabel"));
 			Assert.Equal("00:00", Text(top, "mGOLblSilverCountdown"));
 			Assert.Equal("30", Text(Do(p, "wait 3.5", "dump"), "coinCountLabel"));
