@@ -8,7 +8,7 @@ using System.Linq;
 using GameServer;
 using Xunit;
 using static LoginTests;
-using static MainPageTests;
+using static Screen;
 
 public class AssetTests : IDisposable
 {

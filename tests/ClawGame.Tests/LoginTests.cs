@@ -12,7 +12,7 @@ using System.Threading.Tasks;
 using GameServer;
 using ServerAccount = GameServer.Account;
 using Xunit;
-using static MainPageTests;
+using static Screen;
 
 public class LoginTests : IDisposable
 {

@@ -7,6 +7,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using GameServer;
 using ServerAccount = GameServer.Account;
+using static Screen;
 using Xunit;
 
 public class MachineTests : IDisposable
@@ -592,16 +593,6 @@ public class MachineTests : IDisposable
 		}
 	}
 
-	/// <summary>Several console commands; what they printed.</summary>
-	static string Do(Player p, params string[] commands)
-	{
-		StringBuilder sb = new StringBuilder();
-		foreach (string c in commands) {
-			sb.Append(p.Do(c)).Append('\n');
-		}
-		return sb.ToString();
-	}
-
 	/// <summary>From the hub into the machine of a list row: the hub's button, the row's button, the loading scene, the machine ready.</summary>
 	static string Enter(Player p, string hubButton, string row)
 	{
@@ -615,32 +606,6 @@ public class MachineTests : IDisposable
 	}
 
 	// ---- reading the screen
-
-	/// <summary>The object's line and its children's lines in a dump (the first object so named).</summary>
-	static string Block(string dump, string name)
-	{
-		string[] lines = dump.Split('\n');
-		for (int i = 0; i < lines.Length; i++) {
-			Match m = Regex.Match(lines[i], "^( *)" + Regex.Escape(name) + "( \\[|\\r?$)");
-			if (!m.Success) {
-				continue;
-			}
-			int indent = m.Groups[1].Length;
-			StringBuilder sb = new StringBuilder(lines[i]).Append('\n');
-			for (int k = i + 1; k < lines.Length && lines[k].Length - lines[k].TrimStart().Length > indent; k++) {
-				sb.Append(lines[k]).Append('\n');
-			}
-			return sb.ToString();
-		}
-		return "";
-	}
-
-	/// <summary>The text of the first label so named.</summary>
-	static string Text(string dump, string name)
-	{
-		Match m = Regex.Match(dump, "^ *" + Regex.Escape(name) + @" \[[^\]]*\][^\n]* text=""([^""]*)""", RegexOptions.Multiline);
-		return m.Success ? m.Groups[1].Value : null;
-	}
 
 	static string Sprite(string dump, string name)
 	{

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using GameServer;
 using ServerAccount = GameServer.Account;
+using static Screen;
 using Xunit;
 
 public class MainPageTests : IDisposable
@@ -42,19 +43,6 @@ public class MainPageTests : IDisposable
 		p.Do("send StartPage onBtnStart");
 		p.Do("wait 2.5");
 		return p;
-	}
-
-	/// <summary>The text of the first object so named in a dump.</summary>
-	internal static string Text(string dump, string name)
-	{
-		Match m = Regex.Match(dump, "^ *" + Regex.Escape(name) + @" \[[^\]]*\][^\n]* text=""([^""]*)""", RegexOptions.Multiline);
-		return m.Success ? m.Groups[1].Value : null;
-	}
-
-	/// <summary>Whether an object so named is active in a dump.</summary>
-	internal static bool Shows(string dump, string name)
-	{
-		return Regex.IsMatch(dump, "^ *" + Regex.Escape(name) + @"( \[|\r?$)", RegexOptions.Multiline);
 	}
 
 	T Read<T>(Func<T> f)

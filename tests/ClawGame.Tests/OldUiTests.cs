@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Runtime.Loader;
 using System.Text.RegularExpressions;
 using GameServer;
+using static Screen;
 using Xunit;
 using ServerAccount = GameServer.Account;
 
@@ -48,16 +49,6 @@ public class OldUiTests : IDisposable
 		p.Do("send PhoneLogin(Clone) doLoginWithPhone");
 		p.Do("wait 2");
 		return p;
-	}
-
-	static string Text(string dump, string name)
-	{
-		return MainPageTests.Text(dump, name);
-	}
-
-	static bool Shows(string dump, string name)
-	{
-		return MainPageTests.Shows(dump, name);
 	}
 
 	static string Sprite(string dump, string name)

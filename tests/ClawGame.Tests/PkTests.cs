@@ -10,6 +10,7 @@ using System.Text.RegularExpressions;
 using GameServer;
 using Thrift.Protocol;
 using ServerAccount = GameServer.Account;
+using static Screen;
 using Xunit;
 
 public class PkTests : IDisposable
@@ -592,15 +593,6 @@ public class PkTests : IDisposable
 
 	// ---- reading the screen
 
-	static string Do(Player p, params string[] commands)
-	{
-		StringBuilder sb = new StringBuilder();
-		foreach (string c in commands) {
-			sb.Append(p.Do(c)).Append('\n');
-		}
-		return sb.ToString();
-	}
-
 	/// <summary>An object's lines of the dump, with its children.</summary>
 	static string Block(string dump, string name)
 	{
@@ -619,12 +611,6 @@ public class PkTests : IDisposable
 			return sb.ToString();
 		}
 		return "";
-	}
-
-	static string Text(string dump, string name)
-	{
-		Match m = Regex.Match(dump, "^ *" + Regex.Escape(name) + @" \[[^\]]*\][^\n]* text=""([^""]*)""", RegexOptions.Multiline);
-		return m.Success ? m.Groups[1].Value : null;
 	}
 
 	static string Input(string dump, string name)

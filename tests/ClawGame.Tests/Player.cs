@@ -5,6 +5,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Runtime.Loader;
+using System.Text;
+using System.Text.RegularExpressions;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -51,5 +53,51 @@ public sealed class Player : IDisposable
 	public void Dispose()
 	{
 		Do("quit");
+	}
+}
+
+/// <summary>Reading what the console printed: shared by the tests.</summary>
+public static class Screen
+{
+	/// <summary>Several console commands; what they printed.</summary>
+	public static string Do(Player p, params string[] commands)
+	{
+		StringBuilder sb = new StringBuilder();
+		foreach (string c in commands) {
+			sb.Append(p.Do(c)).Append('\n');
+		}
+		return sb.ToString();
+	}
+
+	/// <summary>The object's line and its children's lines in a dump (the first object so named).</summary>
+	public static string Block(string dump, string name)
+	{
+		string[] lines = dump.Split('\n');
+		for (int i = 0; i < lines.Length; i++) {
+			Match m = Regex.Match(lines[i], "^( *)" + Regex.Escape(name) + "( \\[|\\r?$)");
+			if (!m.Success) {
+				continue;
+			}
+			int indent = m.Groups[1].Length;
+			StringBuilder sb = new StringBuilder(lines[i]).Append('\n');
+			for (int k = i + 1; k < lines.Length && lines[k].Length - lines[k].TrimStart().Length > indent; k++) {
+				sb.Append(lines[k]).Append('\n');
+			}
+			return sb.ToString();
+		}
+		return "";
+	}
+
+	/// <summary>The text of the first label so named.</summary>
+	public static string Text(string dump, string name)
+	{
+		Match m = Regex.Match(dump, "^ *" + Regex.Escape(name) + @" \[[^\]]*\][^\n]* text=""([^""]*)""", RegexOptions.Multiline);
+		return m.Success ? m.Groups[1].Value : null;
+	}
+
+	/// <summary>Whether an object so named is active in a dump.</summary>
+	public static bool Shows(string dump, string name)
+	{
+		return Regex.IsMatch(dump, "^ *" + Regex.Escape(name) + @"( \[|\r?$)", RegexOptions.Multiline);
 	}
 }

@@ -9,6 +9,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using GameServer;
 using ServerAccount = GameServer.Account;
+using static Screen;
 using Xunit;
 
 public class StoreTests : IDisposable
@@ -116,40 +117,10 @@ public class StoreTests : IDisposable
 
 	// ---- reading the screen
 
-	/// <summary>The object's line and its children's lines in a dump (the first object so named).</summary>
-	static string Block(string dump, string name)
-	{
-		string[] lines = dump.Split('\n');
-		for (int i = 0; i < lines.Length; i++) {
-			Match m = Regex.Match(lines[i], "^( *)" + Regex.Escape(name) + "( \\[|\\r?$)");
-			if (!m.Success) {
-				continue;
-			}
-			int indent = m.Groups[1].Length;
-			StringBuilder sb = new StringBuilder(lines[i]).Append('\n');
-			for (int k = i + 1; k < lines.Length && lines[k].Length - lines[k].TrimStart().Length > indent; k++) {
-				sb.Append(lines[k]).Append('\n');
-			}
-			return sb.ToString();
-		}
-		return "";
-	}
-
-	static string Text(string dump, string name)
-	{
-		Match m = Regex.Match(dump, "^ *" + Regex.Escape(name) + @" \[[^\]]*\][^\n]* text=""([^""]*)""", RegexOptions.Multiline);
-		return m.Success ? m.Groups[1].Value : null;
-	}
-
 	static string Sprite(string dump, string name)
 	{
 		Match m = Regex.Match(dump, "^ *" + Regex.Escape(name) + @" \[[^\]]*\] sprite=(\S+)", RegexOptions.Multiline);
 		return m.Success ? m.Groups[1].Value : null;
-	}
-
-	static bool Shows(string dump, string name)
-	{
-		return Regex.IsMatch(dump, "^ *" + Regex.Escape(name) + @"( \[|\r?$)", RegexOptions.Multiline);
 	}
 
 	static string[] Toasts(string dump)
