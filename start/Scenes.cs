@@ -59,9 +59,9 @@ public static class Scenes
 				foreach (GameObject go in new GameObject[] { pk.mGOSprtWinOrLose, pk.mGOLblWinContent, pk.mGOSprtIcon }) {
 					go.transform.parent = pk.pkResultPanel.transform;
 				}
-				pk.pkResultPanel.active = false;
+				pk.pkResultPanel.SetActiveRecursively(false);
 				// the caught-toy panel: hidden (PKCatcher.OnGUI draws the controls only then)
-				pk.resultPanel.active = false;
+				pk.resultPanel.SetActiveRecursively(false);
 			});
 		};
 
@@ -227,7 +227,7 @@ public static class Scenes
 				part.AddComponent<BoxCollider>();
 				part.AddComponent<StopCatcher>();
 			}
-			claws[i].active = i == 0;
+			claws[i].SetActiveRecursively(i == 0);
 		}
 		MotionControl mc = motion.GetComponent<MotionControl>();
 		Wire(ref mc.box, chute);
@@ -255,10 +255,10 @@ public static class Scenes
 			// the result panel: hidden until a toy is caught; its anchor goes with it
 			lc.resultPanel.AddComponent<CatcherResult>();
 			lc.resultPanelAnchor.transform.parent = lc.resultPanel.transform;
-			lc.resultPanel.active = false;
+			lc.resultPanel.SetActiveRecursively(false);
 			// the level-up dialog shows its panel, the anchor LevelCatcher watches
 			lc.levelUpPanelAnchor.transform.parent = lc.mLevelUpDialog.mPanelLevelUp.transform;
-			lc.mLevelUpDialog.mPanelLevelUp.active = false;
+			lc.mLevelUpDialog.mPanelLevelUp.SetActiveRecursively(false);
 			// the claw choice with its five costs
 			lc.changeCatcherCosts = new UILabel[5];
 			lc.changeCatcherForces = new UILabel[5];
@@ -266,16 +266,16 @@ public static class Scenes
 				lc.changeCatcherCosts[i] = lc.changeCatcherPanel.transform.FindChild("cost" + i).gameObject.AddComponent<UILabel>();
 				lc.changeCatcherForces[i] = lc.changeCatcherPanel.transform.FindChild("force" + i).gameObject.AddComponent<UILabel>();
 			}
-			lc.changeCatcherPanel.active = false;
+			lc.changeCatcherPanel.SetActiveRecursively(false);
 			// the dialogs: the get-coin dialog goes into toysGrid, the shop into shopGrid, the message into dialogCamera
 			lc.toysGrid.transform.parent = lc.toysPanel.transform;
-			lc.toysPanel.active = false;
+			lc.toysPanel.SetActiveRecursively(false);
 			lc.shopGrid.transform.parent = lc.shopPanel.transform;
-			lc.shopPanel.active = false;
+			lc.shopPanel.SetActiveRecursively(false);
 			foreach (GameObject go in new GameObject[] { lc.dialogPanel, lc.dialogLabel, lc.gotoBtnObj }) {
 				go.transform.parent = lc.dialogCamera.transform;
 			}
-			lc.dialogCamera.active = false;
+			lc.dialogCamera.SetActiveRecursively(false);
 			// the in-machine tutorial for a new player drives the guide panel LevelCatcher shows
 			GameObject guide = Host.Placeholder("GuideSteps", typeof(GuideSteps));
 			Wire(ref guide.GetComponent<GuideSteps>().mGuideUIPanel, lc.guidePanel);

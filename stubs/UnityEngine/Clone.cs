@@ -27,7 +27,7 @@ namespace UnityEngine
 			List<GameObject> sub = Host.Subtree(root);
 			foreach (GameObject g in sub) { g.asset = false; Host.Register(g); }
 			foreach (GameObject g in sub)
-				if (!g.destroyed && g.activeInHierarchy) Host.Activated(g);
+				if (!g.destroyed && g.activeSelf) Host.Activated(g);
 			return (Object)map[original];
 		}
 

@@ -167,12 +167,20 @@ namespace UnityEngine
 		static void Dump()
 		{
 			foreach (GameObject g in Objects())
-				if (g.transform.parent == null && g.activeSelf) DumpTree(g.transform, "");
+				if (g.transform.parent == null) DumpTree(g.transform, "");
 			foreach (string d in GUI.LastFrame()) Print("imgui " + d);
 		}
+		// active objects (Unity 3: each by its own flag); an inactive one only as the way to an active child below it
 		static void DumpTree(Transform t, string indent)
 		{
 			GameObject g = t.gameObject;
+			if (!g.activeSelf)
+			{
+				if (!HasActive(t)) return;
+				Print(indent + g.name + " (inactive)");
+				foreach (Transform c in t.children) if (!c.destroyed) DumpTree(c, indent + "  ");
+				return;
+			}
 			List<string> names = new List<string>();
 			StringBuilder state = new StringBuilder();
 			foreach (Component c in g.components)
@@ -183,7 +191,13 @@ namespace UnityEngine
 			}
 			Print(indent + g.name + (names.Count > 0 ? " [" + string.Join(", ", names) + "]" : "") + state);
 			foreach (Transform c in t.children)
-				if (c.gameObject.activeSelf && !c.destroyed) DumpTree(c, indent + "  ");
+				if (!c.destroyed) DumpTree(c, indent + "  ");
+		}
+		static bool HasActive(Transform t)
+		{
+			foreach (Transform c in t.children)
+				if (!c.destroyed && (c.gameObject.activeSelf || HasActive(c))) return true;
+			return false;
 		}
 
 		public static void RunConsole(TextReader input, TextWriter output)

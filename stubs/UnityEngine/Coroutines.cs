@@ -12,7 +12,7 @@ namespace UnityEngine
 		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null) return null;
-			if (!owner.gameObject.activeInHierarchy)
+			if (!owner.gameObject.activeSelf)
 			{
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
@@ -43,7 +43,7 @@ namespace UnityEngine
 			{
 				if (c.done) continue;
 				if (c.steppedFrame == Time.frameCount) continue;   // yielded during this frame's Update: resumes next frame
-				if (c.owner.destroyed || !c.owner.gameObject.activeInHierarchy) { c.done = true; continue; }
+				if (c.owner.destroyed || !c.owner.gameObject.activeSelf) { c.done = true; continue; }
 				Step(c, true);
 			}
 			running.RemoveAll(c => c.done);

@@ -29,17 +29,9 @@ namespace UnityEngine
 		public int layer { get; set; }
 		public string tag { get; set; } = "Untagged";
 
+		// Unity 3: an object's active flag is its own; a child set active under an inactive parent updates and draws
 		internal bool activeSelf { get { return activeSelfFlag; } }
-		internal bool activeInHierarchy
-		{
-			get
-			{
-				for (Transform t = mTransform; t != null; t = t.parent)
-					if (!t.gameObject.activeSelfFlag) return false;
-				return true;
-			}
-		}
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
+		public bool active { get { return activeSelfFlag; } set { SetActive(value); } }
 		internal void SetActive(bool value)
 		{
 			if (activeSelfFlag == value) return;
@@ -73,9 +65,9 @@ namespace UnityEngine
 		}
 		static Component Find(Transform t, Type type)
 		{
-			if (!t.gameObject.activeInHierarchy) return null;
-			foreach (Component c in t.gameObject.components)
-				if (type.IsInstanceOfType(c) && !c.destroyed) return c;
+			if (t.gameObject.activeSelf)
+				foreach (Component c in t.gameObject.components)
+					if (type.IsInstanceOfType(c) && !c.destroyed) return c;
 			foreach (Transform child in t.children)
 			{
 				Component c = Find(child, type);
@@ -94,9 +86,9 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>() where T : Component { return GetComponentsInChildren<T>(false); }
 		static void Collect(Transform t, Type type, bool includeInactive, List<Component> found)
 		{
-			if (!includeInactive && !t.gameObject.activeInHierarchy) return;
-			foreach (Component c in t.gameObject.components)
-				if (type.IsInstanceOfType(c) && !c.destroyed) found.Add(c);
+			if (includeInactive || t.gameObject.activeSelf)
+				foreach (Component c in t.gameObject.components)
+					if (type.IsInstanceOfType(c) && !c.destroyed) found.Add(c);
 			foreach (Transform child in t.children) Collect(child, type, includeInactive, found);
 		}
 
@@ -120,7 +112,7 @@ namespace UnityEngine
 			string path = name.TrimStart('/');
 			foreach (GameObject go in Host.Objects())
 			{
-				if (!go.activeInHierarchy) continue;
+				if (!go.activeSelf) continue;
 				if (name.IndexOf('/') < 0) { if (go.name == name) return go; }
 				else if (Host.PathMatches(go.transform, path, name.StartsWith("/"))) return go;
 			}
@@ -133,7 +125,7 @@ namespace UnityEngine
 		}
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
-			return Host.Objects().FindAll(go => go.activeInHierarchy && go.tag == tag).ToArray();
+			return Host.Objects().FindAll(go => go.activeSelf && go.tag == tag).ToArray();
 		}
 	}
 }

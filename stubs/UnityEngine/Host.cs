@@ -64,7 +64,7 @@ namespace UnityEngine
 			Component c = Construct(type, go);
 			go.components.Add(c);
 			if (go.placeholder && Placeholders.IsScript(type)) Placeholders.Fill(c);
-			if (!go.asset && !sceneLoading && go.activeInHierarchy) Awaken(c);
+			if (!go.asset && !sceneLoading && go.activeSelf) Awaken(c);
 			return c;
 		}
 
@@ -77,7 +77,7 @@ namespace UnityEngine
 				mb.awoken = true;
 				Messages.Lifecycle(mb, "Awake");
 			}
-			if (!mb.destroyed && mb.enabledFlag && mb.gameObject.activeInHierarchy) Messages.Lifecycle(mb, "OnEnable");
+			if (!mb.destroyed && mb.enabledFlag && mb.gameObject.activeSelf) Messages.Lifecycle(mb, "OnEnable");
 		}
 
 		// objects of the subtree, parents before children
@@ -93,18 +93,18 @@ namespace UnityEngine
 			foreach (Transform c in t.children.ToArray()) AddTree(c, list);
 		}
 
-		// applies a change of active flags or parent, then Awake/OnEnable/OnDisable where activeInHierarchy changed
+		// applies a change of active flags or parent, then Awake/OnEnable/OnDisable where active flag changed
 		internal static void ChangeActivation(GameObject go, Action change)
 		{
 			List<GameObject> sub = Subtree(go);
-			bool[] before = sub.ConvertAll(g => g.activeInHierarchy).ToArray();
+			bool[] before = sub.ConvertAll(g => g.activeSelf).ToArray();
 			change();
 			if (go.asset || sceneLoading) return;
 			for (int i = 0; i < sub.Count; i++)
 			{
 				GameObject g = sub[i];
-				if (g.destroyed || g.activeInHierarchy == before[i]) continue;
-				if (g.activeInHierarchy) Activated(g);
+				if (g.destroyed || g.activeSelf == before[i]) continue;
+				if (g.activeSelf) Activated(g);
 				else
 				{
 					foreach (Component c in g.components.ToArray())
@@ -117,14 +117,14 @@ namespace UnityEngine
 		internal static void Activated(GameObject g)
 		{
 			foreach (Component c in g.components.ToArray())
-				if (!c.destroyed && g.activeInHierarchy) Awaken(c);
+				if (!c.destroyed && g.activeSelf) Awaken(c);
 		}
 
 		internal static void ChangeEnabled(Behaviour b, bool value)
 		{
 			b.enabledFlag = value;
 			MonoBehaviour mb = b as MonoBehaviour;
-			if (mb == null || b.gameObject.asset || !b.gameObject.activeInHierarchy) return;
+			if (mb == null || b.gameObject.asset || !b.gameObject.activeSelf) return;
 			if (!mb.awoken) { if (value) Awaken(mb); return; }
 			Messages.Lifecycle(mb, value ? "OnEnable" : "OnDisable");
 		}
@@ -144,7 +144,7 @@ namespace UnityEngine
 				if (!go.asset)
 				{
 					foreach (GameObject g in sub)
-						if (g.activeInHierarchy)
+						if (g.activeSelf)
 							foreach (Component c in g.components.ToArray())
 								if (c is MonoBehaviour && ((MonoBehaviour)c).awoken && ((Behaviour)c).enabledFlag)
 									Messages.Lifecycle(c, "OnDisable");
@@ -169,7 +169,7 @@ namespace UnityEngine
 				MonoBehaviour mb = comp as MonoBehaviour;
 				if (mb != null && mb.awoken)
 				{
-					if (mb.enabledFlag && mb.gameObject.activeInHierarchy) Messages.Lifecycle(mb, "OnDisable");
+					if (mb.enabledFlag && mb.gameObject.activeSelf) Messages.Lifecycle(mb, "OnDisable");
 					Messages.Lifecycle(mb, "OnDestroy");
 					Coroutines.Stop(mb, c => true);
 				}
@@ -225,17 +225,22 @@ namespace UnityEngine
 			EndOfFrame();
 		}
 
+		// Start, also of the components that a Start adds, before their first Update
 		static void StartPending()
 		{
-			foreach (GameObject g in Objects())
-				foreach (Component c in g.components.ToArray())
-				{
-					MonoBehaviour mb = c as MonoBehaviour;
-					if (mb == null || mb.started || !mb.awoken || !mb.enabledFlag || mb.destroyed || !g.activeInHierarchy) continue;
-					mb.started = true;
-					object r = Messages.Lifecycle(mb, "Start");
-					if (r is System.Collections.IEnumerator) mb.StartCoroutine((System.Collections.IEnumerator)r);
-				}
+			for (bool again = true; again; )
+			{
+				again = false;
+				foreach (GameObject g in Objects())
+					foreach (Component c in g.components.ToArray())
+					{
+						MonoBehaviour mb = c as MonoBehaviour;
+						if (mb == null || mb.started || !mb.awoken || !mb.enabledFlag || mb.destroyed || !g.activeSelf) continue;
+						mb.started = again = true;
+						object r = Messages.Lifecycle(mb, "Start");
+						if (r is System.Collections.IEnumerator) mb.StartCoroutine((System.Collections.IEnumerator)r);
+					}
+			}
 		}
 
 		static void Broadcast(string message)
@@ -244,7 +249,7 @@ namespace UnityEngine
 				foreach (Component c in g.components.ToArray())
 				{
 					MonoBehaviour mb = c as MonoBehaviour;
-					if (mb == null || !mb.started || !mb.enabledFlag || mb.destroyed || !g.activeInHierarchy) continue;
+					if (mb == null || !mb.started || !mb.enabledFlag || mb.destroyed || !g.activeSelf) continue;
 					if (Messages.Has(mb.GetType(), message)) Messages.Lifecycle(mb, message);
 				}
 		}
@@ -281,7 +286,7 @@ namespace UnityEngine
 			try { build(); }
 			finally { sceneLoading = false; }
 			foreach (GameObject g in objects.GetRange(first, objects.Count - first))
-				if (!g.destroyed && g.activeInHierarchy) Activated(g);
+				if (!g.destroyed && g.activeSelf) Activated(g);
 		}
 
 		// runs frames for that long, 30 a second at real time

@@ -73,7 +73,7 @@ namespace UnityEngine
 		internal static bool Deliver(GameObject go, string name, object value, bool hasValue)
 		{
 			bool received = false;
-			if (go.destroyed || !go.activeInHierarchy) return false;
+			if (go.destroyed || !go.activeSelf) return false;
 			foreach (Component c in go.components.ToArray())
 			{
 				if (!(c is MonoBehaviour) || c.destroyed) continue;

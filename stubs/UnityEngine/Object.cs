@@ -37,7 +37,7 @@ namespace UnityEngine
 			List<Object> found = new List<Object>();
 			foreach (GameObject go in Host.Objects())
 			{
-				if (!go.activeInHierarchy) continue;
+				if (!go.activeSelf) continue;
 				if (type.IsAssignableFrom(typeof(GameObject))) found.Add(go);
 				foreach (Component c in go.components)
 					if (type.IsInstanceOfType(c)) found.Add(c);

@@ -93,7 +93,7 @@ namespace UnityEngine
 			List<Rigidbody> bodies = new List<Rigidbody>();
 			List<Bounds> bounds = new List<Bounds>();
 			foreach (GameObject go in Host.Objects())
-				if (go.activeInHierarchy)
+				if (go.activeSelf)
 					foreach (Component c in go.components)
 						if (c is Collider && ((Collider)c).enabled && !c.destroyed)
 						{

@@ -35,6 +35,7 @@ namespace UnityEngine
 			if (t == null)
 			{
 				GameObject go = Host.NewObject(name, parent.gameObject.asset, true);
+				go.activeSelfFlag = parent.gameObject.activeSelf;   // a hidden panel was hidden with its content
 				go.layer = parent.gameObject.layer;
 				go.transform.SetParentRaw(parent);
 				t = go.transform;
