@@ -28,6 +28,7 @@ public class SecondGuide : ScenesBase
 	private void thirdGuide(){
 		if(UserManager.isNewGuide()){
 			GameObject newLevelList = Instantiate(Resources.Load("Prefab/NewUI/NewGuide/ThirdGuide")) as GameObject;
+			newLevelList.GetComponent<ThirdGuide>().mUserLevel = LevelManager.getUserLevel(Constants.LevelType.GOLD, 0);   // the gold list's first machine
 			ScenesManager.switchDialogItem(newLevelList);
 		}
 	}

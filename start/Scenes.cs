@@ -22,6 +22,8 @@ public static class Scenes
 			// the exchange marquee on its panel, with the two labels it slides
 			Paomadeng marquee = main.GetComponent<ScenesMain>().mGOPanelPaomadeng.AddComponent<Paomadeng>();
 			marquee.mGOLbl = Children(marquee.gameObject, "mGOLbl", 2);
+			// the pages' panel under NGUI's camera and anchor (PKList climbs four parents from a page to ScenesMain)
+			main.GetComponent<ScenesMain>().mGOPanelContent.transform.parent = main.transform.FindChild("Camera/Anchor");
 			Host.Placeholder("main_top");
 			Host.Placeholder("LocationUtil", typeof(LocationUtil));
 			Host.Placeholder("TimeCounter", typeof(TimeCounter));
@@ -271,6 +273,8 @@ public static class Scenes
 			lc.toysGrid.transform.parent = lc.toysPanel.transform;
 			lc.toysPanel.SetActiveRecursively(false);
 			lc.shopGrid.transform.parent = lc.shopPanel.transform;
+			lc.shopGrid.AddComponent<InStoreGold>();   // the shop's shelf (OpenShop), paying as the store does
+			lc.shopGrid.AddComponent<StorePayment>();
 			lc.shopPanel.SetActiveRecursively(false);
 			foreach (GameObject go in new GameObject[] { lc.dialogPanel, lc.dialogLabel, lc.gotoBtnObj }) {
 				go.transform.parent = lc.dialogCamera.transform;

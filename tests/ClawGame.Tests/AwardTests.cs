@@ -157,7 +157,8 @@ public class AwardTests : IDisposable
 	public void LeftAndRightSwitchBetweenEndedRunningAndComingCycles()
 	{
 		lock (server.State) {
-			server.State.Seed.AwardCycles.Add(new AwardCycleSeed { Id = 3, Num = "3", StartDays = 13, EndDays = 27, Awards = new List<int> { 3 } });
+			// first in the server's list: the running cycle is not second (the centre opens on it all the same)
+			server.State.Seed.AwardCycles.Insert(0, new AwardCycleSeed { Id = 3, Num = "3", StartDays = 13, EndDays = 27, Awards = new List<int> { 3 } });
 		}
 		using (Player p = NewUi()) {
 			p.Do("send MainPage(Clone) toAwaydCenter");
@@ -624,6 +625,12 @@ public class AwardTests : IDisposable
 			string s = p.Do("dump");
 			Assert.True(Shows(s, "label4", "text=\"0\""));
 			Assert.DoesNotContain("label5 [", s);
+			// one page: the right arrow stays on it and shows the end
+			p.Do("send AwardToyMap(Clone) toRight");
+			p.Do("wait 0.7");
+			s = p.Do("dump");
+			Assert.True(Shows(s, "label4", "text=\"0\""));
+			Assert.True(Shows(s, "mGORightButton", "sprite=jiantouzuoyou-04"));
 		}
 	}
 
@@ -1101,6 +1108,7 @@ public class AwardTests : IDisposable
 			p.Do("wait 0.3");
 			Assert.Contains("text=\"你还没设定过目标奖品哦～\"", p.Do("dump"));
 		}
+		GiveToys(0, 0, 3, 2);   // the last slot's toy complete, the first's not: no exchange
 		using (Player p = NewUi()) {
 			p.Do("send MainPage(Clone) toAwaydCenter");
 			p.Do("wait 0.5");
@@ -1118,6 +1126,7 @@ public class AwardTests : IDisposable
 			Assert.Contains("AwardExchangeInner [AwardExchangeInner", s);
 			Assert.True(Shows(s, "name", "text=\"毛绒熊公仔\""));
 			Assert.True(Shows(s, "toyLabel0", "text=\"[FF0000]1[-]/2\""));
+			Assert.True(Shows(s, "toyLabel3", "text=\"2/2\""));
 			Assert.True(Shows(s, "exchangeButton", "sprite=reward2"));
 			p.Do("send AwardExchangeInner back");
 			p.Do("wait 0.3");

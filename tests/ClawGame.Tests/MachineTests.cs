@@ -177,7 +177,7 @@ public class MachineTests : IDisposable
 			string machine = Do(p, "send MachineInfo(Clone) doClose", "wait 0.5", "send item_0 BtnClicked", "wait 4.5", "dump");
 			Assert.Contains("Manager [LevelCatcher", machine);
 			Assert.Equal("毛绒熊奖品机", Read(() => Account().Round.Level.Name));
-			Assert.Equal(new[] { "yellow_btn_5g-hd", "shua5_1-hd" }, Buttons(machine));
+			Assert.Equal(new[] { "yellow_btn_1g-hd", "shua5_1-hd" }, Buttons(machine));
 		}
 	}
 
@@ -263,7 +263,7 @@ public class MachineTests : IDisposable
 			Assert.Contains("Manager [LevelCatcher", machine);
 			Assert.Equal("大奖机", Read(() => Account().Round.Level.Name));
 			Assert.Matches("^14[34]:[0-5]\\d:[0-5]\\d$", Text(machine, "mGOLblCountdown"));
-			Assert.Equal(new[] { "yellow_btn_10g-hd", "shua10_1-hd" }, Buttons(machine));
+			Assert.Equal(new[] { "yellow_btn_1g-hd", "shua10_1-hd" }, Buttons(machine));
 		}
 	}
 
@@ -316,7 +316,7 @@ public class MachineTests : IDisposable
 	}
 
 	[Fact]
-	public void StartWithoutTheGoldForACatchOpensTheGetCoinDialog()
+	public void StartWithoutTheSilverForACatchOpensTheGetCoinDialogAndTheShop()
 	{
 		using (Player p = SignIn(a => { a.Balance1 = 0; a.LastSilverBack = State.Now(); })) {
 			Enter(p, "toSilverMachine", "item_0");
@@ -324,6 +324,14 @@ public class MachineTests : IDisposable
 			Assert.Contains("GetCoinDialog(Clone) [GetCoinInnerDialog]", Block(refused, "toysPanel"));
 			Assert.Empty(Buttons(refused));
 			Assert.Equal(0, Read(() => Account().Balance1));
+			// the machine's shop: a diamond good asks to go to the store, a gold-for-silver good is paid with the gold owned
+			Assert.Equal("rmb26x26", Sprite(Block(refused, "ShelfRow0"), "money_icon"));
+			string asked = Do(p, "click ShelfRow0/ShelfItem1/ShelfItem(Clone)", "wait 0.5", "dump");
+			Assert.Equal("是否要前往商城进行购买?", Text(Block(asked, "dialogCamera"), "dialogLabel"));
+			string bought = Do(p, "click ShelfRow1/ShelfItem1/ShelfItem(Clone)", "wait 1", "dump");
+			Assert.Equal("恭喜，兑换到100金币", Toast(bought));
+			Assert.Equal(100, Read(() => Account().Balance1));
+			Assert.Equal(40, Read(() => Account().Balance0));
 		}
 	}
 
@@ -502,17 +510,29 @@ public class MachineTests : IDisposable
 	public void NewPlayerIsTakenThroughTheTutorialInTheMachineToItsEnd()
 	{
 		using (Player p = SignIn(a => a.ExtraStatus = 0)) {
+			// the first step over the machine, which can be played
 			string machine = Enter(p, "toSilverMachine", "item_0") + p.Do("dump");
-			Assert.NotEqual("", Block(machine, "guidePanel"));
-			Assert.Empty(Buttons(machine));
-			// the first step shown: the game can be played
-			string step = Do(p, "send GuideSteps tempNext", "wait 0.3", "dump");
-			Assert.Equal("", Block(step, "guidePanel"));
-			Assert.Equal(new[] { "yellow_btn_1g-hd", "shua2_1-hd" }, Buttons(step));
-			string done = Do(p, "send GuideSteps tempNext", "send GuideSteps tempNext", "send GuideSteps doFinish", "wait 1");
-			Assert.Contains("api/user/commitNewerGuide", done);
+			Assert.Equal("start_game", Sprite(Block(machine, "start_game_try_again"), "content"));
+			Assert.Equal(new[] { "yellow_btn_1g-hd", "shua2_1-hd" }, Buttons(machine));
+			// to the "do catch" step; a miss asks to try again, a catch shows the next target
+			string step = Do(p, "send GuideSteps tempNext", "send GuideSteps tempNext", "send GuideSteps tempNext", "wait 0.8", "dump");
+			Assert.True(Shows(step, "do_catch"));
+			string missed = Do(p, "gui yellow_btn_1g-hd", "wait 1", "gui drop-hd", "wait 9", "dump");
+			Assert.Equal("try_again", Sprite(Block(missed, "start_game_try_again"), "content"));
+			p.Do("send GuideSteps tempNext");
+			string caught = Do(p, "gui yellow_btn_1g-hd", "wait 1", "gui drop-hd", "wait 3", "collide " + Toys(missed)[0] + " Chute", "wait 6", "dump");
+			Assert.True(Shows(caught, "next_target"));
+			Assert.False(Shows(caught, "start_game_try_again"));
+			// refresh, too heavy, the last catch, the end: committed, then the home page
+			string last = Do(p, "send resultPanel Close", "send GuideSteps tempNext", "send GuideSteps tempNext", "send GuideSteps tempNext",
+				"send GuideSteps tempNext", "send GuideSteps tempNext", "wait 0.8", "dump");
+			Assert.True(Shows(last, "do_catch"));
+			string done = Do(p, "gui yellow_btn_1g-hd", "wait 1", "gui drop-hd", "wait 3", "collide " + Toys(last)[0] + " Chute", "wait 6", "dump");
+			Assert.True(Shows(done, "finish_panel"));
+			string home = Do(p, "send resultPanel Close", "send GuideSteps doFinish", "wait 7", "dump");
+			Assert.Contains("api/user/commitNewerGuide", home);
 			Assert.Equal(1, Read(() => Account().ExtraStatus));
-			Assert.Equal(new[] { 1, 1 }, Read(() => Account().UserLevel(0, 0).Cnt.Take(2).ToArray()));
+			Assert.Contains("MainPage(Clone) [MainPage2", home);
 		}
 	}
 

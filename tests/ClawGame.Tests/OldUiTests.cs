@@ -482,7 +482,7 @@ public class OldUiTests : IDisposable
 			a.Balance0 = 150;
 		}
 		using (Player p = QqSignIn()) {
-			Do(p, "ScenesMain/mGOPanelContent/MainChoose(Clone) toGoldMachine", 1.2f);
+			Do(p, "mGOPanelContent/MainChoose(Clone) toGoldMachine", 1.2f);
 			Do(p, "item_1 BtnClicked", 0.5f);   // folded: opens
 			Do(p, "item_1 BtnClicked");   // locked below level 3: asks
 			string d = p.Do("dump");
@@ -561,6 +561,11 @@ public class OldUiTests : IDisposable
 			d = p.Do("dump");
 			Assert.True(Shows(d, "ThirdGuide(Clone)"));
 			Assert.False(Shows(d, "SecondGuide(Clone)"));
+			// its button leads into the gold list's first machine
+			Do(p, "ThirdGuide(Clone) toMachine", 5f);
+			d = p.Do("dump");
+			Assert.Contains("Manager [LevelCatcher", d);
+			Assert.True(Shows(d, "CatcherLevelGoldGuide2"));
 		}
 	}
 
@@ -570,7 +575,7 @@ public class OldUiTests : IDisposable
 		PhoneAccount();
 		using (Player p = PhoneSignIn()) {
 			Assert.False(Shows(p.Do("dump"), "HomeGuide(Clone)"));
-			Do(p, "ScenesMain/mGOPanelContent/MainChoose(Clone) toGoldMachine", 1.2f);
+			Do(p, "mGOPanelContent/MainChoose(Clone) toGoldMachine", 1.2f);
 			Assert.False(Shows(p.Do("dump"), "BeforeSecondGuide(Clone)"));
 		}
 	}

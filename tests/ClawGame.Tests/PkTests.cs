@@ -303,6 +303,8 @@ public class PkTests : IDisposable
 				Other("小明", 1);
 			}
 			string list = OpenFightList(p);
+			Assert.DoesNotContain("[exception]", list);
+			Assert.Equal("btn_find_pk_1", Sprite(list, "mGOBtnMyToy"));   // the page's top bar set up
 			Assert.Equal("[fd0003]小刚[-] 向你发起PK请求\n轮到你夹", Text(Block(list, "item_0_" + mine.Id), "mGOTxt"));
 			Assert.Equal("jia", Sprite(Block(list, "item_0_" + mine.Id), "mGOBtnLabel"));
 			string wait = Block(list, "item_4_" + waiting.Id);
@@ -314,6 +316,7 @@ public class PkTests : IDisposable
 
 			string round = Do(p, "send item_0_" + mine.Id + " processClick", "wait 6", "dump");
 			Assert.Contains("Manager [PKCatcher", round);
+			Assert.DoesNotContain("[exception]", round);   // the controls drawn once started
 			Assert.NotEmpty(Toys(round));
 			Assert.Contains("imgui button \"drop-hd\"", round);
 		}

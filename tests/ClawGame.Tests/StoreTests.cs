@@ -403,28 +403,41 @@ public class StoreTests : IDisposable
 	}
 
 	[Fact]
-	public void DiamondsBuyAVipClampWhichTheClampTabThenShows()
+	public void DiamondsBuyAVipClampWhichTheClampTabThenShowsAndTheMachineUses()
 	{
 		ServerAccount a = UcAccount();
+		lock (server.State) {
+			a.Balance0 = 200;
+		}
 		using (Player p = NewUi()) {
 			p.Do("send " + Main + " gotoBuyCatcher");
 			p.Do("wait 0.5");
-			p.Do("click item_2/button");   // 200 diamonds
+			p.Do("click item_3/button");   // 500 diamonds
 			p.Do("wait 0.3");
 			Assert.Contains("钻石不够!", Toasts(p.Do("dump")));
-			p.Do("click item_1/button");   // 50 diamonds, VIP 1 for 7 days
+			p.Do("click item_2/button");   // 200 diamonds, VIP 2 for 30 days
 			p.Do("wait 0.5");
 			string d = p.Do("dump");
-			Assert.Contains("恭喜你，获得VIP1夹子", Toasts(d));
-			string item = Block(d, "item_1");
+			Assert.Contains("恭喜你，获得VIP2夹子", Toasts(d));
+			string item = Block(d, "item_2");
 			Assert.Equal("剩余时间", Text(item, "price"));
-			Assert.Equal("6天23小时", Text(item, "time"));
+			Assert.Equal("29天23小时", Text(item, "time"));
 			Assert.False(Shows(item, "button"));
-			Assert.True(Shows(Block(d, "item_2"), "button"));
+			Assert.True(Shows(Block(d, "item_3"), "button"));
 			Assert.Equal("0", Text(d, "myPrice"));
 			Assert.Equal(0, Read(() => a.Balance0));
-			Assert.Equal(1, Read(() => a.Vip));
-			Assert.InRange(Read(() => a.VipExpire) - State.Now(), 7 * 86400000L - 60000, 7 * 86400000L);
+			Assert.Equal(2, Read(() => a.Vip));
+			Assert.InRange(Read(() => a.VipExpire) - State.Now(), 30 * 86400000L - 60000, 30 * 86400000L);
+			// the machine takes the clamp of that level
+			p.Do("send " + Store + " back");
+			p.Do("wait 1");
+			p.Do("send " + Main + " toMachine");
+			d = p.Do("wait 8") + p.Do("dump");
+			Assert.DoesNotContain("[exception]", d);
+			Assert.Contains("Claw2 [ClawForceControl", Block(d, "Motion"));
+			p.Do("gui yellow_btn_1g-hd");
+			p.Do("wait 1");
+			Assert.Equal(99, Read(() => a.Balance1));
 		}
 	}
 

@@ -100,7 +100,7 @@ public class AwardExchangeInner : MonoBehaviour {
 			if (mAwardToy.min0.Value != 0) {
 				
 				int count = (mAwardToy.nowToy0 == null) ? 0 : mAwardToy.nowToy0.Value;
-				mExchange = (count == 0) ? false : count >= mAwardToy.min0.Value;
+				mExchange = (minTotal == 0 || mExchange) && count != 0 && count >= mAwardToy.min0.Value;   // all slots decide
 				
 				nowTotal += count;
 				minTotal += mAwardToy.min0.Value;
@@ -113,7 +113,7 @@ public class AwardExchangeInner : MonoBehaviour {
 			if (mAwardToy.min1.Value != 0) {
 				
 				int count = (mAwardToy.nowToy1 == null) ? 0 : mAwardToy.nowToy1.Value;
-                mExchange = (count == 0) ? false : count >= mAwardToy.min1.Value;
+                mExchange = (minTotal == 0 || mExchange) && count != 0 && count >= mAwardToy.min1.Value;
 				
 				nowTotal += count;
 				minTotal += mAwardToy.min1.Value;
@@ -126,7 +126,7 @@ public class AwardExchangeInner : MonoBehaviour {
 			if (mAwardToy.min2.Value != 0) {
 				
 				int count = (mAwardToy.nowToy2 == null) ? 0 : mAwardToy.nowToy2.Value;
-                mExchange = (count == 0) ? false : count >= mAwardToy.min2.Value;
+                mExchange = (minTotal == 0 || mExchange) && count != 0 && count >= mAwardToy.min2.Value;
 				
 				nowTotal += count;
 				minTotal += mAwardToy.min2.Value;
@@ -139,7 +139,7 @@ public class AwardExchangeInner : MonoBehaviour {
 			if (mAwardToy.min3.Value != 0) {
 				
 				int count = (mAwardToy.nowToy3 == null) ? 0 : mAwardToy.nowToy3.Value;
-                mExchange = (count == 0) ? false : count >= mAwardToy.min3.Value;
+                mExchange = (minTotal == 0 || mExchange) && count != 0 && count >= mAwardToy.min3.Value;
 				
 				nowTotal += count;
 				minTotal += mAwardToy.min3.Value;
@@ -152,7 +152,7 @@ public class AwardExchangeInner : MonoBehaviour {
 			if (mAwardToy.min4.Value != 0) {
 				
 				int count = (mAwardToy.nowToy4 == null) ? 0 : mAwardToy.nowToy4.Value;
-                mExchange = (count == 0) ? false : count >= mAwardToy.min4.Value;
+                mExchange = (minTotal == 0 || mExchange) && count != 0 && count >= mAwardToy.min4.Value;
 				
 				nowTotal += count;
 				minTotal += mAwardToy.min4.Value;
@@ -165,7 +165,7 @@ public class AwardExchangeInner : MonoBehaviour {
 			if (mAwardToy.min5.Value != 0) {
 				
 				int count = (mAwardToy.nowToy5 == null) ? 0 : mAwardToy.nowToy5.Value;
-                mExchange = (count == 0) ? false : count >= mAwardToy.min5.Value;
+                mExchange = (minTotal == 0 || mExchange) && count != 0 && count >= mAwardToy.min5.Value;
 				
 				nowTotal += count;
 				minTotal += mAwardToy.min5.Value;
@@ -178,7 +178,7 @@ public class AwardExchangeInner : MonoBehaviour {
 			if (mAwardToy.min6.Value != 0) {
 				
 				int count = (mAwardToy.nowToy6 == null) ? 0 : mAwardToy.nowToy6.Value;
-                mExchange = (count == 0) ? false : count >= mAwardToy.min6.Value;
+                mExchange = (minTotal == 0 || mExchange) && count != 0 && count >= mAwardToy.min6.Value;
 				
 				nowTotal += count;
 				minTotal += mAwardToy.min6.Value;
@@ -191,7 +191,7 @@ public class AwardExchangeInner : MonoBehaviour {
 			if (mAwardToy.min7.Value != 0) {
 				
 				int count = (mAwardToy.nowToy7 == null) ? 0 : mAwardToy.nowToy7.Value;
-                mExchange = (count == 0) ? false : count >= mAwardToy.min7.Value;
+                mExchange = (minTotal == 0 || mExchange) && count != 0 && count >= mAwardToy.min7.Value;
 				
 				nowTotal += count;
 				minTotal += mAwardToy.min7.Value;
@@ -277,9 +277,6 @@ public class AwardExchangeInner : MonoBehaviour {
 				NGUIUtil.setLblContent(name, "[FF0000]"+count+"[-]/"+min);
 				mExchange = false;
 			} else {
-				if(count >= min) {
-					mExchange = true;
-				}
 				NGUIUtil.setLblContent(name, count+"/"+min);
 			}
 		} else {

@@ -265,7 +265,7 @@ public class ControlPanel : MonoBehaviour {
                 mark = "g";
 
                 Level level = LevelManager.GetLevel(0, 0);
-                LevelConfig levelconfig = GetComponent<Catcher>().mLevelConfig;
+                LevelConfig levelconfig = JsonUtil.DeserializeObject<LevelConfig>(level.config);
                 int cost = levelconfig.catchCost.Value;
 
                 int refreshcost = LevelCatcher.mRefreshCost;

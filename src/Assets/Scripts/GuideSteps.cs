@@ -322,6 +322,7 @@ public class GuideSteps : MonoBehaviour
     {
         Guide = this;
         mCurrentStep = new StartGame(this);
+        if (UserManager.isNewGuide()) showGuide();   // the first step's view, as tempNext sets up the next ones
     }
     // Update is called once per frame
     void Update()

@@ -9,7 +9,7 @@ public class ChangeCatcher : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        mLevel = System.Array.IndexOf(new int[] { 0, 1, 10, 100 }, UserManager.getUserVip());
+        mLevel = UserManager.getUserVip(); if (mLevel > 4) mLevel = mLevel == 10 ? 2 : 3;   // the older UI's members (10, 100)
         changeCatcher(mLevel);
 	}
 

@@ -375,8 +375,18 @@ public class LevelCatcher : Catcher
 			}, (string msg) => {
 			}, null));
 		}
+		if (GuideSteps.getGuide() != null && GuideSteps.getGuide().getCurrentStepIndex() == GuideSteps.DO_CATCH) {
+			GuideSteps.getGuide().nextStep(mIsCatched);   // the tutorial's "do catch" step learns the round's result
+			GuideSteps.getGuide().showGuide();
+		}
 		SetGameState(GameState.WAIT);
 		mCameraControl.Noop();
+	}
+	
+	//新手引导结束，跳转到首页 (GuideSteps.doFinish)
+	public void FinishGuide()
+	{
+		GoBack();
 	}
 	
 	private void DropCoin() {
@@ -831,6 +841,13 @@ public class LevelCatcher : Catcher
 	
 	public void OpenShop()
 	{
+		shopPanel.SetActiveRecursively(true);
+		shopBackBut.SetActiveRecursively(true);
+		topBackBut.SetActiveRecursively(false);
+		topPanel.SetActiveRecursively(false);
+		InStoreGold store = shopGrid.GetComponent<InStoreGold>();
+		store.setGOLevelCatcherObj(this.gameObject);
+		store.OnStart();
 	}
 
 	public void CloseShopPanel()

@@ -53,7 +53,7 @@ public class AwardCenter2 : MonoBehaviour
                 bool end = item.endDate - Util.getCurrentTimeInMilliseconds() > 0 ? true : false;
                 if (start && end)
                 {
-                    currentIndex++;
+                    currentIndex = i;
                     currentAwardCycle = item;
                     break;
                 }

@@ -76,7 +76,7 @@ public class AwardToyMap2 : MonoBehaviour
 	}
 
 	private void toRight(){
-		if (leftIndex == 0 && rightIndex == currentIndex) {
+		if (leftIndex == 0 && rightIndex == currentIndex && mUserToys.Count > rightIndex) {
 			leftIndex = rightIndex;
 			rightIndex = rightIndex + currentIndex;
 			List<Toy> tempToyList = subList(mUserToys,leftIndex, rightIndex);
@@ -90,7 +90,7 @@ public class AwardToyMap2 : MonoBehaviour
 			mGONextItem = setChild(tempToyList,new Vector3(0,0,0));
 			NGUIUtil.setSpriteContent(mGOLeftButton,"jiantouzuoyou-01");
 			NGUIUtil.setSpriteContent(mGORightButton,"jiantouzuoyou-03");
-		} else if (rightIndex == mUserToys.Count){
+		} else if (rightIndex >= mUserToys.Count){   // the last page: stays
 			NGUIUtil.setSpriteContent(mGOLeftButton,"jiantouzuoyou-01");
 			NGUIUtil.setSpriteContent(mGORightButton,"jiantouzuoyou-04");
 		} else {
