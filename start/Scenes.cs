@@ -59,8 +59,10 @@ public static class Scenes
 				foreach (GameObject go in new GameObject[] { pk.mGOSprtWinOrLose, pk.mGOLblWinContent, pk.mGOSprtIcon }) {
 					go.transform.parent = pk.pkResultPanel.transform;
 				}
+				pk.pkResultPanel.AddComponent<PKVsResult>();   // a fight's round: the scores
 				pk.pkResultPanel.SetActiveRecursively(false);
 				// the caught-toy panel: hidden (PKCatcher.OnGUI draws the controls only then)
+				pk.resultPanel.AddComponent<PKCatcherResult>();
 				pk.resultPanel.SetActiveRecursively(false);
 			});
 		};

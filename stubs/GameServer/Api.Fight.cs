@@ -76,7 +76,7 @@ namespace GameServer
 			return Ok(f.Json(r.State));
 		}
 
-		/// <summary>The round's player ends it; toyId: the other's toy caught (a point, and the toy changes hands), empty: none.</summary>
+		/// <summary>The round's player ends it; toyId: the toy caught (a point, as PKVsResult counts it; the toy changes hands when the other has it), empty: none.</summary>
 		[Route("play/endFightRound")]
 		object EndFightRound(Request r)
 		{
@@ -89,6 +89,8 @@ namespace GameServer
 			if (other.ToyCount(toy) > 0) {
 				other.TakeToy(toy, 1, r.State);
 				r.User.AddToy(toy, 1);
+			}
+			if (toy > 0) {
 				if (r.User.Id == f.UserId) {
 					f.UserScore++;
 				} else {

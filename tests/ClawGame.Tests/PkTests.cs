@@ -378,6 +378,34 @@ public class PkTests : IDisposable
 		}
 	}
 
+	[Fact]
+	public void ChallengedPlayersRoundEndsWithTheCatchShownAndPassesTheTurn()
+	{
+		server.State.Seed.WeiboFriends.Clear();
+		using (Player a = OnOldHub())
+		using (Player b = OnOldHub(device: SecondDevice())) {
+			lock (server.State) {
+				server.State.FindLogin(10, "860000000000002").PkStatus = 1;
+			}
+			OpenFightList(a);
+			Do(a, "send item_2_9 processClick", "wait 0.5");
+			Fight fight = Read(() => server.State.Fights.Single());
+			string item = "item_0_" + fight.Id;
+			OpenFightList(b);
+			string round = Do(b, "send " + item + " processClick", "wait 6", "dump");
+			string caught = Do(b, "collide " + Toys(round)[0] + " Chute", "wait 0.5", "dump");
+			Assert.Contains("toyParent [", caught);
+			Assert.DoesNotContain("imgui button", caught);
+			Assert.Equal(new[] { 1, Fight.END, 1 }, Read(() => new[] { fight.Round, fight.Status, fight.PeerScore }));
+			string result = Do(b, "send resultPanel Close", "wait 0.5", "dump");
+			Assert.Equal("1", Text(Block(result, "pkResultPanel"), "myScore"));
+			Assert.Equal("0", Text(result, "peerScore"));
+			string turn = Block(Do(a, "send PKList invalidateItems", "wait 1", "dump"), item);
+			Assert.EndsWith("轮到你夹", Text(turn, "mGOTxt"));
+			Assert.Equal("jia", Sprite(turn, "mGOBtnLabel"));
+		}
+	}
+
 	// ---- find an opponent (the fight list's bottom button)
 
 	[Fact]
@@ -451,9 +479,9 @@ public class PkTests : IDisposable
 	}
 
 	/// <summary>A new player on the older UI's hub, signed in through Weibo (or QQ).</summary>
-	Player OnOldHub(string login = "sinaLogin")
+	Player OnOldHub(string login = "sinaLogin", string device = null)
 	{
-		Player p = new Player(server, "ScenesMain");
+		Player p = new Player(server, "ScenesMain", device: device);
 		Do(p, "send LoginCamera " + login, "wait 2.5");
 		return p;
 	}

@@ -43,6 +43,7 @@ public class PKCatcher : Catcher
 
     public PKTimeCountdown mPKTimeCountdown;
     private bool mPKStop = false;
+    private bool mIsFight = false;
     #endregion
 
     #region MonoBhv
@@ -69,6 +70,9 @@ public class PKCatcher : Catcher
         StartCoroutine(EnableClawWithDelay(3.0f));
 
 		getToys();
+        mIsFight = mPlayRoom == null && fightInfo != null;
+        if (mIsFight)
+            WeltelixAPI.Play.beginFightRound(fightInfo.id, null);
     }
 
     private IEnumerator StartTimer()
@@ -289,6 +293,13 @@ public class PKCatcher : Catcher
         {
             return;
         }
+        if (mIsFight)
+        {
+            mPKStop = true;
+            WeltelixAPI.Play.endFightRound(fightInfo.id, t.id.Value + string.Empty, null);
+            ShowCatchResult(t);
+            return;
+        }
         ReportToServer(t);
     }
 
@@ -320,7 +331,7 @@ public class PKCatcher : Catcher
         mIsCatched = true;
 
         PKCatcherResult r = resultPanel.GetComponent<PKCatcherResult>();
-        r.showToy(this, toy, toyInfo, fightInfo);
+        r.showToy(this, toy, toyInfo, fightInfo, ShowVsResult);
         PlaySoundEffectShowToyUp();
         
         UnityUtil.DelayedCall(this, 12.0f, AudioMgr.PlaySoundBackground, gameObject, "bg");
@@ -345,6 +356,12 @@ public class PKCatcher : Catcher
             UnityUtil.DelayedCall(this, 3.0f, AudioMgr.PlaySoundBackground, gameObject, "bg");
             SetGameState(GameState.USER_CONTROL);
             mCameraControl.Noop();
+            if (mIsFight)
+            {
+                mPKStop = true;
+                WeltelixAPI.Play.endFightRound(fightInfo.id, string.Empty, null);
+                ShowVsResult();
+            }
         }
     }
 
