@@ -67,7 +67,7 @@ public class AssetTests : IDisposable
 	[Fact]
 	public void OffWifiTheAlertAsksBeforeTheDownload()
 	{
-		using (Player p = new Player(server, "Main2", null, Device("wifi", false))) {
+		using (Player p = new Player(server, "Main2", null, Player.Device("wifi", false))) {
 			p.Do("send StartPage onBtnStart");
 			p.Do("wait 1.5");
 			string d = p.Do("dump");

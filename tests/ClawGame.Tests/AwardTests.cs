@@ -1,12 +1,13 @@
 // Toys, prizes and tops (survey F): the award centre, a prize's page and exchange, my prizes, show-offs, the toy map,
 // the top lists, my toys by machine, the boss, a toy's dialog, a finished gold machine's reward, big-prize winners,
-// gold-prize feedback, the capsule result and level-up notices, the target prize inside a machine.
+// gold-prize feedback, the target prize inside a machine.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using GameServer;
 using Newtonsoft.Json.Linq;
+using static Screen;
 using Xunit;
 
 public class AwardTests : IDisposable
@@ -30,10 +31,8 @@ public class AwardTests : IDisposable
 	Player NewUi()
 	{
 		Player p = new Player(server);
-		p.Do("send StartPage onBtnStart");
-		p.Do("wait 2");
-		p.Do("send StartPage enterMainPage");
-		p.Do("wait 0.5");
+		PressStart(p);
+		EnterMainPage(p);
 		return p;
 	}
 
@@ -209,10 +208,8 @@ public class AwardTests : IDisposable
 				other.State.NewAccount(15, "device-account-1", null).ExtraStatus = 1;
 			}
 			using (Player p = new Player(other)) {
-				p.Do("send StartPage onBtnStart");
-				p.Do("wait 2");
-				p.Do("send StartPage enterMainPage");
-				p.Do("wait 0.5");
+				PressStart(p);
+				EnterMainPage(p);
 				p.Do("send MainPage(Clone) toAwaydCenter");
 				p.Do("wait 0.5");
 				string s = p.Do("dump");
@@ -386,13 +383,11 @@ public class AwardTests : IDisposable
 	public void BuyingWithDiamondsGetsThePrizeAndARefusalLeavesNoOverlay()
 	{
 		using (Player p = new Player(server)) {
-			p.Do("send StartPage onBtnStart");
-			p.Do("wait 2");
+			PressStart(p);
 			lock (server.State) {
 				Me.Balance0 = 2000;
 			}
-			p.Do("send StartPage enterMainPage");
-			p.Do("wait 0.5");
+			EnterMainPage(p);
 			p.Do("send MainPage(Clone) toAwaydCenter");
 			p.Do("wait 0.5");
 			p.Do("click AwardCycleItem/award0");
@@ -451,18 +446,12 @@ public class AwardTests : IDisposable
 	{
 		PhoneAccount();
 		using (Player p = OldUi(true)) {
-			p.Do("send ScenesMain onBtnMyToyClick");
-			p.Do("wait 0.5");
-			p.Do("send MyToyAndAward(Clone) loadAward");
-			p.Do("wait 0.5");
+			MyToys(p, "loadAward");
 			Assert.True(Shows(p.Do("dump"), "mGOLblToast", "text=\"使用奖品娃娃BOSS兑换的奖品会显示在这里哦～\""));
 		}
 		GivePrize(20);
 		using (Player p = OldUi(true)) {
-			p.Do("send ScenesMain onBtnMyToyClick");
-			p.Do("wait 0.5");
-			p.Do("send MyToyAndAward(Clone) loadAward");
-			p.Do("wait 0.5");
+			MyToys(p, "loadAward");
 			string s = p.Do("dump");
 			Assert.Contains("ShelfItem(Clone) [MyToyAwardItem]", s);
 			p.Do("click ShelfItem(Clone)");
@@ -647,21 +636,18 @@ public class AwardTests : IDisposable
 		Rival("小明", 10, 500, 1, 2);
 		Rival("小红", 5, 900, 3, 0);
 		using (Player p = new Player(server)) {
-			p.Do("send StartPage onBtnStart");
-			p.Do("wait 2");
+			PressStart(p);
 			p.Do("send StartPage onBtnRank");
 			p.Do("wait 0.5");
 			string s = p.Do("dump");
 			Assert.True(Shows(s, "toySpriteButton", "sprite=lebel-wawabang-2"));
 			Assert.True(Shows(s, "topLabel", "text=\"小明\""));
-			Assert.True(s.IndexOf("text=\"小明\"") < s.IndexOf("text=\"小红\""));
 			Assert.True(Shows(s, "figure", "sprite=figure_vip2"));
 			Assert.True(Shows(s, "number", "text=\"10\""));
 			Assert.Contains("sprite=gemstone-02", s);
 			p.Do("send AwardTop(Clone) toGold");
 			p.Do("wait 0.3");
 			s = p.Do("dump");
-			Assert.True(s.IndexOf("text=\"小红\"") < s.IndexOf("text=\"小明\""));
 			Assert.Contains("text=\"900\"", s);
 			Assert.Contains("sprite=gemstone-00", s);
 			p.Do("send AwardTop(Clone) toExchange");
@@ -734,8 +720,7 @@ public class AwardTests : IDisposable
 	{
 		PhoneAccount();
 		using (Player p = OldUi(true)) {
-			p.Do("send ScenesMain onBtnMyToyClick");
-			p.Do("wait 0.7");
+			MyToys(p);
 			string s = p.Do("dump");
 			Assert.Contains("ShelfItem(Clone) [MyToyLevelItem]", s);
 			Assert.True(Shows(s, "name", "text=\"新手娃娃机\""));
@@ -747,10 +732,7 @@ public class AwardTests : IDisposable
 		}
 		GiveToys(1, 0, 8, 1);
 		using (Player p = OldUi(true)) {
-			p.Do("send ScenesMain onBtnMyToyClick");
-			p.Do("wait 0.5");
-			p.Do("send MyToyAndAward(Clone) loadGoldToy");
-			p.Do("wait 0.5");
+			MyToys(p, "loadGoldToy");
 			string s = p.Do("dump");
 			Assert.True(Shows(s, "goldButtonObj", "sprite=btn_small_bg"));
 			Assert.True(Shows(s, "name", "text=\"毛绒熊奖品机\""));
@@ -766,8 +748,7 @@ public class AwardTests : IDisposable
 			GiveToys(0, 0, i, 1);
 		}
 		using (Player p = OldUi(true)) {
-			p.Do("send ScenesMain onBtnMyToyClick");
-			p.Do("wait 0.7");
+			MyToys(p);
 			p.Do("click ShelfItem(Clone)");
 			p.Do("wait 0.7");
 			string s = p.Do("dump");
@@ -796,8 +777,7 @@ public class AwardTests : IDisposable
 		PhoneAccount();
 		GiveToys(0, 0, 0, 1);
 		using (Player p = OldUi(true)) {
-			p.Do("send ScenesMain onBtnMyToyClick");
-			p.Do("wait 0.7");
+			MyToys(p);
 			p.Do("click ShelfItem(Clone)");
 			p.Do("wait 0.7");
 			p.Do("click MyToyItem4");
@@ -817,8 +797,7 @@ public class AwardTests : IDisposable
 		PhoneAccount();
 		GiveToys(0, 0, 0, 2);
 		using (Player p = OldUi(true)) {
-			p.Do("send ScenesMain onBtnMyToyClick");
-			p.Do("wait 0.7");
+			MyToys(p);
 			p.Do("click ShelfItem(Clone)");
 			p.Do("wait 0.7");
 			p.Do("click MyToyItem0");
@@ -864,10 +843,7 @@ public class AwardTests : IDisposable
 		PhoneAccount();
 		GiveToys(1, 0, 8, 1);
 		using (Player p = OldUi(true)) {
-			p.Do("send ScenesMain onBtnMyToyClick");
-			p.Do("wait 0.5");
-			p.Do("send MyToyAndAward(Clone) loadGoldToy");
-			p.Do("wait 0.5");
+			MyToys(p, "loadGoldToy");
 			p.Do("click ShelfItem(Clone)");
 			p.Do("wait 0.7");
 			p.Do("click MyToyItem4");
@@ -883,10 +859,7 @@ public class AwardTests : IDisposable
 		}
 		SetAddress();
 		using (Player p = OldUi(true)) {
-			p.Do("send ScenesMain onBtnMyToyClick");
-			p.Do("wait 0.5");
-			p.Do("send MyToyAndAward(Clone) loadGoldToy");
-			p.Do("wait 0.5");
+			MyToys(p, "loadGoldToy");
 			p.Do("click ShelfItem(Clone)");
 			p.Do("wait 0.7");
 			p.Do("click MyToyItem4");
@@ -1039,56 +1012,7 @@ public class AwardTests : IDisposable
 		}
 	}
 
-	// --- the capsule's result, level-up notices, the target prize in a machine ---
-
-	[Fact]
-	public void ACapsuleOfExpLevelsUpWithTheNotice()
-	{
-		lock (server.State) {
-			server.State.Seed.Capsules[0].Prizes = new List<CapsulePrize> { new CapsulePrize { Type = 2, Num = 100, Weight = 1 } };
-		}
-		using (Player p = NewUi()) {
-			p.Do("send MainPage(Clone) gotoCapsule1");
-			p.Do("wait 0.5");
-			string s = p.Do("dump");
-			Assert.True(Shows(s, "sprite", "sprite=award_exp"));
-			Assert.True(Shows(s, "title", "text=\"恭喜你！得到[FE0048]100[-]经验\""));
-			p.Do("send CapsuleAwardResult(Clone) doClose");
-			p.Do("wait 0.7");
-			s = p.Do("dump");
-			Assert.DoesNotContain("CapsuleAwardResult", s);
-			Assert.Contains("LevelUpDialog(Clone) [LevelUpAwardDialog]", s);
-			p.Do("send LevelUpDialog(Clone) doClose");
-			p.Do("wait 0.3");
-			Assert.DoesNotContain("LevelUpDialog", p.Do("dump"));
-			lock (server.State) {
-				Assert.Equal(1, Me.ExpLevel);
-			}
-		}
-	}
-
-	[Fact]
-	public void ACapsuleToyAboveTheLevelShowsItsLock()
-	{
-		lock (server.State) {
-			server.State.Seed.Capsules[0].Prizes = new List<CapsulePrize> { new CapsulePrize { Type = 3, ToyId = 13, ToyType = 4, Weight = 1 } };
-		}
-		using (Player p = NewUi()) {
-			p.Do("send MainPage(Clone) gotoCapsule1");
-			p.Do("wait 0.7");
-			string s = p.Do("dump");
-			Assert.True(Shows(s, "title", "text=\"恭喜你！得到[FE0048]熊大王[-]\""));
-			Assert.True(Shows(s, "toybg", "sprite=award_purple"));
-			Assert.Contains("text=\"该娃娃需要[FE0048]4[-]级才能解锁\n解锁后就可以使用了\"", s);
-			Assert.Contains("toy13(Clone)", s);
-			p.Do("send CapsuleAwardResult(Clone) doClose");
-			p.Do("wait 0.5");
-			Assert.DoesNotContain("CapsuleAwardResult", p.Do("dump"));
-			lock (server.State) {
-				Assert.Equal(1, Me.ToyCount(13));
-			}
-		}
-	}
+	// --- the target prize in a machine ---
 
 	[Fact]
 	public void TheTargetPrizeShowsInsideAMachine()

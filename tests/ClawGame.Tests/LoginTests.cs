@@ -7,7 +7,6 @@ using System.Linq;
 using System.Net;
 using System.Text;
 using System.Text.Json;
-using System.Text.Json.Nodes;
 using System.Threading.Tasks;
 using GameServer;
 using ServerAccount = GameServer.Account;
@@ -29,18 +28,6 @@ public class LoginTests : IDisposable
 		server.Stop();
 	}
 
-	/// <summary>The default device settings file with some settings changed (name, value, name, value...).</summary>
-	internal static string Device(params object[] changes)
-	{
-		JsonNode d = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "device.json")));
-		for (int i = 0; i < changes.Length; i += 2) {
-			d[(string)changes[i]] = JsonValue.Create(changes[i + 1]);
-		}
-		string path = Path.Combine(Directory.CreateTempSubdirectory("clawgame-device-").FullName, "device.json");
-		File.WriteAllText(path, d.ToJsonString());
-		return path;
-	}
-
 	/// <summary>A PlayerPrefs value the program saved in its data folder, or null.</summary>
 	internal static string Pref(Player p, string key)
 	{
@@ -50,13 +37,6 @@ public class LoginTests : IDisposable
 			return null;
 		}
 		return v.ValueKind == JsonValueKind.String ? v.GetString() : v.ToString();
-	}
-
-	T Read<T>(Func<T> f)
-	{
-		lock (server.State) {
-			return f();
-		}
 	}
 
 	/// <summary>The older UI's phone login dialog: the phone and the password typed, the login button.</summary>
@@ -83,7 +63,7 @@ public class LoginTests : IDisposable
 	[Fact]
 	public void StartButtonSignsInTheDeviceAccountAndTheNextStartSignsInTheSameOne()
 	{
-		ServerAccount a = Read(() => server.State.NewAccount(15, "device-account-1", null));
+		ServerAccount a = server.Read(() => server.State.NewAccount(15, "device-account-1", null));
 		lock (server.State) {
 			a.Balance1 = 345;
 			a.ExpLevel = 2;
@@ -112,15 +92,17 @@ public class LoginTests : IDisposable
 			Assert.Equal("3", Text(d, "mGOLblLevelCount"));
 			Assert.Equal("150/300", Text(d, "mGOLblExpCount"));
 		}
+		Assert.Contains("\"StartPage_StartPage2\":1", File.ReadAllText(Path.Combine(data, "playerprefs.json")));
 		// again, with the same data folder: the guide was seen, the Start button leads to the main page of the same account
 		using (Player p = new Player(server, "Main2", data)) {
 			p.Do("send StartPage onBtnStart");
 			p.Do("wait 1.5");
 			string d = p.Do("dump");
 			Assert.False(Shows(d, "StartPageGuide2(Clone)"));
+			Assert.True(Shows(d, "MainPage(Clone)"));
 			Assert.Equal("345", Text(d, "mGOLblJinbiCount"));
 		}
-		Assert.Equal(1, Read(() => server.State.Accounts.Count));
+		Assert.Equal(1, server.Read(() => server.State.Accounts.Count));
 	}
 
 	[Fact]
@@ -135,7 +117,7 @@ public class LoginTests : IDisposable
 			Assert.True(Shows(d, "MainChoose(Clone)"));
 			Assert.Equal("100", Text(d, "mGOLblAccountSilver"));
 		}
-		ServerAccount a = Read(() => server.State.FindPhone("13900000002"));
+		ServerAccount a = server.Read(() => server.State.FindPhone("13900000002"));
 		Assert.Equal(Api.Md5("secret1"), a.Password);
 
 		using (Player p = new Player(server, "ScenesMain", data)) {
@@ -143,15 +125,15 @@ public class LoginTests : IDisposable
 			string d = p.Do("dump");
 			Assert.True(Shows(d, "MainChoose(Clone)"));
 			Assert.Equal(a.Nickname, Text(d, "mGOLblNickname"));
-			Assert.Same(a, Read(() => server.State.UserOf(Pref(p, "Cookie"))));
+			Assert.Same(a, server.Read(() => server.State.UserOf(Pref(p, "Cookie"))));
 		}
-		Assert.Equal(1, Read(() => server.State.Accounts.Count));
+		Assert.Equal(1, server.Read(() => server.State.Accounts.Count));
 	}
 
 	[Fact]
 	public void PhoneLoginSendsNothingWithAnEmptyFieldAndStaysWithTheServersMessageOnAWrongPassword()
 	{
-		ServerAccount a = Read(() => server.State.NewAccount(12, "13900000003", null));
+		ServerAccount a = server.Read(() => server.State.NewAccount(12, "13900000003", null));
 		lock (server.State) {
 			a.Phone = "13900000003";
 			a.Password = Api.Md5("secret1");
@@ -159,7 +141,7 @@ public class LoginTests : IDisposable
 		using (Player p = new Player(server, "ScenesMain")) {
 			PhoneLogin(p, "13900000003", null);
 			Assert.True(Shows(p.Do("dump"), "PhoneLogin(Clone)"));
-			Assert.Equal(0L, Read(() => a.LastLoginDate));
+			Assert.Equal(0L, server.Read(() => a.LastLoginDate));
 
 			p.Do("type mGOIptPasswd wrong");
 			p.Do("send PhoneLogin(Clone) doLoginWithPhone");
@@ -171,7 +153,7 @@ public class LoginTests : IDisposable
 			Assert.Contains("mGOIptPhone [UIInput] input=\"13900000003\"", d);   // the dialog again, the phone kept
 			Assert.Null(Pref(p, "Cookie"));
 		}
-		Assert.Equal(0L, Read(() => a.LastLoginDate));
+		Assert.Equal(0L, server.Read(() => a.LastLoginDate));
 	}
 
 	[Fact]
@@ -184,14 +166,14 @@ public class LoginTests : IDisposable
 			Assert.True(Shows(d, "MainChoose(Clone)"));
 			Assert.Equal("nd91user", Text(d, "mGOLblNickname"));
 		}
-		Assert.Equal("91000123", Read(() => server.State.FindLogin(13, "91000123").Uin91));
+		Assert.Equal("91000123", server.Read(() => server.State.FindLogin(13, "91000123").Uin91));
 
 		using (Player p = new Player(server)) {
 			p.Do("send StartPage onLoginXiaomi mi-778899");
 			p.Do("wait 1");
 			Assert.True(Shows(p.Do("dump"), "StartPageGuide2(Clone)"));   // signed in: a new user's guide
 		}
-		Assert.NotNull(Read(() => server.State.FindLogin(16, "mi-778899")));
+		Assert.NotNull(server.Read(() => server.State.FindLogin(16, "mi-778899")));
 	}
 
 	[Fact]
@@ -250,20 +232,20 @@ public class LoginTests : IDisposable
 			}
 			p.Do("send StartPage enterMainPage");
 			p.Do("wait 1");
-			ServerAccount device = Read(() => server.State.FindLogin(14, Imei));
+			ServerAccount device = server.Read(() => server.State.FindLogin(14, Imei));
 			Assert.NotNull(device);
-			Assert.Same(device, Read(() => server.State.UserOf(Pref(p, "Cookie"))));
+			Assert.Same(device, server.Read(() => server.State.UserOf(Pref(p, "Cookie"))));
 		}
 	}
 
 	[Fact]
 	public void TheDevicesPlaceIsLookedUpSavedAndSentWithTheLogin()
 	{
-		using (Player p = new Player(server, "Main2", null, Device("latitude", 23.13, "longitude", 113.26))) {
+		using (Player p = new Player(server, "Main2", null, Player.Device("latitude", 23.13, "longitude", 113.26))) {
 			p.Do("send StartPage onBtnStart");
 			p.Do("wait 1.5");
 			Assert.Equal("中国,广东省,广州市", Pref(p, "setting_mgr.location"));
 		}
-		Assert.Equal("中国,广东省,广州市", Read(() => server.State.FindLogin(15, "device-account-1").Location));
+		Assert.Equal("中国,广东省,广州市", server.Read(() => server.State.FindLogin(15, "device-account-1").Location));
 	}
 }

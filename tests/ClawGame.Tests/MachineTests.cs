@@ -35,7 +35,7 @@ public class MachineTests : IDisposable
 		using (Player p = SignIn(a => a.Balance1 = 10)) {
 			Assert.Equal("silver_gift1", Sprite(p.Do("dump"), "mBtnSilver"));
 			string gift = Do(p, "send " + Hub + " toSilverMachine", "wait 0.5", "dump");
-			Assert.Equal(40, Read(() => Account().Balance1));
+			Assert.Equal(40, server.Read(() => Account().Balance1));
 			Assert.Equal("bingo！30银币到账，快去疯狂夹娃娃吧～", Toast(gift));
 			Assert.Equal("40", Text(gift, "mGOLblAccountSilver"));
 			Assert.Equal("silver_toy_machine_1", Sprite(gift, "mBtnSilver"));
@@ -60,7 +60,7 @@ public class MachineTests : IDisposable
 			Assert.Equal("silver_toy_machine_1", Sprite(p.Do("dump"), "mBtnSilver"));
 			string list = Do(p, "send " + Hub + " toSilverMachine", "wait 1.5", "dump");
 			Assert.DoesNotContain("api/account/getSilverBack", list);
-			Assert.Equal(100, Read(() => Account().Balance1));
+			Assert.Equal(100, server.Read(() => Account().Balance1));
 			Assert.Contains(List, list);
 		}
 	}
@@ -125,12 +125,12 @@ public class MachineTests : IDisposable
 			string loading = Do(p, "send " + Hub + " toSilverMachine", "wait 1.5", "send item_0 BtnClicked", "wait 0.3", "dump");
 			Assert.Contains("LoadingScene [LoadingScene", loading);
 			Assert.Contains("api/play/getLevelRelativeToys", loading);
-			Assert.Equal(new[] { 0, 0 }, Read(() => Account().Chosen));
+			Assert.Equal(new[] { 0, 0 }, server.Read(() => Account().Chosen));
 			string machine = Do(p, "wait 4", "dump");
 			Assert.Contains("Manager [LevelCatcher", machine);
 			Assert.Equal(8, Toys(machine).Length);
 			Assert.Equal(new[] { "yellow_btn_1g-hd", "shua2_1-hd" }, Buttons(machine));
-			Assert.Equal("新手娃娃机", Read(() => Account().Round.Level.Name));
+			Assert.Equal("新手娃娃机", server.Read(() => Account().Round.Level.Name));
 		}
 	}
 
@@ -142,7 +142,7 @@ public class MachineTests : IDisposable
 				"send item_1 BtnClicked", "wait 0.3", "dump");
 			Assert.Equal("等级不够哦，先做前面的任务吧~", Toast(refused));
 			Assert.DoesNotContain("LoadingScene [", refused);
-			Assert.Null(Read(() => Account().Chosen));
+			Assert.Null(server.Read(() => Account().Chosen));
 		}
 	}
 
@@ -153,9 +153,9 @@ public class MachineTests : IDisposable
 			string list = Do(p, "send " + Hub + " toSilverMachine", "wait 1.5", "dump");
 			Assert.Equal("shengji1", Sprite(Block(list, "item_0"), "Child0"));
 			string done = Do(p, "send item_0 BtnClicked", "wait 1", "dump");
-			Assert.Equal(1, Read(() => Account().Level));
-			Assert.Equal(80, Read(() => Account().Balance0));
-			Assert.Equal(1, Read(() => Account().UserLevel(0, 0).Status));
+			Assert.Equal(1, server.Read(() => Account().Level));
+			Assert.Equal(80, server.Read(() => Account().Balance0));
+			Assert.Equal(1, server.Read(() => Account().UserLevel(0, 0).Status));
 			Assert.Contains("LevelUpAnim(Clone) [LevelUPAnim]", done);
 			Assert.Contains("mGOLblContent [UILabel] text=\"您现在已经是2级了！\n同时奖励30金币！\"", done);
 			Assert.Equal("shengjichenggong", Sprite(done, "mGOSprtContent"));
@@ -176,7 +176,7 @@ public class MachineTests : IDisposable
 			Assert.Equal("", Block(info, "mGOLoading"));
 			string machine = Do(p, "send MachineInfo(Clone) doClose", "wait 0.5", "send item_0 BtnClicked", "wait 4.5", "dump");
 			Assert.Contains("Manager [LevelCatcher", machine);
-			Assert.Equal("毛绒熊奖品机", Read(() => Account().Round.Level.Name));
+			Assert.Equal("毛绒熊奖品机", server.Read(() => Account().Round.Level.Name));
 			Assert.Equal(new[] { "yellow_btn_5g-hd", "shua5_1-hd" }, Buttons(machine));
 		}
 	}
@@ -189,14 +189,20 @@ public class MachineTests : IDisposable
 				"wait 0.3", "dump");
 			Assert.Equal("这个机器要求3级才可以玩，您也可以花100金币来解锁", Text(Block(ask, "AlertDialog(Clone)"), "mLblContent"));
 			Assert.Equal("start_lock", Sprite(Block(ask, "item_1"), "Child0"));
-			string unlocked = Do(p, "send AlertDialog(Clone) onClick", "wait 1", "dump");
+			Assert.Equal("btn_unlock", Sprite(Block(ask, "AlertDialog(Clone)"), "mBtnOk"));
+			// closed: nothing unlocked; the row asks again
+			string closed = Do(p, "send AlertDialog(Clone) onClose", "wait 0.2", "dump");
+			Assert.False(Shows(closed, "AlertDialog(Clone)"));
+			Assert.Equal(0, server.Read(() => Account().UserLevel(1, 1).CreateDate));
+			string unlocked = Do(p, "send item_1 BtnClicked", "wait 0.3", "send AlertDialog(Clone) onClick", "wait 1", "dump");
 			Assert.Equal("恭喜您解锁成功", Toast(unlocked));
-			Assert.Equal(50, Read(() => Account().Balance0));
-			Assert.NotEqual(0, Read(() => Account().UserLevel(1, 1).CreateDate));
+			Assert.False(Shows(unlocked, "AlertDialog(Clone)"));
+			Assert.Equal(50, server.Read(() => Account().Balance0));
+			Assert.NotEqual(0, server.Read(() => Account().UserLevel(1, 1).CreateDate));
 			Assert.Equal("50", Text(unlocked, "mGOLblAccountGold"));
 			// now open to the player (the list made again, the row folded)
 			string machine = Do(p, "send item_1 BtnClicked", "wait 0.5", "send item_1 BtnClicked", "wait 4.5", "dump");
-			Assert.Equal("会员专享奖品机", Read(() => Account().Round.Level.Name));
+			Assert.Equal("会员专享奖品机", server.Read(() => Account().Round.Level.Name));
 			Assert.Contains("Manager [LevelCatcher", machine);
 		}
 	}
@@ -208,8 +214,8 @@ public class MachineTests : IDisposable
 			string refused = Do(p, "send " + Hub + " toGoldMachine", "wait 1.5", "send item_1 BtnClicked", "wait 0.5", "send item_1 BtnClicked",
 				"wait 0.3", "send AlertDialog(Clone) onClick", "wait 1", "dump");
 			Assert.Equal("金币不够未解锁", Toast(refused));
-			Assert.Equal(50, Read(() => Account().Balance0));
-			Assert.Equal(0, Read(() => Account().UserLevel(1, 1).CreateDate));
+			Assert.Equal(50, server.Read(() => Account().Balance0));
+			Assert.Equal(0, server.Read(() => Account().UserLevel(1, 1).CreateDate));
 		}
 	}
 
@@ -221,7 +227,7 @@ public class MachineTests : IDisposable
 				"wait 0.5", "dump");
 			Assert.Equal("这个机器为会员专享，您需要升级为会员才能够玩哦～", Toast(refused));
 			Assert.Contains("VipJiaruDialog", Block(refused, "mGOPanelDialog"));
-			Assert.Null(Read(() => Account().Chosen));
+			Assert.Null(server.Read(() => Account().Chosen));
 		}
 	}
 
@@ -261,7 +267,7 @@ public class MachineTests : IDisposable
 			Assert.Contains("/img/toy/8.png", shown[1]);
 			string machine = Do(p, "send BigRewardMachineDetail(Clone) toMachine", "wait 5", "dump");
 			Assert.Contains("Manager [LevelCatcher", machine);
-			Assert.Equal("大奖机", Read(() => Account().Round.Level.Name));
+			Assert.Equal("大奖机", server.Read(() => Account().Round.Level.Name));
 			Assert.Matches("^14[34]:[0-5]\\d:[0-5]\\d$", Text(machine, "mGOLblCountdown"));
 			Assert.Equal(new[] { "yellow_btn_10g-hd", "shua10_1-hd" }, Buttons(machine));
 		}
@@ -278,7 +284,7 @@ public class MachineTests : IDisposable
 			Assert.Equal("", Block(shown[0], "mGOLblRewardInfo"));
 			string refused = Do(p, "send BigRewardMachineDetail(Clone) toMachine", "wait 0.5", "dump");
 			Assert.Equal("本期还没开始呢", Toast(refused));
-			Assert.Null(Read(() => Account().Round));
+			Assert.Null(server.Read(() => Account().Round));
 		}
 		Window(-8, -0.5);
 		using (Player p = SignIn()) {
@@ -286,7 +292,7 @@ public class MachineTests : IDisposable
 			Assert.Equal("已结束", Text(shown[0], "mGOLblTimeLess"));
 			string refused = Do(p, "send BigRewardMachineDetail(Clone) toMachine", "wait 0.5", "dump");
 			Assert.Equal("本期已经结束", Toast(refused));
-			Assert.Null(Read(() => Account().Round));
+			Assert.Null(server.Read(() => Account().Round));
 		}
 	}
 
@@ -298,10 +304,10 @@ public class MachineTests : IDisposable
 		using (Player p = SignIn()) {
 			string machine = Enter(p, "toSilverMachine", "item_0") + p.Do("dump");
 			Assert.Equal(8, Toys(machine).Length);
-			Assert.Equal(8, Read(() => Account().Round.Toys.Count));
+			Assert.Equal(8, server.Read(() => Account().Round.Toys.Count));
 			Assert.Equal(new[] { "yellow_btn_1g-hd", "shua2_1-hd" }, Buttons(machine));
 			string paid = Pay(p) + p.Do("dump");
-			Assert.Equal(99, Read(() => Account().Balance1));
+			Assert.Equal(99, server.Read(() => Account().Balance1));
 			Assert.Equal("99", Text(paid, "coinCountLabel"));
 			Assert.Equal(new[] { "drop-hd" }, Buttons(paid));
 			Assert.Contains("imgui texture controller-hd ", paid);
@@ -323,7 +329,7 @@ public class MachineTests : IDisposable
 			string refused = Pay(p) + p.Do("dump");
 			Assert.Contains("GetCoinDialog(Clone) [GetCoinInnerDialog]", Block(refused, "toysPanel"));
 			Assert.Empty(Buttons(refused));
-			Assert.Equal(0, Read(() => Account().Balance1));
+			Assert.Equal(0, server.Read(() => Account().Balance1));
 		}
 	}
 
@@ -333,17 +339,17 @@ public class MachineTests : IDisposable
 		using (Player p = SignIn(a => a.Exp = 98)) {
 			string machine = Enter(p, "toSilverMachine", "item_0") + p.Do("dump");
 			string toy = Toys(machine)[0];
-			MachineToy held = Read(() => Account().Round.Toys[0]);
+			MachineToy held = server.Read(() => Account().Round.Toys[0]);
 			string won = Do(p, "gui yellow_btn_1g-hd", "wait 1", "gui drop-hd", "wait 3", "collide " + toy + " Chute", "wait 1", "dump");
 			Assert.Contains("api/play/catchUserLevelCatchingToy2", won);
-			ToySeed caught = Read(() => server.State.Seed.Toy(held.ToyId));
+			ToySeed caught = server.Read(() => server.State.Seed.Toy(held.ToyId));
 			Assert.Equal("夹到了 " + caught.Name, Text(won, "hintContent"));
 			Assert.Equal("X " + caught.Price, Text(won, "priceLabel"));
 			Assert.Equal("+" + caught.ToyExp, Text(won, "mGOLblExp"));
 			Assert.Contains(toy + " [", Block(won, "toyParent"));
-			Assert.Equal(1, Read(() => Account().UserLevel(0, 0).Cnt[held.Index]));
-			Assert.Equal(1, Read(() => Account().ToyCount(held.ToyId)));
-			Assert.Equal(1, Read(() => Account().ExpLevel));
+			Assert.Equal(1, server.Read(() => Account().UserLevel(0, 0).Cnt[held.Index]));
+			Assert.Equal(1, server.Read(() => Account().ToyCount(held.ToyId)));
+			Assert.Equal(1, server.Read(() => Account().ExpLevel));
 			Assert.Equal(8, Toys(won).Length);
 			// the round ends without a miss; the result closed, the level-up, and the machine filled again
 			string ended = p.Do("wait 6");
@@ -353,7 +359,7 @@ public class MachineTests : IDisposable
 			string refilled = Do(p, "send mLevelUpDialog doConfirm", "wait 2", "dump");
 			Assert.Contains("api/play/enterLevelUp", refilled);
 			Assert.Equal("", Block(refilled, "mPanelLevelUp"));
-			Assert.Equal(Read(() => Account().Round.Toys.Count), Toys(refilled).Length);
+			Assert.Equal(server.Read(() => Account().Round.Toys.Count), Toys(refilled).Length);
 			Assert.Equal(new[] { "yellow_btn_1g-hd", "shua2_1-hd" }, Buttons(refilled));
 		}
 	}
@@ -365,10 +371,10 @@ public class MachineTests : IDisposable
 			Enter(p, "toSilverMachine", "item_0");
 			string missed = Do(p, "gui yellow_btn_1g-hd", "wait 1", "gui drop-hd", "wait 9");
 			Assert.Contains("api/play/missUserLevelCatchingToy", missed);
-			Assert.Equal(0, Read(() => Account().UserLevels.Sum(u => u.Tot.Sum())));
-			Assert.Equal(8, Read(() => Account().Round.Toys.Count));
+			Assert.Equal(0, server.Read(() => Account().UserLevels.Sum(u => u.Tot.Sum())));
+			Assert.Equal(8, server.Read(() => Account().Round.Toys.Count));
 			Pay(p);
-			Assert.Equal(98, Read(() => Account().Balance1));
+			Assert.Equal(98, server.Read(() => Account().Balance1));
 		}
 	}
 
@@ -379,11 +385,11 @@ public class MachineTests : IDisposable
 	{
 		using (Player p = SignIn()) {
 			Enter(p, "toSilverMachine", "item_0");
-			long[] before = Read(() => Account().Round.Toys.Select(t => t.Id).ToArray());
+			long[] before = server.Read(() => Account().Round.Toys.Select(t => t.Id).ToArray());
 			string refreshed = Do(p, "gui shua2_1-hd", "wait 1.5", "dump");
-			Assert.Equal(48, Read(() => Account().Balance0));
+			Assert.Equal(48, server.Read(() => Account().Balance0));
 			Assert.Equal("48", Text(refreshed, "mGOLblGoldAccount"));
-			Assert.Empty(Read(() => Account().Round.Toys.Select(t => t.Id).Intersect(before).ToArray()));
+			Assert.Empty(server.Read(() => Account().Round.Toys.Select(t => t.Id).Intersect(before).ToArray()));
 			Assert.Equal(8, Toys(refreshed).Length);
 			// the claws: each one's cost; the third costs 1 + 2 a catch
 			string claws = Do(p, "send Manager ShowChangeCatcher", "wait 0.2", "dump");
@@ -393,7 +399,7 @@ public class MachineTests : IDisposable
 			Assert.Equal("", Block(changed, "changeCatcherPanel"));
 			Assert.Equal(new[] { "yellow_btn_3g-hd", "shua2_1-hd" }, Buttons(changed));
 			Pay(p, "yellow_btn_3g-hd");
-			Assert.Equal(97, Read(() => Account().Balance1));
+			Assert.Equal(97, server.Read(() => Account().Balance1));
 			// back, through the loading scene, to the new UI's main page
 			string back = Do(p, "wait 8.5", "send Manager GoBack", "wait 0.5", "dump");
 			Assert.Contains("LoadingScene [LoadingScene", back);
@@ -411,7 +417,7 @@ public class MachineTests : IDisposable
 			Assert.DoesNotContain("Claw0", claws);
 			Assert.DoesNotContain("[exception]", machine);
 			Pay(p);
-			Assert.Equal(99, Read(() => Account().Balance1));
+			Assert.Equal(99, server.Read(() => Account().Balance1));
 		}
 	}
 
@@ -420,11 +426,11 @@ public class MachineTests : IDisposable
 	{
 		using (Player p = SignIn(a => a.Balance0 = 1)) {
 			Enter(p, "toSilverMachine", "item_0");
-			long[] before = Read(() => Account().Round.Toys.Select(t => t.Id).ToArray());
+			long[] before = server.Read(() => Account().Round.Toys.Select(t => t.Id).ToArray());
 			string refused = Do(p, "gui shua2_1-hd", "wait 0.5", "dump");
 			Assert.Equal("金币不够了，去商城购买一些吧～", Text(Block(refused, "MachineToastCamera"), "mGOLblToast"));
-			Assert.Equal(before, Read(() => Account().Round.Toys.Select(t => t.Id).ToArray()));
-			Assert.Equal(1, Read(() => Account().Balance0));
+			Assert.Equal(before, server.Read(() => Account().Round.Toys.Select(t => t.Id).ToArray()));
+			Assert.Equal(1, server.Read(() => Account().Balance0));
 		}
 	}
 
@@ -441,8 +447,8 @@ public class MachineTests : IDisposable
 			Assert.Contains("toy1(Clone)", Block(dialog, "mGOParent"));
 			string sold = Do(p, "send ShowToyModel(Clone) BtnClicked", "wait 1.5", "dump");
 			Assert.Equal("2个", Text(sold, "mGOLblNum"));
-			Assert.Equal(2, Read(() => Account().UserLevel(0, 0).Cnt[0]));
-			Assert.Equal(106, Read(() => Account().Balance1));
+			Assert.Equal(2, server.Read(() => Account().UserLevel(0, 0).Cnt[0]));
+			Assert.Equal(106, server.Read(() => Account().Balance1));
 			Assert.Equal("106", Text(sold, "mGOLblMoney"));
 		}
 	}
@@ -454,8 +460,8 @@ public class MachineTests : IDisposable
 			string refused = Do(p, "send " + Hub + " toSilverMachine", "wait 1.5", "click item_0/mAutoSizeBG/mGOList/LevelListItem(Clone)", "wait 1",
 				"send ShowToyModel(Clone) BtnClicked", "wait 0.5", "dump");
 			Assert.Equal("最后一个娃娃不能卖出～", Toast(refused));
-			Assert.Equal(1, Read(() => Account().UserLevel(0, 0).Cnt[0]));
-			Assert.Equal(100, Read(() => Account().Balance1));
+			Assert.Equal(1, server.Read(() => Account().UserLevel(0, 0).Cnt[0]));
+			Assert.Equal(100, server.Read(() => Account().Balance1));
 		}
 		lock (server.State) {
 			server.State.FindPhone(Phone).UserLevel(0, 0).Cnt[0] = 0;
@@ -475,9 +481,9 @@ public class MachineTests : IDisposable
 			string shown = Do(p, "send BigRewardMachineDetail(Clone) onToy1Clicked", "wait 1.5", "dump");
 			Assert.Equal("1个", Text(Block(shown, "ShowToyModelBigReward(Clone)"), "mGOLblNum"));
 			string done = Do(p, "send ShowToyModelBigReward(Clone) BtnClicked", "wait 1", "dump");
-			Assert.Equal(0, Read(() => Account().UserLevel(2, 0).Cnt[0]));
-			Assert.Equal("娃娃挂件", Read(() => (string)Account().PrizeOrders.Single()["name"]));
-			Assert.Single(Read(() => server.State.Prizes.ToArray()));
+			Assert.Equal(0, server.Read(() => Account().UserLevel(2, 0).Cnt[0]));
+			Assert.Equal("娃娃挂件", server.Read(() => (string)Account().PrizeOrders.Single()["name"]));
+			Assert.Single(server.Read(() => server.State.Prizes.ToArray()));
 			Assert.Contains("text=\"在“已完成的奖品”中查看奖品的详细情况！\"", done);
 			Assert.Equal("duihuanchenggong", Sprite(done, "mGOSprtContent"));
 		}
@@ -491,8 +497,8 @@ public class MachineTests : IDisposable
 			string refused = Do(p, "send BigRewardMachineDetail(Clone) onToy1Clicked", "wait 1.5", "send ShowToyModelBigReward(Clone) BtnClicked",
 				"wait 0.5", "dump");
 			Assert.Equal("先去个人资料里补充手机号和领奖信息才行哦", Toast(refused));
-			Assert.Equal(1, Read(() => Account().UserLevel(2, 0).Cnt[0]));
-			Assert.Empty(Read(() => Account().PrizeOrders.ToArray()));
+			Assert.Equal(1, server.Read(() => Account().UserLevel(2, 0).Cnt[0]));
+			Assert.Empty(server.Read(() => Account().PrizeOrders.ToArray()));
 		}
 	}
 
@@ -511,8 +517,8 @@ public class MachineTests : IDisposable
 			Assert.Equal(new[] { "yellow_btn_1g-hd", "shua2_1-hd" }, Buttons(step));
 			string done = Do(p, "send GuideSteps tempNext", "send GuideSteps tempNext", "send GuideSteps doFinish", "wait 1");
 			Assert.Contains("api/user/commitNewerGuide", done);
-			Assert.Equal(1, Read(() => Account().ExtraStatus));
-			Assert.Equal(new[] { 1, 1 }, Read(() => Account().UserLevel(0, 0).Cnt.Take(2).ToArray()));
+			Assert.Equal(1, server.Read(() => Account().ExtraStatus));
+			Assert.Equal(new[] { 1, 1 }, server.Read(() => Account().UserLevel(0, 0).Cnt.Take(2).ToArray()));
 		}
 	}
 
@@ -586,13 +592,6 @@ public class MachineTests : IDisposable
 		}
 	}
 
-	T Read<T>(Func<T> f)
-	{
-		lock (server.State) {
-			return f();
-		}
-	}
-
 	/// <summary>From the hub into the machine of a list row: the hub's button, the row's button, the loading scene, the machine ready.</summary>
 	static string Enter(Player p, string hubButton, string row)
 	{
@@ -607,32 +606,9 @@ public class MachineTests : IDisposable
 
 	// ---- reading the screen
 
-	static string Sprite(string dump, string name)
-	{
-		Match m = Regex.Match(dump, "^ *" + Regex.Escape(name) + @" \[[^\]]*\][^\n]* sprite=(\S+)", RegexOptions.Multiline);
-		return m.Success ? m.Groups[1].Value : null;
-	}
-
-	/// <summary>The toys lying in the machine (root objects from the toys' asset bundles).</summary>
-	static string[] Toys(string dump)
-	{
-		return Regex.Matches(dump, @"^(toy\d+\(Clone\)) \[", RegexOptions.Multiline).Select(m => m.Groups[1].Value).ToArray();
-	}
-
 	/// <summary>The IMGUI buttons drawn in the last frame.</summary>
 	static string[] Buttons(string dump)
 	{
 		return Regex.Matches(dump, "^imgui button \"([^\"]*)\"", RegexOptions.Multiline).Select(m => m.Groups[1].Value).ToArray();
-	}
-
-	/// <summary>The texts of the labels so named, in order.</summary>
-	static string[] Labels(string dump, string name)
-	{
-		return Regex.Matches(dump, "^ *" + Regex.Escape(name) + @" \[[^\]]*\][^\n]* text=""([^""]*)""", RegexOptions.Multiline).Select(m => m.Groups[1].Value).ToArray();
-	}
-
-	static string Toast(string dump)
-	{
-		return Text(dump, "mGOLblToast");
 	}
 }

@@ -1,5 +1,5 @@
 // The newer UI (scene Main2) after the sign-in: the main page, free coins, the capsule machine, the daily login award,
-// the settings/profile page, the new-user guides, the native side's messages (MessageReceiver) and toasts.
+// the settings/profile page, the new-user guides, the native side's messages (MessageReceiver).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -40,16 +40,8 @@ public class MainPageTests : IDisposable
 	Player SignIn(string dataPath = null)
 	{
 		Player p = new Player(server, "Main2", dataPath);
-		p.Do("send StartPage onBtnStart");
-		p.Do("wait 2.5");
+		PressStart(p);
 		return p;
-	}
-
-	T Read<T>(Func<T> f)
-	{
-		lock (server.State) {
-			return f();
-		}
 	}
 
 	// ---- the main page
@@ -140,8 +132,7 @@ public class MainPageTests : IDisposable
 			a.ExtraStatus = 0;   // new: the guide leads to PK
 		}
 		using (Player p = SignIn()) {
-			p.Do("send StartPage enterMainPage");
-			p.Do("wait 0.5");
+			EnterMainPage(p);
 			p.Do("send " + Main + " gotoPK");
 			p.Do("wait 0.5");
 			Assert.True(Shows(p.Do("dump"), "ChoosePKDialog2(Clone)"));
@@ -202,7 +193,7 @@ public class MainPageTests : IDisposable
 			d = p.Do("dump");
 			Assert.Equal("收到30金币", Text(d, "mGOLblToast"));
 			Assert.Equal("40", Text(d, "mGOLblJinbiCount"));
-			Assert.Equal(40, Read(() => a.Balance1));
+			Assert.Equal(40, server.Read(() => a.Balance1));
 			Assert.False(Shows(d, "mGOSprtGetCoin"));
 		}
 	}
@@ -218,7 +209,7 @@ public class MainPageTests : IDisposable
 			p.Do("send " + Main + " getSilverBack");
 			p.Do("wait 0.5");
 			Assert.Null(Text(p.Do("dump"), "mGOLblToast"));
-			Assert.Equal(100, Read(() => a.Balance1));
+			Assert.Equal(100, server.Read(() => a.Balance1));
 		}
 		lock (server.State) {
 			a.Balance1 = 10;
@@ -232,7 +223,7 @@ public class MainPageTests : IDisposable
 			string d = p.Do("dump");
 			Assert.Null(Text(d, "mGOLblToast"));
 			Assert.Equal("10", Text(d, "mGOLblJinbiCount"));
-			Assert.Equal(10, Read(() => a.Balance1));
+			Assert.Equal(10, server.Read(() => a.Balance1));
 		}
 	}
 
@@ -297,14 +288,14 @@ public class MainPageTests : IDisposable
 			p.Do("send CapsuleAwardResult(Clone) doClose");
 			p.Do("wait 0.5");
 			Assert.Equal("5", Text(p.Do("dump"), "mGOPanelCapsuleCoin"));
-			Assert.Equal(5, Read(() => a.Balance0));
+			Assert.Equal(5, server.Read(() => a.Balance0));
 
 			p.Do("send " + Main + " gotoCapsule3");
 			p.Do("wait 0.5");
 			d = p.Do("dump");
 			Assert.True(Shows(d, "GetZuanshiDialog(Clone)"));
 			Assert.False(Shows(d, "CapsuleAwardResult(Clone)"));
-			Assert.Equal(5, Read(() => a.Balance0));
+			Assert.Equal(5, server.Read(() => a.Balance0));
 		}
 	}
 
@@ -318,6 +309,7 @@ public class MainPageTests : IDisposable
 			p.Do("send " + Main + " gotoCapsule1");
 			p.Do("wait 0.5");
 			Assert.Equal("恭喜你！得到[FE0048]30[-]经验", Text(p.Do("dump"), "title"));
+			Assert.Equal("award_exp", Sprite(p.Do("dump"), "sprite"));
 			p.Do("send CapsuleAwardResult(Clone) doClose");
 			p.Do("wait 0.5");
 			string d = p.Do("dump");
@@ -331,6 +323,7 @@ public class MainPageTests : IDisposable
 			p.Do("wait 0.5");
 			d = p.Do("dump");
 			Assert.True(Shows(d, "LevelUpDialog(Clone)"));
+			Assert.False(Shows(d, "CapsuleAwardResult(Clone)"));
 			Assert.Equal("2", Text(d, "mGOLblLevelCount"));
 			Assert.Equal("80/200", Text(d, "mGOLblExpCount"));
 			lock (server.State) {
@@ -338,6 +331,9 @@ public class MainPageTests : IDisposable
 				Assert.Equal(80, a.Exp);
 				Assert.Equal(40, a.Balance0);
 			}
+			p.Do("send LevelUpDialog(Clone) doClose");
+			p.Do("wait 0.3");
+			Assert.False(Shows(p.Do("dump"), "LevelUpDialog(Clone)"));
 		}
 	}
 
@@ -352,8 +348,10 @@ public class MainPageTests : IDisposable
 			p.Do("wait 1");
 			string d = p.Do("dump");
 			Assert.Equal("恭喜你！得到[FE0048]企鹅[-]", Text(d, "title"));
+			Assert.Equal("award_green", Sprite(d, "toybg"));   // toy type 1
+			Assert.True(Shows(d, "toy7(Clone)"));
 			Assert.Equal("该娃娃需要[FE0048]2[-]级才能解锁\n解锁后就可以使用了", Text(d, "toyToast"));
-			Assert.Equal(1, Read(() => a.Toys[7]));
+			Assert.Equal(1, server.Read(() => a.Toys[7]));
 			p.Do("send CapsuleAwardResult(Clone) doClose");
 			p.Do("wait 0.5");
 			Assert.False(Shows(p.Do("dump"), "CapsuleAwardResult(Clone)"));
@@ -371,7 +369,7 @@ public class MainPageTests : IDisposable
 			p.Do("send " + Main + " arrowRightClicked");
 			p.Do("wait 0.4");
 			string shown = Text(p.Do("dump"), "mGOCapsuleShowName");
-			List<string> listed = Read(() => server.State.CapsuleShows.Select(s => "[FFFFFF]" + s.UserName + "[-]\n扭到了" + s.Name).ToList());
+			List<string> listed = server.Read(() => server.State.CapsuleShows.Select(s => "[FFFFFF]" + s.UserName + "[-]\n扭到了" + s.Name).ToList());
 			Assert.Contains(shown, listed);
 		}
 	}
@@ -412,7 +410,7 @@ public class MainPageTests : IDisposable
 			Assert.False(Shows(d, "ok5"));
 			p.Do("wait 1");
 			Assert.False(Shows(p.Do("dump"), "AlertDialogLoginAward(Clone)"));
-			Assert.Equal(140, Read(() => a.Balance1));
+			Assert.Equal(140, server.Read(() => a.Balance1));
 		}
 	}
 
@@ -428,10 +426,9 @@ public class MainPageTests : IDisposable
 			a.ExtraStatus = 0;
 		}
 		using (Player p = SignIn()) {
-			p.Do("send StartPage enterMainPage");
-			p.Do("wait 0.5");
+			EnterMainPage(p);
 			Assert.False(Shows(p.Do("dump"), "AlertDialogLoginAward(Clone)"));
-			Assert.Equal(100, Read(() => a.Balance1));
+			Assert.Equal(100, server.Read(() => a.Balance1));
 		}
 	}
 
@@ -487,7 +484,7 @@ public class MainPageTests : IDisposable
 			p.Do("send " + Setup + " iptPhone");
 			Input(p, "13912345678");
 			Assert.Equal("13912345678", Text(p.Do("dump"), "mGOLblPhone"));
-			Assert.Equal("13912345678", Read(() => a.Phone));
+			Assert.Equal("13912345678", server.Read(() => a.Phone));
 		}
 	}
 
@@ -500,7 +497,7 @@ public class MainPageTests : IDisposable
 			Input(p, "1234567");
 			string d = p.Do("dump");
 			Assert.Equal("手机号格式错误", Text(d, "mGOLblToast"));
-			Assert.Null(Read(() => a.Phone));
+			Assert.Null(server.Read(() => a.Phone));
 
 			p.Do("send " + Setup + " iptName");
 			Input(p, "李四");
@@ -519,7 +516,7 @@ public class MainPageTests : IDisposable
 			p.Do("send " + Setup + " iptPhone");
 			Input(p, "13912345678");   // another player's: the server refuses
 			Assert.Equal("修改失败", Text(p.Do("dump"), "mGOLblToast"));
-			Assert.Null(Read(() => a.Phone));
+			Assert.Null(server.Read(() => a.Phone));
 		}
 	}
 
@@ -562,7 +559,7 @@ public class MainPageTests : IDisposable
 			Assert.Matches(@"mGOChkBoxWeibo \[[^\]]*\] checked=false", d);
 			Assert.Equal("860000000000001", Text(d, "mGOLblQQNickname"));   // the device's QQ account
 			Assert.Contains("text=\"绑定成功！\"", d);
-			Assert.Equal(11, Read(() => a.Bindings.Single().Type));
+			Assert.Equal(11, server.Read(() => a.Bindings.Single().Type));
 
 			p.Do("send " + Setup + " goBack");
 			p.Do("wait 0.3");
@@ -586,7 +583,7 @@ public class MainPageTests : IDisposable
 			string d = p.Do("dump");
 			Assert.Contains("text=\"这个账号已经绑定了别的用户\"", d);
 			Assert.Matches(@"mGOChkBoxWeibo \[[^\]]*\] checked=false", d);
-			Assert.Empty(Read(() => a.Bindings));
+			Assert.Empty(server.Read(() => a.Bindings));
 		}
 	}
 
@@ -595,7 +592,7 @@ public class MainPageTests : IDisposable
 	{
 		ServerAccount a;
 		using (Player p = SignIn()) {   // new
-			a = Read(() => server.State.Accounts.Values.Single());
+			a = server.Read(() => server.State.Accounts.Values.Single());
 			p.Do("send StartPage onBtnOption");
 			p.Do("wait 0.5");
 			Assert.True(Shows(p.Do("dump"), "WeiXinGuide2(Clone)"));
@@ -609,8 +606,7 @@ public class MainPageTests : IDisposable
 				Assert.InRange(a.VipExpire - State.Now(), 23L * 3600 * 1000, 24L * 3600 * 1000);
 			}
 			p.Do("send " + Setup + " goBack");
-			p.Do("send StartPage enterMainPage");
-			p.Do("wait 0.5");
+			EnterMainPage(p);
 			Assert.Matches(@"mGoSpriteVip \[[^\]]*\] sprite=catcher3", p.Do("dump"));
 		}
 	}
@@ -626,28 +622,6 @@ public class MainPageTests : IDisposable
 	}
 
 	[Fact]
-	public void StartPageGuideShowsOnceThenStartGoesToTheMainPage()
-	{
-		string data;
-		using (Player p = SignIn()) {   // a new player
-			data = p.DataPath;
-			Assert.Equal("mGOPanel1", GuidePanel(p.Do("dump"), "StartPageGuide2(Clone)"));
-			p.Do("send StartPageGuide2(Clone) startPage1");
-			p.Do("wait 0.1");
-			Assert.Equal("mGOPanel2", GuidePanel(p.Do("dump"), "StartPageGuide2(Clone)"));
-			p.Do("send StartPageGuide2(Clone) startPageGuide2");
-			p.Do("wait 0.1");
-			Assert.False(Shows(p.Do("dump"), "StartPageGuide2(Clone)"));
-		}
-		Assert.Contains("\"StartPage_StartPage2\":1", File.ReadAllText(Path.Combine(data, "playerprefs.json")));
-		using (Player p = SignIn(data)) {
-			string d = p.Do("dump");
-			Assert.False(Shows(d, "StartPageGuide2(Clone)"));
-			Assert.True(Shows(d, "MainPage(Clone)"));
-		}
-	}
-
-	[Fact]
 	public void MainPageGuideStepsFollowTheMainPage()
 	{
 		string data;
@@ -655,8 +629,7 @@ public class MainPageTests : IDisposable
 			data = p.DataPath;
 			p.Do("send StartPageGuide2(Clone) startPage1");
 			p.Do("send StartPageGuide2(Clone) startPageGuide2");
-			p.Do("send StartPage enterMainPage");
-			p.Do("wait 0.5");
+			EnterMainPage(p);
 			Assert.Equal("mGOPanel1", GuidePanel(p.Do("dump"), "MainPageGuide2(Clone)"));
 			p.Do("send " + MainGuide + " step1");
 			p.Do("wait 0.1");
@@ -729,7 +702,7 @@ public class MainPageTests : IDisposable
 		}
 	}
 
-	// ---- the native side's messages (MessageReceiver) and toasts
+	// ---- the native side's messages (MessageReceiver)
 
 	[Fact]
 	public void BackKeyAsksBeforeQuitting()
@@ -762,7 +735,7 @@ public class MainPageTests : IDisposable
 			p.Do("send MessageReceiver onReceiveRemoteNotification {\"msgType\":1,\"userId\":" + a.Id + ",\"content\":\"推送\",\"extra\":\"1\"}");
 			p.Do("wait 0.3");
 			Assert.Equal("欢迎来到疯狂娃娃机！每天登录都有奖励哦～", Text(p.Do("dump"), "mGOLblContent"));   // system message 1
-			Assert.Contains(1L, Read(() => a.ReadMessages.ToList()));
+			Assert.Contains(1L, server.Read(() => a.ReadMessages.ToList()));
 			p.Do("send SimpleAlert2(Clone) goBack");
 			p.Do("wait 0.1");
 
@@ -772,19 +745,6 @@ public class MainPageTests : IDisposable
 			p.Do("send MessageReceiver onReceiveRemoteNotification {\"msgType\":1,\"content\":\"推送\",\"extra\":\"99\"}");
 			p.Do("wait 0.3");
 			Assert.False(Shows(p.Do("dump"), "SimpleAlert2(Clone)"));
-		}
-	}
-
-	[Fact]
-	public void ToastClosesAfterItsTime()
-	{
-		Existing();
-		using (Player p = SignIn()) {
-			p.Do("send " + Main + " gotoPK");   // a 3 s toast
-			p.Do("wait 2.5");
-			Assert.Equal("请先绑定一个社交账号！", Text(p.Do("dump"), "mGOLblToast"));
-			p.Do("wait 1");
-			Assert.False(Shows(p.Do("dump"), "Toast(Clone)"));
 		}
 	}
 }

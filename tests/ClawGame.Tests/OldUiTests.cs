@@ -3,9 +3,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Runtime.Loader;
-using System.Text.RegularExpressions;
 using GameServer;
 using static Screen;
 using Xunit;
@@ -49,19 +46,6 @@ public class OldUiTests : IDisposable
 		p.Do("send PhoneLogin(Clone) doLoginWithPhone");
 		p.Do("wait 2");
 		return p;
-	}
-
-	static string Sprite(string dump, string name)
-	{
-		Match m = Regex.Match(dump, "^ *" + Regex.Escape(name) + @" \[[^\]]*\] sprite=(\S+)", RegexOptions.Multiline);
-		return m.Success ? m.Groups[1].Value : null;
-	}
-
-	T Read<T>(Func<T> f)
-	{
-		lock (server.State) {
-			return f();
-		}
 	}
 
 	static void Do(Player p, string send, float wait = 0.2f)
@@ -167,14 +151,14 @@ public class OldUiTests : IDisposable
 			Do(p, "ScenesMain onBtnSetupClick");
 			Do(p, "SystemSetting(Clone) toFeedback");
 			Do(p, "AdviceFeedback(Clone) sendFeedback");   // empty: nothing
-			Assert.Empty(Read(() => server.State.Feedbacks));
+			Assert.Empty(server.Read(() => server.State.Feedbacks));
 			Assert.True(Shows(p.Do("dump"), "AdviceFeedback(Clone)"));
 			p.Do("type AdviceFeedback(Clone)/mGOInputObj 娃娃很可爱，希望多一些机器");
 			Do(p, "AdviceFeedback(Clone) sendFeedback", 0.3f);
 			string d = p.Do("dump");
 			Assert.Equal("谢谢您的反馈！", Text(d, "mGOLblToast"));
 			Assert.True(Shows(d, "SystemSetting(Clone)"));
-			string[] f = Read(() => server.State.Feedbacks.Single());
+			string[] f = server.Read(() => server.State.Feedbacks.Single());
 			Assert.Equal(a.Id.ToString(), f[0]);
 			Assert.Equal("娃娃很可爱，希望多一些机器", f[1]);
 		}
@@ -218,10 +202,10 @@ public class OldUiTests : IDisposable
 			d = p.Do("dump");
 			Assert.Matches(@"mGOCheckBoxBoy \[[^\]]*\] checked=false", d);
 			Assert.Matches(@"mGOCheckBoxGirl \[[^\]]*\] checked=true", d);
-			Assert.Equal(0, Read(() => a.Gender));
+			Assert.Equal(0, server.Read(() => a.Gender));
 			p.Do("click AccountInfo(Clone)/mGOCheckBoxBoy");
 			p.Do("wait 0.2");
-			Assert.Equal(1, Read(() => a.Gender));
+			Assert.Equal(1, server.Read(() => a.Gender));
 
 			Do(p, "AccountInfo(Clone) doClose");   // back to the settings it came from
 			Assert.True(Shows(p.Do("dump"), "SystemSetting(Clone)"));
@@ -259,14 +243,14 @@ public class OldUiTests : IDisposable
 			Do(p, "AccountInfo(Clone) CheckPassword");
 			p.Do("type ChangePwd(Clone)/mGOPwdInputObj 12345");   // under 6: refused
 			Do(p, "ChangePwd(Clone) ChangePassword");
-			Assert.Equal(Api.Md5(Password), Read(() => a.Password));
+			Assert.Equal(Api.Md5(Password), server.Read(() => a.Password));
 			Assert.True(Shows(p.Do("dump"), "ChangePwd(Clone)"));
 			p.Do("type ChangePwd(Clone)/mGOPwdInputObj newpass6");
 			Do(p, "ChangePwd(Clone) ChangePassword", 0.4f);
 			string d = p.Do("dump");
 			Assert.Equal("恭喜，密码设置成功", Text(d, "mGOLblToast"));
 			Assert.True(Shows(d, "AccountInfo(Clone)"));
-			Assert.Equal(Api.Md5("newpass6"), Read(() => a.Password));
+			Assert.Equal(Api.Md5("newpass6"), server.Read(() => a.Password));
 		}
 		using (Player p = PhoneSignIn()) {   // the old one
 			string d = p.Do("dump");
@@ -308,7 +292,7 @@ public class OldUiTests : IDisposable
 			string d = p.Do("dump");
 			Assert.Equal("验证码短信已发送，如果10分钟还没收到，你可以尝试重新发送哦", Text(d, "mGOLblToast"));
 			Assert.False(Shows(d, "mGetValidateBut"));
-			string code = Read(() => a.SmsCode);   // what the SMS gateway stand-in printed
+			string code = server.Read(() => a.SmsCode);   // what the SMS gateway stand-in printed
 			Assert.Matches("^[0-9]{6}$", code);
 
 			p.Do("wait 3");   // the toast
@@ -318,7 +302,7 @@ public class OldUiTests : IDisposable
 			Assert.Equal("手机号码绑定成功!", Text(d, "mGOLblToast"));
 			Assert.False(Shows(d, "ValidateCode(Clone)"));
 			Assert.Equal("13700000009", Text(d, "mGOLabelPhoneNum"));   // the account dialog again
-			Assert.Equal("13700000009", Read(() => a.Phone));
+			Assert.Equal("13700000009", server.Read(() => a.Phone));
 		}
 	}
 
@@ -333,7 +317,7 @@ public class OldUiTests : IDisposable
 			p.Do("type ValidateCode(Clone)/mValidatePhone " + Phone);
 			Do(p, "ValidateCode(Clone) getValidateCode", 0.3f);
 			Assert.Equal("这个号码已经被使用了，换一个来绑定吧", Text(p.Do("dump"), "mGOLblToast"));   // code -9
-			Assert.Null(Read(() => a.SmsCode));
+			Assert.Null(server.Read(() => a.SmsCode));
 
 			p.Do("wait 3");
 			p.Do("type ValidateCode(Clone)/mValidateCode 12345");
@@ -344,13 +328,13 @@ public class OldUiTests : IDisposable
 			p.Do("type ValidateCode(Clone)/mValidatePhone 13700000009");
 			Do(p, "ValidateCode(Clone) getValidateCode", 0.3f);
 			p.Do("wait 3");
-			string wrong = Read(() => a.SmsCode) == "000000" ? "111111" : "000000";
+			string wrong = server.Read(() => a.SmsCode) == "000000" ? "111111" : "000000";
 			p.Do("type ValidateCode(Clone)/mValidateCode " + wrong);
 			Do(p, "ValidateCode(Clone) validateCode", 0.3f);
 			string d = p.Do("dump");
 			Assert.Equal("手机号码绑定失败!", Text(d, "mGOLblToast"));
 			Assert.True(Shows(d, "mGetValidateBut"));
-			Assert.Null(Read(() => a.Phone));
+			Assert.Null(server.Read(() => a.Phone));
 		}
 	}
 
@@ -387,122 +371,37 @@ public class OldUiTests : IDisposable
 		using (Player p = QqSignIn()) {
 			string d = p.Do("dump");
 			Assert.True(Shows(d, "MainChoose(Clone)"));
-			ServerAccount a = Read(() => server.State.Accounts.Values.Single());
-			Assert.Same(a, Read(() => server.State.FindLogin(11, "860000000000001")));
-			Assert.Equal(11, Read(() => a.Bindings.Single().Type));
+			ServerAccount a = server.Read(() => server.State.Accounts.Values.Single());
+			Assert.Same(a, server.Read(() => server.State.FindLogin(11, "860000000000001")));
+			Assert.Equal(11, server.Read(() => a.Bindings.Single().Type));
 			Assert.Equal("860000000000001", Text(d, "mGOLblNickname"));
 		}
 		using (Player p = QqSignIn()) {   // the same QQ account again
 			Assert.True(Shows(p.Do("dump"), "MainChoose(Clone)"));
-			Assert.Single(Read(() => server.State.Accounts.Values.ToList()));
+			Assert.Single(server.Read(() => server.State.Accounts.Values.ToList()));
 		}
 		using (Player p = new Player(server, "ScenesMain")) {
 			Do(p, "LoginCamera sinaLogin", 2f);
 			Assert.True(Shows(p.Do("dump"), "MainChoose(Clone)"));
-			Assert.NotNull(Read(() => server.State.FindLogin(10, "860000000000001")));
-			Assert.Equal(2, Read(() => server.State.Accounts.Count));
+			Assert.NotNull(server.Read(() => server.State.FindLogin(10, "860000000000001")));
+			Assert.Equal(2, server.Read(() => server.State.Accounts.Count));
 		}
 	}
 
 	[Fact]
 	public void WebBindingRefusalIsToasted()
 	{
-		string device = Path.Combine(Directory.CreateTempSubdirectory("clawgame-device-").FullName, "device.json");
-		string settings = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "device.json"));
-		File.WriteAllText(device, Regex.Replace(settings, "\"imei\": *\"[^\"]*\",?", ""));   // no device id: the page refuses
+		string device = Player.Device("imei", null);   // no device id: the page refuses
 		using (Player p = new Player(server, "ScenesMain", null, device)) {
 			Do(p, "LoginCamera qqLogin", 1f);
 			string d = p.Do("dump");
 			Assert.Equal("绑定类型错误", Text(d, "mGOLblToast"));
 			Assert.True(Shows(d, "LoginCamera"));
-			Assert.Empty(Read(() => server.State.Accounts.Values.ToList()));
+			Assert.Empty(server.Read(() => server.State.Accounts.Values.ToList()));
 		}
 	}
 
 	// ---- dialogs
-
-	/// <summary>
-	/// Opens a dialog prefab as ScenesMain opens its dialogs (ScenesManager.showDialog of an instance). Nothing in the code
-	/// opens Help or ExitDialog: a button of a prefab that was never committed did.
-	/// </summary>
-	static void Open(Player p, string prefab)
-	{
-		foreach (AssemblyLoadContext c in AssemblyLoadContext.All) {
-			Assembly engine = c.Assemblies.FirstOrDefault(x => x.GetName().Name == "UnityEngine");
-			if (c == AssemblyLoadContext.Default || engine == null
-				|| (string)engine.GetType("UnityEngine.Application").GetProperty("persistentDataPath").GetValue(null) != p.DataPath) {
-				continue;
-			}
-			Assembly game = c.Assemblies.First(x => x.GetName().Name == "ClawGame");
-			Type obj = engine.GetType("UnityEngine.Object");
-			object asset = engine.GetType("UnityEngine.Resources").GetMethod("Load", new[] { typeof(string) }).Invoke(null, new object[] { prefab });
-			object go = obj.GetMethod("Instantiate", new[] { obj }).Invoke(null, new[] { asset });
-			game.GetType("ScenesManager").GetMethod("showDialog", new[] { engine.GetType("UnityEngine.GameObject") }).Invoke(null, new[] { go });
-			p.Do("wait 0.1");
-			return;
-		}
-		throw new InvalidOperationException("no game for " + p.DataPath);
-	}
-
-	[Fact]
-	public void HelpTabsAndExitDialog()
-	{
-		PhoneAccount();
-		using (Player p = PhoneSignIn()) {
-			Open(p, "Prefab/NewUI/Help");
-			string d = p.Do("dump");
-			Assert.Equal("help11", Sprite(d, "mGOBtns0"));   // the coin tab
-			Assert.Equal("help2", Sprite(d, "mGOBtns1"));
-			Assert.True(Shows(d, "mGOSprts0"));
-			Assert.False(Shows(d, "mGOSprts1") || Shows(d, "mGOSprts2"));
-			Do(p, "Help(Clone) showPK", 0.1f);
-			d = p.Do("dump");
-			Assert.Equal("help1", Sprite(d, "mGOBtns0"));
-			Assert.Equal("help33", Sprite(d, "mGOBtns2"));
-			Assert.True(Shows(d, "mGOSprts2"));
-			Assert.False(Shows(d, "mGOSprts0"));
-			Do(p, "Help(Clone) showToy", 0.1f);
-			Assert.True(Shows(p.Do("dump"), "mGOSprts1"));
-			Do(p, "Help(Clone) doClose", 0.1f);
-			Assert.False(Shows(p.Do("dump"), "Help(Clone)"));
-
-			Open(p, "Prefab/NewUI/ExitDialog");
-			Do(p, "ExitDialog(Clone) doClose", 0.1f);
-			Assert.False(Shows(p.Do("dump"), "ExitDialog(Clone)"));
-			Open(p, "Prefab/NewUI/ExitDialog");
-			Assert.Contains("[application] quit", p.Do("send ExitDialog(Clone) doConfirm"));
-		}
-	}
-
-	[Fact]
-	public void AlertDialogAsksBeforeUnlockingAMachine()
-	{
-		ServerAccount a = QqAccount();
-		lock (server.State) {
-			a.Balance0 = 150;
-		}
-		using (Player p = QqSignIn()) {
-			Do(p, "ScenesMain/mGOPanelContent/MainChoose(Clone) toGoldMachine", 1.2f);
-			Do(p, "item_1 BtnClicked", 0.5f);   // folded: opens
-			Do(p, "item_1 BtnClicked");   // locked below level 3: asks
-			string d = p.Do("dump");
-			Assert.Equal("这个机器要求3级才可以玩，您也可以花100金币来解锁", Text(d, "mLblContent"));
-			Assert.Equal("btn_unlock", Sprite(d, "mBtnOk"));
-			Do(p, "AlertDialog(Clone) onClose");
-			Assert.False(Shows(p.Do("dump"), "AlertDialog(Clone)"));
-			Assert.Equal(0, Read(() => a.UserLevel(1, 1).CreateDate));
-
-			Do(p, "item_1 BtnClicked");
-			Do(p, "AlertDialog(Clone) onClick", 0.4f);
-			d = p.Do("dump");
-			Assert.False(Shows(d, "AlertDialog(Clone)"));
-			Assert.Equal("恭喜您解锁成功", Text(d, "mGOLblToast"));
-			lock (server.State) {
-				Assert.NotEqual(0, a.UserLevel(1, 1).CreateDate);
-				Assert.Equal(50, a.Balance0);
-			}
-		}
-	}
 
 	[Fact]
 	public void StoredSystemMessageIsShownAfterTheSignIn()

@@ -2,7 +2,6 @@
 // stake; the older UI's PK machine list and matching room; the fight list (asynchronous fights) and finding an opponent.
 // The other side of a match is a second program (two players) or a peer that speaks the PK socket's frames itself.
 using System;
-using System.IO;
 using System.Linq;
 using System.Net.Sockets;
 using System.Text;
@@ -193,8 +192,8 @@ public class PkTests : IDisposable
 			var end = peer.Receive<EndPKResponse>();
 			Assert.Equal(PlayRoomStatus.End, end.Room.Status);
 			Assert.Equal(1, end.Room.Player1.Score);
-			Assert.Equal(55, Read(() => Me().Balance0));
-			Assert.Equal(1, Read(() => Me().PkWin));
+			Assert.Equal(55, server.Read(() => Me().Balance0));
+			Assert.Equal(1, server.Read(() => Me().PkWin));
 
 			string back = Do(p, "send Manager Close", "wait 6", "dump");
 			Assert.Contains(Pk2 + " [PK2]", back);
@@ -216,14 +215,14 @@ public class PkTests : IDisposable
 			string lost = Do(p, "wait 3.5", "dump");
 			Assert.Equal("你输给对方5钻石", Text(lost, "mGOLblWinContent"));
 			Assert.Equal("pk-lost", Sprite(lost, "mGOSprtWinOrLose"));
-			Assert.Equal(45, Read(() => Me().Balance0));
-			Assert.Equal(1, Read(() => Me().PkLose));
+			Assert.Equal(45, server.Read(() => Me().Balance0));
+			Assert.Equal(1, server.Read(() => Me().PkLose));
 
 			Do(p, "send Manager Close", "wait 6");
 			string draw = Start(p, peer, 5, PKCatcherType.Silver, "wait 4");
 			Assert.Equal("没分出胜负，再来一局吧！", Text(draw, "mGOLblWinContent"));
 			Assert.Equal("pk-draw", Sprite(draw, "mGOSprtWinOrLose"));
-			Assert.Equal(45, Read(() => Me().Balance0));
+			Assert.Equal(45, server.Read(() => Me().Balance0));
 		}
 	}
 
@@ -338,7 +337,7 @@ public class PkTests : IDisposable
 			string item = "item_3_" + slow.Id;
 			Assert.Equal("cui", Sprite(Block(list, item), "mGOBtnLabel"));
 			string pushed = Do(p, "send " + item + " processClick", "wait 0.5", "dump");
-			Assert.Equal(1, Read(() => slow.Push));
+			Assert.Equal(1, server.Read(() => slow.Push));
 			Assert.DoesNotContain("mGOBtn", Block(pushed, item));
 
 			item = "item_4_" + stale.Id;
@@ -347,11 +346,11 @@ public class PkTests : IDisposable
 			Assert.Equal("shan", Sprite(Block(drag, item), "mGODelBtnLabel"));
 			string removed = Do(p, "send " + item + " removeFight", "wait 0.5", "dump");
 			Assert.Equal("", Block(removed, item));
-			Assert.True(Read(() => stale.RemovedBy.Contains(OldMe().Id)));
+			Assert.True(server.Read(() => stale.RemovedBy.Contains(OldMe().Id)));
 
 			Assert.Equal("pk", Sprite(Block(list, "item_2_9"), "mGOBtnLabel"));
 			string challenged = Do(p, "send item_2_9 processClick", "wait 0.5", "dump");
-			Fight made = Read(() => server.State.Fights.Single(f => f.PeerId == xiaoming.Id));
+			Fight made = server.Read(() => server.State.Fights.Single(f => f.PeerId == xiaoming.Id));
 			Assert.Equal("你向[fd0003]小明[-]发起PK请求\n现在等他夹你", Text(Block(challenged, "item_2_9"), "mGOTxt"));
 			Assert.Equal(OldMe().Id, made.UserId);
 		}
@@ -366,7 +365,7 @@ public class PkTests : IDisposable
 			Assert.Equal("yq", Sprite(Block(list, "item_2_9"), "mGOBtnLabel"));
 			string invited = Do(p, "send item_2_9 processClick", "wait 0.5", "dump");
 			Assert.Equal("", Block(invited, "item_2_9"));
-			Assert.Contains(Read(() => server.State.WeiboPosts), w => w.Contains("@小萌"));
+			Assert.Contains(server.Read(() => server.State.WeiboPosts), w => w.Contains("@小萌"));
 
 			lock (server.State) {
 				Other("小红", 0);
@@ -374,7 +373,7 @@ public class PkTests : IDisposable
 			Assert.Contains("向[fd0003]小红[-]发出PK邀请", Do(p, "send PKList invalidateItems", "wait 4.5", "dump"));   // the guide's toast gone
 			string locked = Do(p, "send item_2_9 processClick", "wait 0.5", "dump");
 			Assert.Equal("对方PK功能未解锁，无法接受PK", Toast(locked));
-			Assert.Empty(Read(() => server.State.Fights));
+			Assert.Empty(server.Read(() => server.State.Fights));
 		}
 	}
 
@@ -405,7 +404,7 @@ public class PkTests : IDisposable
 			string challenged = Do(p, "send " + item + " btnClick", "wait 0.5", "dump");
 			Assert.Contains("mGOSprtMark", Block(challenged, item));
 			Assert.DoesNotContain("mGOSprtZi", Block(challenged, item));
-			Assert.Equal(xiaoming.Id, Read(() => server.State.Fights.Single().PeerId));
+			Assert.Equal(xiaoming.Id, server.Read(() => server.State.Fights.Single().PeerId));
 			string list = Do(p, "send " + Find + " close", "wait 1", "dump");
 			Assert.Contains("你向[fd0003]小明[-]发起PK请求", list);
 		}
@@ -419,7 +418,7 @@ public class PkTests : IDisposable
 			Do(p, "wait 4", "send ScenesMain onBtnMyToyClick", "wait 0.5");
 			string bound = Do(p, "send " + Find + " searchByWeibo", "wait 1", "dump");
 			Assert.Equal("绑定成功", Toast(bound));
-			Assert.True(Read(() => server.State.FindLogin(11, "860000000000001").Bindings.Exists(b => b.Type == 10)));
+			Assert.True(server.Read(() => server.State.FindLogin(11, "860000000000001").Bindings.Exists(b => b.Type == 10)));
 
 			string friends = Do(p, "wait 3", "send " + Find + " searchByWeibo", "wait 0.5", "dump");
 			string item = "1_小萌";
@@ -428,7 +427,7 @@ public class PkTests : IDisposable
 			string invited = Do(p, "send " + item + " btnClick", "wait 0.5", "dump");
 			Assert.Equal("邀请成功", Toast(invited));
 			Assert.Contains("mGOSprtMark", Block(invited, item));
-			Assert.Contains(Read(() => server.State.WeiboPosts), w => w.Contains("@小萌"));
+			Assert.Contains(server.Read(() => server.State.WeiboPosts), w => w.Contains("@小萌"));
 
 			string contacts = Do(p, "send " + Find + " searchByContact", "wait 0.5", "dump");
 			Assert.Equal("", Block(contacts, item));
@@ -512,20 +511,10 @@ public class PkTests : IDisposable
 		return server.State.Accounts[10001];
 	}
 
-	T Read<T>(Func<T> f)
-	{
-		lock (server.State) {
-			return f();
-		}
-	}
-
 	/// <summary>The device settings of a second device: its own ids and sign-in account.</summary>
 	static string SecondDevice()
 	{
-		string path = Path.Combine(Directory.CreateTempSubdirectory("clawgame-").FullName, "device.json");
-		File.WriteAllText(path, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "device.json"))
-			.Replace("device-account-1", "device-account-2").Replace("860000000000001", "860000000000002"));
-		return path;
+		return Player.Device("account", "device-account-2", "imei", "860000000000002");
 	}
 
 	/// <summary>The other side of a match speaking the PK socket's frames (Client.cs: length+4 and type out, length and type in).</summary>
@@ -617,24 +606,5 @@ public class PkTests : IDisposable
 	{
 		Match m = Regex.Match(dump, "^ *" + Regex.Escape(name) + @" \[[^\]]*\][^\n]* input=""([^""]*)""", RegexOptions.Multiline);
 		return m.Success ? m.Groups[1].Value : null;
-	}
-
-	static string Sprite(string dump, string name)
-	{
-		Match m = Regex.Match(dump, "^ *" + Regex.Escape(name) + @" \[[^\]]*\][^\n]* sprite=(\S+)", RegexOptions.Multiline);
-		return m.Success ? m.Groups[1].Value : null;
-	}
-
-	/// <summary>The toys lying in the machine (root objects from the toys' asset bundles).</summary>
-	static string[] Toys(string dump)
-	{
-		return Regex.Matches(dump, @"^(toy\d+\(Clone\)) \[", RegexOptions.Multiline).Select(m => m.Groups[1].Value).ToArray();
-	}
-
-	/// <summary>The newest toast's text.</summary>
-	static string Toast(string dump)
-	{
-		MatchCollection m = Regex.Matches(dump, @"^ *mGOLblToast \[[^\]]*\][^\n]* text=""([^""]*)""", RegexOptions.Multiline);
-		return m.Count > 0 ? m[m.Count - 1].Groups[1].Value : null;
 	}
 }

@@ -4,8 +4,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Linq;
 using System.Runtime.Loader;
 using System.Text;
+using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -44,6 +46,18 @@ public sealed class Player : IDisposable
 		Do("wait 0.5");
 	}
 
+	/// <summary>The default device settings file with some settings changed (name, value, name, value...; null: none).</summary>
+	public static string Device(params object[] changes)
+	{
+		JsonNode d = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "device.json")));
+		for (int i = 0; i < changes.Length; i += 2) {
+			d[(string)changes[i]] = JsonValue.Create(changes[i + 1]);
+		}
+		string path = Path.Combine(Directory.CreateTempSubdirectory("clawgame-device-").FullName, "device.json");
+		File.WriteAllText(path, d.ToJsonString());
+		return path;
+	}
+
 	/// <summary>One console command; returns what it printed.</summary>
 	public string Do(string command)
 	{
@@ -56,7 +70,7 @@ public sealed class Player : IDisposable
 	}
 }
 
-/// <summary>Reading what the console printed: shared by the tests.</summary>
+/// <summary>Reading what the console printed, and the steps the tests share.</summary>
 public static class Screen
 {
 	/// <summary>Several console commands; what they printed.</summary>
@@ -99,5 +113,73 @@ public static class Screen
 	public static bool Shows(string dump, string name)
 	{
 		return Regex.IsMatch(dump, "^ *" + Regex.Escape(name) + @"( \[|\r?$)", RegexOptions.Multiline);
+	}
+
+	/// <summary>The sprite name of the first object so named.</summary>
+	public static string Sprite(string dump, string name)
+	{
+		Match m = Regex.Match(dump, "^ *" + Regex.Escape(name) + @" \[[^\]]*\][^\n]* sprite=(\S+)", RegexOptions.Multiline);
+		return m.Success ? m.Groups[1].Value : null;
+	}
+
+	/// <summary>The texts of the labels so named, in order.</summary>
+	public static string[] Labels(string dump, string name)
+	{
+		return Regex.Matches(dump, "^ *" + Regex.Escape(name) + @" \[[^\]]*\][^\n]* text=""([^""]*)""", RegexOptions.Multiline).Select(m => m.Groups[1].Value).ToArray();
+	}
+
+	/// <summary>The texts of the toasts shown, oldest first.</summary>
+	public static string[] Toasts(string dump)
+	{
+		return Labels(dump, "mGOLblToast");
+	}
+
+	/// <summary>The newest toast's text.</summary>
+	public static string Toast(string dump)
+	{
+		return Toasts(dump).LastOrDefault();
+	}
+
+	/// <summary>The toys lying in the machine (root objects from the toys' asset bundles).</summary>
+	public static string[] Toys(string dump)
+	{
+		return Regex.Matches(dump, @"^(toy\d+\(Clone\)) \[", RegexOptions.Multiline).Select(m => m.Groups[1].Value).ToArray();
+	}
+
+	/// <summary>The newer UI's Start button: the device's account signs in; a player past the start guide lands on the main page, a new one on the guide.</summary>
+	public static void PressStart(Player p)
+	{
+		p.Do("send StartPage onBtnStart");
+		p.Do("wait 2.5");
+	}
+
+	/// <summary>The start page's way on to the main page (where a new player's start guide leads).</summary>
+	public static void EnterMainPage(Player p)
+	{
+		p.Do("send StartPage enterMainPage");
+		p.Do("wait 0.5");
+	}
+
+	/// <summary>The older UI's "my toys" (its top bar's button), on the tab of MyToyAndAward's method (loadGoldToy, loadAward) when one is named.</summary>
+	public static void MyToys(Player p, string tab = null)
+	{
+		p.Do("send ScenesMain onBtnMyToyClick");
+		p.Do("wait 0.7");
+		if (tab != null) {
+			p.Do("send MyToyAndAward(Clone) " + tab);
+			p.Do("wait 0.5");
+		}
+	}
+}
+
+/// <summary>Reading the server stand-in's state: shared by the tests.</summary>
+public static class ServerState
+{
+	/// <summary>A value read under the state's lock.</summary>
+	public static T Read<T>(this GameServer.Server server, Func<T> f)
+	{
+		lock (server.State) {
+			return f();
+		}
 	}
 }

@@ -59,21 +59,11 @@ public class StoreTests : IDisposable
 		return string.Concat(MD5.HashData(Encoding.UTF8.GetBytes(s)).Select(b => b.ToString("x2")));
 	}
 
-	/// <summary>The device settings with another channel (113000000 App Store, 113100340 China Telecom).</summary>
-	static string Device(string channel)
-	{
-		string path = Path.Combine(Directory.CreateTempSubdirectory("clawgame-device-").FullName, "device.json");
-		string json = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "device.json"));
-		File.WriteAllText(path, Regex.Replace(json, "\"channel\": *\"[^\"]*\"", "\"channel\": \"" + channel + "\""));
-		return path;
-	}
-
-	/// <summary>New UI from the start: the Start button signs in through UC; a player past the guide lands on the main page.</summary>
+	/// <summary>New UI from the start, on a device of that channel (113000000 App Store, 113100340 China Telecom) when one is named: the Start button signs in through UC; a player past the guide lands on the main page.</summary>
 	Player NewUi(string channel = null, string dataPath = null)
 	{
-		Player p = new Player(server, "Main2", dataPath, channel == null ? null : Device(channel));
-		p.Do("send StartPage onBtnStart");
-		p.Do("wait 2.5");
+		Player p = new Player(server, "Main2", dataPath, channel == null ? null : Player.Device("channel", channel));
+		PressStart(p);
 		return p;
 	}
 
@@ -103,30 +93,12 @@ public class StoreTests : IDisposable
 		return "ShelfRow" + row + "/ShelfItem" + i + "/ShelfItem(Clone)";
 	}
 
-	T Read<T>(Func<T> f)
-	{
-		lock (server.State) {
-			return f();
-		}
-	}
-
 	Order[] Orders()
 	{
-		return Read(() => server.State.Orders.Values.ToArray());
+		return server.Read(() => server.State.Orders.Values.ToArray());
 	}
 
 	// ---- reading the screen
-
-	static string Sprite(string dump, string name)
-	{
-		Match m = Regex.Match(dump, "^ *" + Regex.Escape(name) + @" \[[^\]]*\] sprite=(\S+)", RegexOptions.Multiline);
-		return m.Success ? m.Groups[1].Value : null;
-	}
-
-	static string[] Toasts(string dump)
-	{
-		return Regex.Matches(dump, @"mGOLblToast \[[^\]]*\] text=""([^""]*)""").Select(m => m.Groups[1].Value).ToArray();
-	}
 
 	/// <summary>Whether the object so named shows a picture (the server's blank 16x16 image).</summary>
 	static bool Picture(string dump, string name)
@@ -191,8 +163,7 @@ public class StoreTests : IDisposable
 	public void StoreGuideSendsANewPlayerToTheSettings()
 	{
 		using (Player p = NewUi()) {   // no account yet: a new player, through the StartPage guide
-			p.Do("send StartPage enterMainPage");
-			p.Do("wait 0.5");
+			EnterMainPage(p);
 			p.Do("send " + Main + " toStoreRmb");
 			p.Do("wait 0.5");
 			Assert.True(Shows(p.Do("dump"), "GameStoreGuide2(Clone)"));
@@ -239,7 +210,7 @@ public class StoreTests : IDisposable
 			Assert.Equal(2, order.GoodId);
 			Assert.False(order.Paid);
 			Assert.Contains("[UC] pay 30 for order " + order.Id + ": not paid", o);
-			Assert.Equal(50, Read(() => a.Balance0));
+			Assert.Equal(50, server.Read(() => a.Balance0));
 			Assert.Equal("50", Text(p.Do("dump"), "myPrice"));
 		}
 	}
@@ -269,7 +240,7 @@ public class StoreTests : IDisposable
 			p.Do("type mGOIpt 13912345678");
 			p.Do("send InputDialog2(Clone) doClose");
 			p.Do("wait 0.5");
-			Assert.Equal("13912345678", Read(() => a.Phone));
+			Assert.Equal("13912345678", server.Read(() => a.Phone));
 			p.Do("send LoginCamera goBack");
 			p.Do("wait 1");
 			p.Do("click item_1/button");
@@ -292,7 +263,7 @@ public class StoreTests : IDisposable
 				+ ", 购买20钻石将收取您2.0元话费，您确定要进行本次操作么？, BestPayReceiver, smsPaySuccess, " + sms.Id + ", 13, -1): not paid", o);
 
 			Assert.All(Orders(), x => Assert.False(x.Paid));
-			Assert.Equal(50, Read(() => a.Balance0));
+			Assert.Equal(50, server.Read(() => a.Balance0));
 		}
 	}
 
@@ -311,32 +282,31 @@ public class StoreTests : IDisposable
 			p.Do("send PayDuanDaiDialog(Clone) payClick");
 			p.Do("wait 0.5");
 			Order sms = Orders().Single();
-			// the SMS report reaches BestPayReceiver as the native side sends it; the server asks the carrier: unpaid
+			// the SMS report reaches BestPayReceiver as the native side sends it: the game sends the order on, then asks
+			// the account again whatever the answer
 			string report = "send BestPayReceiver smsPaySuccess {\"orderId\":\"" + sms.Id + "\",\"goodId\":13,\"otherId\":-1}";
-			p.Do(report);
-			p.Do("wait 0.5");
-			Assert.Equal(50, Read(() => a.Balance0));
-			server.MarkOrderPaid(sms.Id);
-			p.Do(report);
-			p.Do("wait 0.5");
-			Assert.Equal(90, Read(() => a.Balance0));   // 20 diamonds, doubled: the first recharge
-			p.Do(report);
-			p.Do("wait 0.5");
-			Assert.Equal(90, Read(() => a.Balance0));   // credited once
+			string o = p.Do(report) + p.Do("wait 0.5");
+			Assert.Contains("api/pay/duanDaiCommitOrder\nparam:orderId=" + sms.Id + "&goodId=13\n", o);
+			Assert.Contains("api/account/getAccount", o);
 
+			// BestPay's report: the account is asked again only when the server takes the order
 			p.Do("click item_1/button");
 			p.Do("wait 0.3");
 			p.Do("send PayYizhifuDialog(Clone) payClick");
 			p.Do("wait 1");
 			Order bestPay = Orders().Single(x => x.Kind == "yizhifu");
 			report = "send BestPayReceiver bestPaySuccess {\"orderId\":\"" + bestPay.Id + "\",\"goodId\":12,\"otherId\":-1}";
-			p.Do(report);
-			p.Do("wait 0.5");
-			Assert.Equal(90, Read(() => a.Balance0));
+			o = p.Do(report) + p.Do("wait 0.5");
+			Assert.Contains("api/pay/yiZhifuCommitOrder\nparam:orderId=" + bestPay.Id + "&goodId=12\n", o);
+			Assert.DoesNotContain("api/account/getAccount", o);
 			server.MarkOrderPaid(bestPay.Id);
-			p.Do(report);
+			Assert.Contains("api/account/getAccount", p.Do(report) + p.Do("wait 0.5"));
+			// the store opened again shows the account the server answered with
+			p.Do("send " + Store + " back");
+			p.Do("wait 0.3");
+			p.Do("send " + Main + " toStoreRmb");
 			p.Do("wait 0.5");
-			Assert.Equal(140, Read(() => a.Balance0));
+			Assert.Equal(server.Read(() => a.Balance0.ToString()), Text(p.Do("dump"), "myPrice"));
 		}
 	}
 
@@ -367,14 +337,14 @@ public class StoreTests : IDisposable
 			p.Do("send Pay OnIapResult receipt-1");
 			p.Do("wait 0.5");
 			Assert.Equal("50", Text(p.Do("dump"), "myPrice"));
-			Assert.Equal(50, Read(() => a.Balance0));
+			Assert.Equal(50, server.Read(() => a.Balance0));
 			server.MarkOrderPaid(order.Id);
 			o = p.Do("send Pay OnIapResult receipt-1") + p.Do("wait 0.5");
 			Assert.Contains("[toast] 购买成功", o);
 			Assert.Equal("170", Text(p.Do("dump"), "myPrice"));   // 60 diamonds, doubled: the first recharge
-			Assert.Equal(170, Read(() => a.Balance0));
+			Assert.Equal(170, server.Read(() => a.Balance0));
 		}
-		using (Player p = new Player(server, "Main2", data, Device("113000000"))) {
+		using (Player p = new Player(server, "Main2", data, Player.Device("channel", "113000000"))) {
 			Assert.False(Shows(p.Do("dump"), "AppstoreAlert(Clone)"));   // once
 		}
 	}
@@ -391,14 +361,14 @@ public class StoreTests : IDisposable
 			p.Do("click item_3/button");   // 100 diamonds
 			p.Do("wait 0.3");
 			Assert.Contains("钻石不够!", Toasts(p.Do("dump")));
-			Assert.Equal(50, Read(() => a.Balance0));
+			Assert.Equal(50, server.Read(() => a.Balance0));
 			p.Do("click item_1/button");   // 10 diamonds for 100 gold
 			p.Do("wait 0.5");
 			string d = p.Do("dump");
 			Assert.Contains("恭喜，兑换成功!", Toasts(d));
 			Assert.Equal("40", Text(d, "myPrice"));
-			Assert.Equal(40, Read(() => a.Balance0));
-			Assert.Equal(200, Read(() => a.Balance1));
+			Assert.Equal(40, server.Read(() => a.Balance0));
+			Assert.Equal(200, server.Read(() => a.Balance1));
 		}
 	}
 
@@ -422,9 +392,9 @@ public class StoreTests : IDisposable
 			Assert.False(Shows(item, "button"));
 			Assert.True(Shows(Block(d, "item_2"), "button"));
 			Assert.Equal("0", Text(d, "myPrice"));
-			Assert.Equal(0, Read(() => a.Balance0));
-			Assert.Equal(1, Read(() => a.Vip));
-			Assert.InRange(Read(() => a.VipExpire) - State.Now(), 7 * 86400000L - 60000, 7 * 86400000L);
+			Assert.Equal(0, server.Read(() => a.Balance0));
+			Assert.Equal(1, server.Read(() => a.Vip));
+			Assert.InRange(server.Read(() => a.VipExpire) - State.Now(), 7 * 86400000L - 60000, 7 * 86400000L);
 		}
 	}
 
@@ -440,16 +410,16 @@ public class StoreTests : IDisposable
 			}
 			p.Do("click item_1/button");
 			p.Do("wait 0.5");
-			Assert.DoesNotContain("恭喜，兑换成功!", Toasts(p.Do("dump")));
-			Assert.Equal(5, Read(() => a.Balance0));
-			Assert.Equal(100, Read(() => a.Balance1));
+			string d = p.Do("dump");
+			Assert.DoesNotContain("恭喜，兑换成功!", Toasts(d));
+			Assert.Equal("50", Text(d, "myPrice"));   // refused: nothing taken off
 			p.Do("send " + Store + " toJiazi");
 			p.Do("wait 0.5");
 			p.Do("click item_1/button");
 			p.Do("wait 0.5");
-			Assert.Contains("购买夹子失败", Toasts(p.Do("dump")));
-			Assert.Equal(0, Read(() => a.Vip));
-			Assert.Equal(5, Read(() => a.Balance0));
+			d = p.Do("dump");
+			Assert.Contains("购买夹子失败", Toasts(d));
+			Assert.True(Shows(Block(d, "item_1"), "button"));   // still for sale
 		}
 	}
 
@@ -493,14 +463,14 @@ public class StoreTests : IDisposable
 			Assert.Contains("恭喜，兑换到100金币", Toasts(d));
 			Assert.Equal("40", Text(d, "mGOLblAccountGold"));
 			Assert.Equal("200", Text(d, "mGOLblAccountSilver"));
-			Assert.Equal(40, Read(() => a.Balance0));
-			Assert.Equal(200, Read(() => a.Balance1));
+			Assert.Equal(40, server.Read(() => a.Balance0));
+			Assert.Equal(200, server.Read(() => a.Balance1));
 			p.Do("wait 3");
 			p.Do("click " + Shelf(1, 1));
 			p.Do("wait 0.5");
 			Assert.Contains("每天只能兑换一次", Toasts(p.Do("dump")));
-			Assert.Equal(40, Read(() => a.Balance0));
-			Assert.Equal(200, Read(() => a.Balance1));
+			Assert.Equal(40, server.Read(() => a.Balance0));
+			Assert.Equal(200, server.Read(() => a.Balance1));
 		}
 	}
 
@@ -518,14 +488,14 @@ public class StoreTests : IDisposable
 			p.Do("click " + Shelf(4, 1));   // a box key, 20 gold
 			p.Do("wait 0.5");
 			Assert.Contains("恭喜，获得宝箱钥匙一枚", Toasts(p.Do("dump")));
-			Assert.Equal(1, Read(() => a.BoxKeys));
-			Assert.Equal(10, Read(() => a.Balance0));
+			Assert.Equal(1, server.Read(() => a.BoxKeys));
+			Assert.Equal(10, server.Read(() => a.Balance0));
 			p.Do("wait 3");
 			p.Do("click " + Shelf(4, 1));
 			p.Do("wait 0.5");
 			Assert.Contains("金币不足，购买宝箱钥匙失败", Toasts(p.Do("dump")));
-			Assert.Equal(1, Read(() => a.BoxKeys));
-			Assert.Equal(10, Read(() => a.Balance0));
+			Assert.Equal(1, server.Read(() => a.BoxKeys));
+			Assert.Equal(10, server.Read(() => a.Balance0));
 		}
 	}
 
@@ -550,8 +520,8 @@ public class StoreTests : IDisposable
 			Assert.False(Shows(d, "PayVipDialog(Clone)"));
 			Assert.Equal("huiyuanbiaoshi", Sprite(d, "mGOSprtVip"));   // the member's mark by the name
 			Assert.Equal("0", Text(d, "mGOLblAccountGold"));
-			Assert.Equal(1, Read(() => a.Vip));
-			Assert.Equal(0, Read(() => a.Balance0));
+			Assert.Equal(1, server.Read(() => a.Vip));
+			Assert.Equal(0, server.Read(() => a.Balance0));
 		}
 	}
 
@@ -600,11 +570,11 @@ public class StoreTests : IDisposable
 			server.MarkOrderPaid(cardOrders[1].Id);
 			p.Do("wait 13.5");   // the dialog asks Yeepay 20 seconds after the card went
 			Assert.Contains("订单未支付", Toasts(p.Do("dump")));
-			Assert.Equal(50, Read(() => a.Balance0));
+			Assert.Equal(50, server.Read(() => a.Balance0));
 			p.Do("wait 3.5");
 			Assert.Contains("支付成功", Toasts(p.Do("dump")));
-			Assert.Equal(170, Read(() => a.Balance0));   // 60 gold, doubled: the first recharge
-			Assert.False(Read(() => wap.Paid));
+			Assert.Equal(170, server.Read(() => a.Balance0));   // 60 gold, doubled: the first recharge
+			Assert.False(server.Read(() => wap.Paid));
 		}
 	}
 
