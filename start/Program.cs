@@ -30,6 +30,9 @@ public static class Game
 	/// <param name="deviceSettings">the device settings file, or null for the default</param>
 	public static void Setup(string serverUrl, string dataPath, string deviceSettings)
 	{
+		// the game downloads images and asset packages with blocking calls on the thread pool (ImageCache, AssetManager),
+		// as Mono's pool allowed; a pool that grows slowly would hold up its other requests, and the server's, for seconds
+		System.Threading.ThreadPool.SetMinThreads(64, 64);
 		if (string.IsNullOrEmpty(serverUrl)) {
 			Server = new GameServer.Server();
 			Server.Start();
