@@ -69,6 +69,7 @@ public static class Scenes
 		Host.Prefabs["MainPage"] = typeof(MainPage2);
 		Host.Prefabs["MainChoose"] = typeof(ChooseMachine);
 		Host.Prefabs["Login"] = typeof(LoginNew);
+		Host.PrefabParts["Confirm"] = delegate(GameObject go) { go.AddComponent<MessageRouter>(); };   // "client too old": LoginNew routes its click
 		Host.Prefabs["Pay"] = typeof(StoreGold);
 		// PK
 		Host.Prefabs["NewPKList"] = typeof(NewPkList);

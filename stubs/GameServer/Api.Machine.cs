@@ -72,7 +72,7 @@ namespace GameServer
 			}
 			a.Round = new Round { Key = Guid.NewGuid().ToString("N"), Level = l };
 			if (l.Type != BIG_REWARD && ul.Locked == 1 && ul.Cnt[BOSS] == 0) {
-				a.Round.Toys.Add(NewToy(r.State, BOSS, l));
+				a.Round.Toys.Add(NewToy(BOSS, l));
 			}
 			a.Round.Toys.AddRange(Draw(r.State, a, l, r.State.Seed.Machine.Toys));
 			JObject data = ToysData(r.State, a.Round.Toys, l);
@@ -157,7 +157,8 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// A toy reached the chute. toyId is its ToyInfo.id as JSON; addToy=True: the player gets it (the machine's count and tot, the toy map).
+		/// A toy reached the chute. toyId is its ToyInfo.id as JSON, whose id is the toy's kind (the client finds a toy's info by it):
+		/// one toy of that kind leaves the machine. addToy=True: the player gets it (the machine's count and tot, the toy map).
 		/// A new toy takes its place. Catching unlockToys toys in all unlocks PK (fightUnlock).
 		/// </summary>
 		[Route("play/catchUserLevelCatchingToy2")]
@@ -170,7 +171,7 @@ namespace GameServer
 			} catch (Exception) {
 				return Fail(-6, "参数错误");
 			}
-			MachineToy t = a.Round != null && a.Round.Key == r.Str("roundKey") ? a.Round.Toys.FirstOrDefault(x => x.Id == id) : null;
+			MachineToy t = a.Round != null && a.Round.Key == r.Str("roundKey") ? a.Round.Toys.FirstOrDefault(x => x.ToyId == id) : null;
 			if (t == null) {
 				return Fail(3003, "机器里没有这个娃娃");
 			}
@@ -276,7 +277,7 @@ namespace GameServer
 				a.AddToy(l.Toys[i].Value, -1);
 			}
 			ul.Locked = 1;
-			var boss = new List<MachineToy> { NewToy(r.State, BOSS, l) };
+			var boss = new List<MachineToy> { NewToy(BOSS, l) };
 			if (a.Round != null && a.Round.Level == l) {
 				a.Round.Toys.AddRange(boss);
 			}
@@ -416,14 +417,14 @@ namespace GameServer
 				&& s.Seed.Toy(l.Toys[i].Value).ToyLevel <= a.ExpLevel).ToList();
 			var toys = new List<MachineToy>();
 			for (int k = 0; k < n && places.Count > 0; k++) {
-				toys.Add(NewToy(s, places[s.Random.Next(places.Count)], l));
+				toys.Add(NewToy(places[s.Random.Next(places.Count)], l));
 			}
 			return toys;
 		}
 
-		static MachineToy NewToy(State s, int index, LevelSeed l)
+		static MachineToy NewToy(int index, LevelSeed l)
 		{
-			return new MachineToy { Id = s.NextToy++, ToyId = l.Toys[index].Value, Index = index };
+			return new MachineToy { ToyId = l.Toys[index].Value, Index = index };
 		}
 
 		/// <summary>{toys: [Toy], toyInfos: [ToyInfo]}, paired by position.</summary>
@@ -431,7 +432,7 @@ namespace GameServer
 		{
 			return new JObject {
 				["toys"] = new JArray(toys.Select(t => s.Seed.Toy(t.ToyId).Json())),
-				["toyInfos"] = new JArray(toys.Select(t => JObject.FromObject(new { id = new { id = t.Id, levelType = l.Type, levelNum = l.Num, levelNo = t.Index } })))
+				["toyInfos"] = new JArray(toys.Select(t => JObject.FromObject(new { id = new { id = t.ToyId, levelType = l.Type, levelNum = l.Num, levelNo = t.Index } })))
 			};
 		}
 

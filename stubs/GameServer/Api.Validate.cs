@@ -67,10 +67,17 @@ namespace GameServer
 			return Ok(new { ucid = sid.Substring(prefix.Length) });
 		}
 
-		/// <summary>LoginResult: data = the User fields + playInfo + cons; a new session (Set-Cookie).</summary>
+		/// <summary>
+		/// LoginResult: data = the User fields + playInfo + cons; a new session (Set-Cookie).
+		/// An app older than the seed's minClientVersion (the login's "version"): code 3 and the app's URL.
+		/// </summary>
 		Reply LoginAnswer(Request r, Account a)
 		{
 			State s = r.State;
+			System.Version version;
+			if (System.Version.TryParse(r.Str("version"), out version) && version < System.Version.Parse(s.Seed.MinClientVersion)) {
+				return new Reply { code = 3, msg = "客户端版本过低，请下载新版本", appUrl = s.Seed.Config("appstore_url") };
+			}
 			a.LoggedIn(State.Now(), s.Seed.LoginAwards.Count);
 			a.Location = System.Uri.UnescapeDataString(r.Str("location") ?? "");
 			r.SignIn(a);

@@ -57,10 +57,9 @@ namespace GameServer
 		public List<MachineToy> Toys = new List<MachineToy>();
 	}
 
-	/// <summary>A toy lying in a machine: ToyInfo.id {id, levelType, levelNum, levelNo}.</summary>
+	/// <summary>A toy lying in a machine: ToyInfo.id {id: ToyId, levelType, levelNum, levelNo: Index}.</summary>
 	public class MachineToy
 	{
-		public long Id;
 		public int ToyId;
 		public int Index;
 	}
@@ -99,7 +98,6 @@ namespace GameServer
 	public partial class State
 	{
 		public long NextOrder = 1;
-		public long NextToy = 1;
 		public long NextFight = 1;
 		/// <summary>PrizeInfo: prizes won on the big-reward machines.</summary>
 		public readonly List<JObject> Prizes = new List<JObject>();

@@ -20,6 +20,7 @@ namespace GameServer
 		public int code;
 		public string msg;
 		public object data;
+		public string appUrl;   // code 3 (client too old): where the new app is
 	}
 
 	public class Request

@@ -15,6 +15,7 @@ namespace GameServer
 	/// </summary>
 	public partial class Seed
 	{
+		public string MinClientVersion;        // a login from an older app (its "version") is answered 3 with appstore_url
 		public NewAccountSeed NewAccount;
 		public List<ToySeed> Toys;
 		public List<LevelSeed> Levels;

@@ -94,7 +94,7 @@ namespace GameServer
 			long now = Now();
 			NewAccountSeed n = Seed.NewAccount;
 			var a = new Account { Id = NextId++, LoginType = type, Gender = n.Gender, FigureUrl = n.FigureUrl,
-				Balance0 = n.Balance0, Balance1 = n.Balance1, RegisterDate = now, UpdateDate = now };
+				Balance0 = n.Balance0, Balance1 = n.Balance1, RegisterDate = now, UpdateDate = now, ReturnSilverDate = now };
 			a.Nickname = nickname ?? n.Nickname + a.Id;
 			foreach (LevelSeed l in Seed.Levels) {
 				// a gold machine above level 0 stays locked (createDate 0) until the player's level or play/unlockLevel opens it

@@ -76,9 +76,10 @@ namespace UnityEngine
 				case "getLongitude": return Setting("longitude");
 				case "showToast": Host.Print("[toast] " + args[0]); return null;
 				case "startBinding":
-					// (url, type, userId, info) answers LoginCamera.LoginEnd; (object, method, url, type, userId, info) answers there
+					// (object, method, url, type, userId, info) answers there; (url, type, userId, info) answers LoginCamera.LoginEnd
+					// when the page is the sign-in service's binding page, and only opens any other page (a WAP payment page)
 					if (args.Length >= 6) Binding((string)args[0], (string)args[1], (string)args[2]);
-					else Binding("LoginCamera", "LoginEnd", (string)args[0]);
+					else Binding(((string)args[0]).Contains("/bind/bind.jsp") ? "LoginCamera" : null, "LoginEnd", (string)args[0]);
 					return null;
 				case "takePhotoUnity": Photo(); return null;
 				case "loginXiaomi":
@@ -121,10 +122,11 @@ namespace UnityEngine
 			go.SendMessage(method, text);
 		}
 
-		// the web binding page: opened, and its answer sent back
+		// the web binding page: opened, and its answer sent back to the object named
 		static void Binding(string objectName, string method, string url)
 		{
 			Host.Print("[device] binding page " + url);
+			if (objectName == null) return;
 			Task.Run(() =>
 			{
 				string text;

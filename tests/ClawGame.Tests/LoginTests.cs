@@ -195,6 +195,26 @@ public class LoginTests : IDisposable
 	}
 
 	[Fact]
+	public void AnAppOlderThanTheServersMinimumIsAskedToUpdate()
+	{
+		string old = Device("versionName", "1.9.9");
+		using (Player p = new Player(server, "ScenesMain", null, old)) {
+			PhoneLogin(p, "13900000004", "secret1");
+			string d = p.Do("dump");
+			Assert.Equal("客户端版本过低，请下载新版本", Text(Block(d, "Confirm(Clone)"), "hintLabel"));
+			Assert.False(Shows(d, "MainChoose(Clone)"));
+			Assert.Contains("[application] quit", p.Do("click Confirm(Clone)"));   // update: the app's page, and the app ends
+		}
+		// the newer UI's start page drops the answer: no retry, no main page
+		using (Player p = new Player(server, "Main2", null, old)) {
+			string d = Do(p, "send StartPage onBtnStart", "wait 1.5", "dump");
+			Assert.Equal(2, d.Split("OnStart:" + server.ApiUrl + "validate/loginWithBinding").Length);
+			Assert.False(Shows(d, "MainPage(Clone)"));
+			Assert.Null(Pref(p, "Cookie"));
+		}
+	}
+
+	[Fact]
 	public void WithNoServerTheStartButtonEndsInTheAlertAfterTheRetries()
 	{
 		using (Player p = new Player("http://127.0.0.1:" + Server.FreePort() + "/")) {

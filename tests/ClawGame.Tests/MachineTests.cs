@@ -359,6 +359,20 @@ public class MachineTests : IDisposable
 	}
 
 	[Fact]
+	public void SecondToyOfAKindCaughtInOneVisitIsWonToo()
+	{
+		using (Player p = SignIn()) {
+			string[] toys = Toys(Enter(p, "toSilverMachine", "item_0") + p.Do("dump"));
+			string toy = toys.First(t => toys.Count(x => x == t) > 1);   // 8 toys of the 6 kinds level 0 opens: a kind lies twice
+			int kind = int.Parse(Regex.Match(toy, @"\d+").Value);
+			for (int i = 1; i <= 2; i++) {
+				Do(p, "gui yellow_btn_1g-hd", "wait 1", "gui drop-hd", "wait 3", "collide " + toy + " Chute", "wait 7", "send resultPanel Close", "wait 1");
+				Assert.Equal(i, Read(() => Account().ToyCount(kind)));
+			}
+		}
+	}
+
+	[Fact]
 	public void RoundWithoutAToyIsReportedAsAMissAndWaitsForTheNextStart()
 	{
 		using (Player p = SignIn()) {
@@ -379,11 +393,11 @@ public class MachineTests : IDisposable
 	{
 		using (Player p = SignIn()) {
 			Enter(p, "toSilverMachine", "item_0");
-			long[] before = Read(() => Account().Round.Toys.Select(t => t.Id).ToArray());
+			MachineToy[] before = Read(() => Account().Round.Toys.ToArray());
 			string refreshed = Do(p, "gui shua2_1-hd", "wait 1.5", "dump");
 			Assert.Equal(48, Read(() => Account().Balance0));
 			Assert.Equal("48", Text(refreshed, "mGOLblGoldAccount"));
-			Assert.Empty(Read(() => Account().Round.Toys.Select(t => t.Id).Intersect(before).ToArray()));
+			Assert.Empty(Read(() => Account().Round.Toys.Intersect(before).ToArray()));
 			Assert.Equal(8, Toys(refreshed).Length);
 			// the claws: each one's cost; the third costs 1 + 2 a catch
 			string claws = Do(p, "send Manager ShowChangeCatcher", "wait 0.2", "dump");
@@ -420,10 +434,10 @@ public class MachineTests : IDisposable
 	{
 		using (Player p = SignIn(a => a.Balance0 = 1)) {
 			Enter(p, "toSilverMachine", "item_0");
-			long[] before = Read(() => Account().Round.Toys.Select(t => t.Id).ToArray());
+			MachineToy[] before = Read(() => Account().Round.Toys.ToArray());
 			string refused = Do(p, "gui shua2_1-hd", "wait 0.5", "dump");
 			Assert.Equal("金币不够了，去商城购买一些吧～", Text(Block(refused, "MachineToastCamera"), "mGOLblToast"));
-			Assert.Equal(before, Read(() => Account().Round.Toys.Select(t => t.Id).ToArray()));
+			Assert.Equal(before, Read(() => Account().Round.Toys.ToArray()));
 			Assert.Equal(1, Read(() => Account().Balance0));
 		}
 	}
@@ -553,6 +567,17 @@ public class MachineTests : IDisposable
 			Assert.Equal("30", Text(top, "coinCountLabel"));
 			Assert.Equal("00:00", Text(top, "mGOLblSilverCountdown"));
 			Assert.Equal("30", Text(Do(p, "wait 3.5", "dump"), "coinCountLabel"));
+		}
+	}
+
+	[Fact]
+	public void NewAccountsRefillCountsFromItsMakingOnTheScreenAsOnTheServer()
+	{
+		using (Player p = SignIn(a => { a.Balance1 = 2; a.LastSilverBack = State.Now() + 3600000; })) {
+			string paid = Enter(p, "toSilverMachine", "item_0") + Pay(p) + Do(p, "wait 2", "dump");
+			Assert.Equal("1", Text(paid, "coinCountLabel"));
+			Assert.Equal(1, Read(() => Account().Balance1));
+			Assert.StartsWith("29:", Text(paid, "mGOLblSilverCountdown"));
 		}
 	}
 

@@ -570,6 +570,7 @@ public class StoreTests : IDisposable
 			Assert.Equal("wap", wap.Kind);
 			Assert.Equal(1, wap.GoodId);
 			Assert.Contains("[device] binding page " + server.BaseUrl + "pay/wap.jsp?orderId=" + wap.Id, o);
+			Assert.DoesNotContain("UnitySendMessage", o);   // the page names no one to answer
 
 			// a phone recharge card
 			p.Do("send mGOPanelDialog/Pay doSjCard");
