@@ -93,7 +93,7 @@ namespace UnityEngine
 			foreach (Transform c in t.children.ToArray()) AddTree(c, list);
 		}
 
-		// applies a change of active flags or parent, then Awake/OnEnable/OnDisable where active flag changed
+		// applies a change of active flags, then Awake/OnEnable/OnDisable where an object's flag changed
 		internal static void ChangeActivation(GameObject go, Action change)
 		{
 			List<GameObject> sub = Subtree(go);

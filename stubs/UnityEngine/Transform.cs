@@ -19,12 +19,10 @@ namespace UnityEngine
 				if (mParent == (object)value) return;
 				Vector3 p = position, s = lossyScale;
 				Quaternion r = rotation;
-				Host.ChangeActivation(gameObject, () =>
-				{
-					if (mParent != null) mParent.children.Remove(this);
-					mParent = value;
-					if (value != null) value.children.Add(this);
-				});
+				// Unity 3: a new parent changes no object's active flag
+				if (mParent != null) mParent.children.Remove(this);
+				mParent = value;
+				if (value != null) value.children.Add(this);
 				position = p;
 				rotation = r;
 				Vector3 ps = mParent != null ? mParent.lossyScale : Vector3.one;

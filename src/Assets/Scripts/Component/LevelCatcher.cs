@@ -375,9 +375,10 @@ public class LevelCatcher : Catcher
 			}, (string msg) => {
 			}, null));
 		}
-		if (GuideSteps.getGuide() != null && GuideSteps.getGuide().getCurrentStepIndex() == GuideSteps.DO_CATCH) {
-			GuideSteps.getGuide().nextStep(mIsCatched);   // the tutorial's "do catch" step learns the round's result
-			GuideSteps.getGuide().showGuide();
+		GuideSteps guide = GuideSteps.getGuide();
+		if (guide != null && guide.getCurrentStepIndex() == GuideSteps.DO_CATCH) {
+			guide.nextStep(mIsCatched);   // the tutorial's "do catch" step learns the round's result
+			guide.showGuide();
 		}
 		SetGameState(GameState.WAIT);
 		mCameraControl.Noop();
