@@ -159,7 +159,7 @@ public class PKManager
 			Debug.Log("loadCatcher  res:" + res);
 			if(res != null && res.Length > 0){
 				ResultTemplate<List<NewPkCatcher>> rr = JsonUtil.DeserializeObject<ResultTemplate<List<NewPkCatcher>>>(res);
-				if(rr != null && rr.code == 0){
+				if(rr != null && rr.code == 0 && rr.data != null){
 					setPKCatchers(rr.data);
 				}
 			}
