@@ -33,7 +33,7 @@ public class TopManager {
 			Debug.Log("loadPayGoldTop:" + res);
 			if(res != null && res.Length > 0){
 				ResultTemplate<List<NewUserTop>> rr = JsonUtil.DeserializeObject<ResultTemplate<List<NewUserTop>>>(res);
-				if(rr != null && rr.code == 0){
+				if(rr != null && rr.code == 0 && rr.data != null){
 					setGoldList(rr.data);
 				}
 			}
@@ -49,7 +49,7 @@ public class TopManager {
 			Debug.Log("updateToyTop:" + res);
 			if(res != null && res.Length > 0){
 				ResultTemplate<List<NewUserTop>> rr = JsonUtil.DeserializeObject<ResultTemplate<List<NewUserTop>>>(res);
-				if(rr != null && rr.code == 0){
+				if(rr != null && rr.code == 0 && rr.data != null){
 					setToyList(rr.data);
 				}
 			}
@@ -81,7 +81,7 @@ public class TopManager {
 			Debug.Log("loadRewardExchangeTop:" + res);
 			if(res != null && res.Length > 0){
 				ResultTemplate<List<NewUserTop>> rr = JsonUtil.DeserializeObject<ResultTemplate<List<NewUserTop>>>(res);
-				if(rr != null && rr.code == 0){
+				if(rr != null && rr.code == 0 && rr.data != null){
 					setExchangeList(rr.data);
 				}
 			}
