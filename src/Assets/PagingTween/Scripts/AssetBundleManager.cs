@@ -132,15 +132,16 @@ public class AssetBundleManager : MonoBehaviour
 
             HttpWebRequest request = state.request;
 
-            HttpWebResponse response = (HttpWebResponse)request.EndGetResponse(res);
-            Stream responseStream = response.GetResponseStream();
             MemoryStream stream = new MemoryStream(32 * 1024);
-
-            byte[] buffer = new byte[1024];
-            int count = -1;
-            while ((count = responseStream.Read(buffer, 0, buffer.Length)) > 0)
+            using (HttpWebResponse response = (HttpWebResponse)request.EndGetResponse(res))
+            using (Stream responseStream = response.GetResponseStream())
             {
-                stream.Write(buffer, 0, count);
+                byte[] buffer = new byte[1024];
+                int count = -1;
+                while ((count = responseStream.Read(buffer, 0, buffer.Length)) > 0)
+                {
+                    stream.Write(buffer, 0, count);
+                }
             }
 
             byte[] data = stream.ToArray();
@@ -200,7 +201,6 @@ public class AssetBundleManager : MonoBehaviour
                         {
                             Debug.Log("AssetBundle:SuccessCreateFromFile:" + queueItem.url + ":" + path);
 
-                            bundle.Unload(false);
                             mCache.Add(url, new WeakReference(bundle));
                         }
                     }
