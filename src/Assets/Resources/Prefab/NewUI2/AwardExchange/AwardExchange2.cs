@@ -203,6 +203,7 @@ public class AwardExchange2 : MonoBehaviour
                         }, 
                         delegate(string msg)
                         {
+                            mExchangeAward = true;
                             Loading2.dismiss();
                         }
                     ));
@@ -279,6 +280,8 @@ public class AwardExchange2 : MonoBehaviour
             WeltelixAPI.Award.loadUserToyMap(new RPC.Callback(null, delegate(string res, WebHeaderCollection headers)
                 {
                     Debug.Log("AwardExchange2 toyMap:" + res);
+                    mMapToy = true;
+                    Loading2.dismiss();
                     if (res != null && res.Length > 0)
                     {
                         ResultTemplate<List<Toy>> toyList = JsonUtil.DeserializeObject<ResultTemplate<List<Toy>>>(res);
@@ -286,9 +289,7 @@ public class AwardExchange2 : MonoBehaviour
                         {
                             if (toyList.code == 0)
                             {
-                                mMapToy = true;
                                 hideNewGuide();
-                                Loading2.dismiss();
                                 AwardManager.setUserToyList(toyList.data);
                                 ScenesManager2.showPanel("Prefab/NewUI2/AwardToyMap");
                             }
@@ -296,6 +297,7 @@ public class AwardExchange2 : MonoBehaviour
                     }
                 }, delegate(string msg)
                 {
+                    mMapToy = true;
                     Loading2.dismiss();
                 }
             ));
@@ -349,11 +351,14 @@ public class AwardExchange2 : MonoBehaviour
                             }
                             else { mPayAward = true; Loading2.dismiss(); }
                         }
+                        else { mPayAward = true; Loading2.dismiss(); }
                     }
+                    else { mPayAward = true; Loading2.dismiss(); }
                    
                 }, 
                 delegate (string msg)
                 {
+                    mPayAward = true;
                     Loading2.dismiss();
                 }
             ));
@@ -762,7 +767,7 @@ public class AwardExchange2 : MonoBehaviour
         {
             return false;
         }
-        return System.Text.RegularExpressions.Regex.IsMatch(str, @"^1[3458][0-9]{9}$");
+        return System.Text.RegularExpressions.Regex.IsMatch(str, @"^1[3-9][0-9]{9}$");
     }  
 
     /// <summary>
