@@ -30,6 +30,7 @@ public class CatcherLevelGoldGuide2 : MonoBehaviour
 			if (NewGuide2.shouldShow (NewGuide2.Keys.CatcherLevelGold, NewGuide2.Field.CatcherLevelGold1))
 			{
 				mGOPanel1.SetActiveRecursively (true);
+				mCurrentStep = 0;
 				mGOPanel2.SetActiveRecursively (false);
 				mGOPanel3.SetActiveRecursively (false);
 				mGOPanel4.SetActiveRecursively (false);
@@ -38,6 +39,7 @@ public class CatcherLevelGoldGuide2 : MonoBehaviour
 			{
 				mGOPanel1.SetActiveRecursively (false);
 				mGOPanel2.SetActiveRecursively (true);
+				mCurrentStep = 1;
 				mGOPanel3.SetActiveRecursively (false);
 				mGOPanel4.SetActiveRecursively (false);
 			}
@@ -46,6 +48,7 @@ public class CatcherLevelGoldGuide2 : MonoBehaviour
 				mGOPanel1.SetActiveRecursively (false);
 				mGOPanel2.SetActiveRecursively (false);
 				mGOPanel3.SetActiveRecursively (true);
+				mCurrentStep = 2;
 				mGOPanel4.SetActiveRecursively (false);
 			}
 			else if (NewGuide2.shouldShow (NewGuide2.Keys.CatcherLevelGold, NewGuide2.Field.CatcherLevelGold4))
@@ -54,6 +57,7 @@ public class CatcherLevelGoldGuide2 : MonoBehaviour
 				mGOPanel2.SetActiveRecursively (false);
 				mGOPanel3.SetActiveRecursively (false);
 				mGOPanel4.SetActiveRecursively (true);
+				mCurrentStep = 3;
 			}
 			else
 			{
