@@ -117,8 +117,11 @@ public class MyToyDialog : ScenesBase
 	}
 	
 	public void blackMaskFadeOut(){
-		NGUIUtil.setWidgetColor(toy3DParent,new Color(255,255,255,1));
-		TweenColor tweenPt = TweenColor.Begin(toy3DParent, 0.7f, new Color(1,1,1,0));
+		if(toy3DParent!=null)
+		{
+			NGUIUtil.setWidgetColor(toy3DParent,new Color(255,255,255,1));
+			TweenColor tweenPt = TweenColor.Begin(toy3DParent, 0.7f, new Color(1,1,1,0));
+		}
 		
 		NGUIUtil.setWidgetColor(mGOSprtBlackBack,new Color(255,255,255,1));
 		TweenColor tweenPanel = TweenColor.Begin(mGOSprtBlackBack, 0.7f, new Color(1,1,1,0));
