@@ -76,7 +76,7 @@ public class MyToyItem : ScenesBase
 	                return;
 				}
             }
-			Debug.Log("MyToyItem locked2" + mUserLevel.locked.Value);
+			Debug.Log("MyToyItem locked2" + mUserLevel.locked);
             if (mUserLevel.canUnlock(LevelManager.GetLevel((int)mUserLevel.levelType, (int)mUserLevel.levelNum))) {
 				//解锁Boss
 				WeltelixAPI.MyToy.unlockAndDropBossToy((int)mUserLevel.levelType, (int)mUserLevel.levelNum, 
@@ -382,7 +382,7 @@ public class MyToyItem : ScenesBase
                 }
                 GameObject nameGo = getToyNameByIndex(i);
                 string nameStr = NGUIUtil.getLabelValue(nameGo);
-                string numStr = nameStr.Replace("X", string.Empty);
+                string numStr = nameStr.Replace("X", string.Empty).Replace("x", string.Empty);
                 int num = 1;
                 int.TryParse(numStr, out num);
                 num -= 1;
