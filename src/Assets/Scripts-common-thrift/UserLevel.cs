@@ -671,7 +671,7 @@ public class UserLevel{
 		return count;
 	}
 
-	public bool Equals(object ulObj){
+	public override bool Equals(object ulObj){
 		try{
 			if (ulObj != null && ulObj is UserLevel) {
 				UserLevel l = (UserLevel)ulObj;
