@@ -169,7 +169,7 @@ public class AccountInfoSetup : ScenesBase
 		GameObject receiverObj = GameObject.Instantiate(Resources.Load("Prefab/NewUI/ChangeReceiver")) as GameObject;
 		ChangeReceiver mChangeReice = receiverObj.GetComponent<ChangeReceiver>();
 		mChangeReice.setReceiver(receiverStr);
-		mChangeReice.setUserDetailName(mUserDetail.name);
+		mChangeReice.setUserDetailName(mUserDetail != null ? mUserDetail.name : null);
 		ScenesBase.showDialog(receiverObj);
 	}
 	
@@ -181,7 +181,7 @@ public class AccountInfoSetup : ScenesBase
 		GameObject addressObj = GameObject.Instantiate(Resources.Load("Prefab/NewUI/ChangeAddress")) as GameObject;
 		ChangeAddress mChangeAddress = addressObj.GetComponent<ChangeAddress>();
 		mChangeAddress.setAddress(addressStr);
-		mChangeAddress.setUserDetailAddress(mUserDetail.addr);
+		mChangeAddress.setUserDetailAddress(mUserDetail != null ? mUserDetail.addr : null);
 		ScenesBase.showDialog(addressObj);
 	}
 	
