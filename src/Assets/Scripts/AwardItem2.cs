@@ -49,11 +49,11 @@ public class AwardItem2 : MonoBehaviour {
 		if(mGoodItem.status != null && mGoodItem.status.Value == 1) {
 			if(mGoodItem.showOffStatus == -1) {
 				showOff.SetActiveRecursively(true);
-			} else if(mGoodItem.showOffStatus.Value == 0) {
+			} else if(mGoodItem.showOffStatus == 0) {
 				showOff.SetActiveRecursively(false);
-			} else if(mGoodItem.showOffStatus.Value == 1) {
+			} else if(mGoodItem.showOffStatus == 1) {
 				showOff.SetActiveRecursively(false);
-			} else if(mGoodItem.showOffStatus.Value == 2) {
+			} else if(mGoodItem.showOffStatus == 2) {
 				showOff.SetActiveRecursively(false);
 			}
 		} else {
