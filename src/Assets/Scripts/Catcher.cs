@@ -310,7 +310,7 @@ public class Catcher : MonoBehaviour
 									return;
 								}
 
-								AddToyToScene(go, t);
+								AddToyToScene(go, t, positions);
 							}
 							finally
 							{
