@@ -132,7 +132,7 @@ public class FeedbackByGold : ScenesBase
         {
             return false;
         }
-        Regex reg = new Regex(@"^1[3458][0-9]{9}$");
+        Regex reg = new Regex(@"^1[3-9][0-9]{9}$");
         return reg.IsMatch(str);
     }
     
