@@ -9,6 +9,13 @@ namespace UnityEngine
 		internal bool awoken, started;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Coroutines.Start(this, routine); }
+		public Coroutine StartCoroutine(string methodName, object value)
+		{
+			Coroutine c = Coroutines.Start(this, (IEnumerator)Messages.CallByName(this, methodName, value, true));
+			if (c != null) c.methodName = methodName;
+			return c;
+		}
+		public void StopCoroutine(string methodName) { Coroutines.Stop(this, c => c.methodName == methodName); }
 
 		public void Invoke(string methodName, float time) { Invokes.Add(this, methodName, time, -1f); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Invokes.Add(this, methodName, time, repeatRate); }
@@ -22,6 +29,7 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
+		internal string methodName;
 		internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal object waitingFor;
 		internal float resumeAt;

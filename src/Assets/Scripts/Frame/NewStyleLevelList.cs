@@ -98,10 +98,11 @@ public class NewStyleLevelList : ScenesBase
 
     private void setupList(List<UserLevel> uLvlList)
     {
+        StopCoroutine("doSetupUserLevelList");
         destoryAllChildWithPrefix(mGOList, "item_");
         if (uLvlList != null)
         {
-            StartCoroutine(doSetupUserLevelList(uLvlList));
+            StartCoroutine("doSetupUserLevelList", uLvlList);
 
             mGOLblBGLeft.SetActiveRecursively(!mShowFinished);
             mGOLblBGRight.SetActiveRecursively(mShowFinished);
@@ -114,16 +115,20 @@ public class NewStyleLevelList : ScenesBase
         {
             if (!(obj1 is UserLevel) || !(obj2 is UserLevel))
             {
-                return -1;
+                return (obj1 is UserLevel ? 1 : 0) - (obj2 is UserLevel ? 1 : 0);
             }
 
             UserLevel uLvl1 = (UserLevel)obj1;
             UserLevel uLvl2 = (UserLevel)obj2;
+            if (uLvl1.levelType.Value != uLvl2.levelType.Value)
+            {
+                return uLvl1.levelType.Value.CompareTo(uLvl2.levelType.Value);
+            }
             Level lvl1 = LevelManager.GetLevel(uLvl1.levelType.Value, uLvl1.levelNum.Value);
             Level lvl2 = LevelManager.GetLevel(uLvl2.levelType.Value, uLvl2.levelNum.Value);
             if (lvl1 == null || lvl2 == null)
             {
-                return -1;
+                return (lvl1 == null ? 0 : 1) - (lvl2 == null ? 0 : 1);
             }
 
             if (uLvl1.levelType.Value == Constants.LevelType.SILVER &&
@@ -150,7 +155,7 @@ public class NewStyleLevelList : ScenesBase
 
         }
 
-        return -1;
+        return 0;
     }
 
     // 获得机器最低难度（最大是int）
