@@ -61,7 +61,7 @@ public class NewStyleRewardItem : ScenesBase
                 {
                     mGOShowoff.SetActiveRecursively(true);
                 }
-                else if (mGoodItem.showOffStatus.Value == 0)
+                else if (!mGoodItem.showOffStatus.HasValue || mGoodItem.showOffStatus.Value == 0)
                 {
                     mGOShowoff.SetActiveRecursively(false);
                 }
