@@ -103,7 +103,7 @@ public class GoldUserLevelListItem : UserLevelListItem {
 		}
 		int levels = UserManager.getUser().level;
 		LevelConfig config = JsonUtil.DeserializeObject<LevelConfig>(mLevel.config);
-		int minLevel = (config.minLevel == null)?0:(int)config.minLevel;
+		int minLevel = (config == null || config.minLevel == null)?0:(int)config.minLevel;
 		if(levels < minLevel && (mUserLevel.createDate == null || mUserLevel.createDate.Value <= 0))
 		{
 			AlertDialog.alert("这个机器要求"+(minLevel+1)+"级才可以玩，您也可以花"+config.unlockCost + "金币来解锁",
