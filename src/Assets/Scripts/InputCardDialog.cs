@@ -163,7 +163,7 @@ public class InputCardDialog : ScenesBase
                     watingObj.SetActiveRecursively(false);
                     showToast(payResult.data.cardStatusText, "xiaoxiong_2");
                 }
-                else if (payResult.data == null)
+                else
                 {//支付失败
                     NGUIUtil.setIptContent(inputNoObj, "");
                     NGUIUtil.setIptContent(inputPwdObj, "");
@@ -171,6 +171,11 @@ public class InputCardDialog : ScenesBase
                     watingObj.SetActiveRecursively(false);
                     showToast("支付失败", "xiaoxiong_2");
                 }
+            }
+            else
+            {
+                watingObj.SetActiveRecursively(false);
+                showToast("支付失败", "xiaoxiong_2");
             }
         }, delegate(string res)
         {
