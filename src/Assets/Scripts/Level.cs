@@ -1087,6 +1087,27 @@ public class Level
                 return 8;
             }
         }
+        if (this.toy9.HasValue)
+        {
+            if (this.toy9.Value == id)
+            {
+                return 9;
+            }
+        }
+        if (this.toy10.HasValue)
+        {
+            if (this.toy10.Value == id)
+            {
+                return 10;
+            }
+        }
+        if (this.toy11.HasValue)
+        {
+            if (this.toy11.Value == id)
+            {
+                return 11;
+            }
+        }
 
         return -1;
     }
