@@ -65,6 +65,8 @@ public class LevelConfig
                 return this.a7;
             case 8:
                 return this.a8;
+            case 9:
+                return this.a9;
         }
         return 0f;
     }
