@@ -184,6 +184,8 @@ public class ScenesManager2 : MonoBehaviour {
 			}
 		}
 		
+		mPanelStack.Clear();
+		mCurrentPanel = null;
 		showPanel("Prefab/NewUI2/StartPage");
 	}
 	
