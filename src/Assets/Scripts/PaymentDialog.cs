@@ -70,6 +70,7 @@ public class PaymentDialog : ScenesBase
         }, delegate(string res, System.Net.WebHeaderCollection headers)
         {
             Debug.Log("wapCreateOrder:" + res);
+            mWapUpdate = true;
             if (res != null && res.Length > 0)
             {
                 AlipayCreateOrderResult result = JsonUtil.DeserializeObject<AlipayCreateOrderResult>(res);
@@ -86,6 +87,7 @@ public class PaymentDialog : ScenesBase
 
         }, delegate(string msg)
         {
+            mWapUpdate = true;
             ScenesManager.showToast(gameObject, "创建订单失败!", 3, new Vector3(0, 0, 0), "xiaoxiong_2");
         }, delegate()
         {
