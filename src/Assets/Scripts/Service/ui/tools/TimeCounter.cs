@@ -65,6 +65,18 @@ public class TimeCounter : MonoBehaviour
 		{
 			return;
 		}
+		if (mRemoveKeyQueue.Contains(counter.desc))
+		{
+			Queue<string> queue = new Queue<string>();
+			foreach (string item in mRemoveKeyQueue)
+			{
+				if (!counter.desc.Equals(item))
+				{
+					queue.Enqueue(item);
+				}
+			}
+			mRemoveKeyQueue = queue;
+		}
 		if (mTimeCounterDict != null)
 		{
 			foreach (Counter key in mTimeCounterDict.Keys)
