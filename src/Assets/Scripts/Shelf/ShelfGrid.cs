@@ -92,8 +92,8 @@ public class ShelfGrid : ScenesBase
 							}
 						}else{
 							if(mStat!=0){
-								float heightInt=Mathf.Abs(heightRow)*(mStat-3);
-								float _heightRow=-heightInt+mTopHeight;
+								float heightInt=mHeight*mStat;
+								float _heightRow=heightRow-heightInt+mTopHeight;
 								shelfRow.transform.localPosition = new Vector3(0, _heightRow,0);
 							}else{
 								shelfRow.transform.localPosition = new Vector3(0, heightRow,0);
