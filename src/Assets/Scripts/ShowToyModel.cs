@@ -270,7 +270,7 @@ public class ShowToyModel : ScenesBase {
 			ScenesManager.showToast("最后一个娃娃不能卖出～","xiaoxiong_2");
 			return;
 		}
-		if(mCanSell == false){
+		if(mCanSell == false || mToy == null){
 			return;
 		}
 		
