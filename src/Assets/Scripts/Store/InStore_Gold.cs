@@ -17,7 +17,7 @@ public class InStoreGold : ScenesBase {
 	public GameObject getGOLevelCatcherObj(){
 		return mGOLevelCatcherObj;
 	}
-	public void OnStart(){
+	public override void OnStart(){
 		mGoodItems=StoreManager.GetGoodList();
 		if (mGoodItems!=null) {
 			setupGoodItemList(mGoodItems);
