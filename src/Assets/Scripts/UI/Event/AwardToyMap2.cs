@@ -59,7 +59,7 @@ public class AwardToyMap2 : MonoBehaviour
 			NGUIUtil.setSpriteContent(mGOLeftButton,"jiantouzuoyou-02");
 			NGUIUtil.setSpriteContent(mGORightButton,"jiantouzuoyou-03");
 		} else if(rightIndex == mUserToys.Count){
-			rightIndex = rightIndex - rightIndex%currentIndex;
+			rightIndex = leftIndex;
 			leftIndex = rightIndex - currentIndex;
 			List<Toy> tempToyList = subList(mUserToys,leftIndex, rightIndex);
 			mGONextItem = setChild(tempToyList,new Vector3(0,0,0));
