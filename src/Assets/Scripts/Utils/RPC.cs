@@ -152,6 +152,7 @@ public class RPC : MonoBehaviour
         private bool mUseCookie;
         private long mStartTime;
         private HttpWebRequest mHttpWebRequest;
+        private volatile bool mCancelled;
 
 		private static Queue mResponseQueue = Queue.Synchronized(new Queue());
                 
@@ -199,7 +200,7 @@ public class RPC : MonoBehaviour
             this.mHttpWebRequest.Headers ["Accept-Encoding"] = "gzip, deflate";
 
             string cookie = LoginControl.loadCookie();
-            if (this.mUseCookie && cookie != null && cookie.Length > 0) {
+            if (this.mUseCookie && api != "thirdUrl" && cookie != null && cookie.Length > 0) {
                 this.mHttpWebRequest.Headers["Cookie"] = "JSESSIONID=" + cookie;
             }
 
@@ -232,13 +233,13 @@ public class RPC : MonoBehaviour
                                 }
                             } catch (Exception e) {
                                 Debug.Log(e);
-                                mResponseQueue.Enqueue(QueueItem.CreateOnFailure(this.mCb, this.mUrl, this.mParam, e.Message, Util.getCurrentTimeInMilliseconds() - this.mStartTime));
+                                if (!this.mCancelled) { mResponseQueue.Enqueue(QueueItem.CreateOnFailure(this.mCb, this.mUrl, this.mParam, e.Message, Util.getCurrentTimeInMilliseconds() - this.mStartTime)); }
                             }
                             return;
                         }, request);
                     } catch (Exception e) {
                         Debug.Log(e);
-                        mResponseQueue.Enqueue(QueueItem.CreateOnFailure(this.mCb, this.mUrl, this.mParam, e.Message, Util.getCurrentTimeInMilliseconds() - this.mStartTime));
+                        if (!this.mCancelled) { mResponseQueue.Enqueue(QueueItem.CreateOnFailure(this.mCb, this.mUrl, this.mParam, e.Message, Util.getCurrentTimeInMilliseconds() - this.mStartTime)); }
                     }
                     return;
                 }, this.mHttpWebRequest);
@@ -302,12 +303,12 @@ public class RPC : MonoBehaviour
                                 }
                             } catch (Exception e) {
                                 Debug.Log(e);
-                                mResponseQueue.Enqueue(QueueItem.CreateOnFailure(this.mCb, this.mUrl, this.mParam, e.Message, Util.getCurrentTimeInMilliseconds() - this.mStartTime));
+                                if (!this.mCancelled) { mResponseQueue.Enqueue(QueueItem.CreateOnFailure(this.mCb, this.mUrl, this.mParam, e.Message, Util.getCurrentTimeInMilliseconds() - this.mStartTime)); }
                             }
                         }, request);
                     } catch (Exception e) {
                         Debug.Log(e);
-                        mResponseQueue.Enqueue(QueueItem.CreateOnFailure(this.mCb, this.mUrl, this.mParam, e.Message, Util.getCurrentTimeInMilliseconds() - this.mStartTime));
+                        if (!this.mCancelled) { mResponseQueue.Enqueue(QueueItem.CreateOnFailure(this.mCb, this.mUrl, this.mParam, e.Message, Util.getCurrentTimeInMilliseconds() - this.mStartTime)); }
                     }
                     return;
                 }, this.mHttpWebRequest);
@@ -323,6 +324,7 @@ public class RPC : MonoBehaviour
 			if (this.mHttpWebRequest == null) {
 				return false;
 			}
+			this.mCancelled = true;
 			this.mHttpWebRequest.Abort();
             mResponseQueue.Enqueue(QueueItem.CreateOnCancelled(this.mCb, this.mUrl, this.mParam, Util.getCurrentTimeInMilliseconds() - this.mStartTime));
 			return true;
