@@ -27,7 +27,7 @@ public class ReflectionUtil
 		FieldInfo fi = t.GetField(attr, BindingFlags.Static|BindingFlags.Public);
 		object value = null;
 		if(null != fi) {
-			value = fi.GetRawConstantValue();
+			value = fi.GetValue(null);
 		}
 		return value;
 	}
