@@ -58,6 +58,7 @@ public class InternalDialog:MonoBehaviour{
 				if(mOnClose(this)){
 					doDestory();
 				}else{
+					mPreClose = false;
 					return;
 				}
 			}else{
@@ -68,7 +69,6 @@ public class InternalDialog:MonoBehaviour{
 	
 	public void destory(){
 		if(mOnClose != null){
-			mOnClose(this);
 			mPreClose = true;
 		}else{
 			doDestory();
