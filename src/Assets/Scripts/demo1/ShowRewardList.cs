@@ -79,7 +79,7 @@ public class ShowRewardList : ScenesBase {
 	}
 	
 	public void showNextLeft(){
-		if( mLeftRight ){
+		if( mLeftRight && mGoodItemList != null && mGoodItemList.Count > 0 ){
 			mLeftRight = false;
 			Debug.Log("showNextLeft " + currentIndex);
 			if( currentIndex <= 0 ){
@@ -97,7 +97,7 @@ public class ShowRewardList : ScenesBase {
 	
 
 	public void showNextRight(){
-		if( mLeftRight ){
+		if( mLeftRight && mGoodItemList != null && mGoodItemList.Count > 0 ){
 			mLeftRight = false;
 			Debug.Log("showNextRight " + currentIndex);
 			if( currentIndex >= mGoodItemList.Count - 1 ){
