@@ -23,7 +23,7 @@ public class AwardManager
                     ResultTemplate<List<TeldalinAwardCycle>> r = JsonUtil.DeserializeObject<ResultTemplate<List<TeldalinAwardCycle>>>(res);
                     if (r != null)
                     {
-                        if (r.code == 0)
+                        if (r.code == 0 && r.data != null)
                         {
                             setTeldalinAwardCycleList(r.data);
                         }
@@ -65,7 +65,7 @@ public class AwardManager
                 ResultTemplate<List<Toy>> r = JsonUtil.DeserializeObject<ResultTemplate<List<Toy>>>(res);
                 if(r != null)
                 {
-                    if(r.code == 0)
+                    if(r.code == 0 && r.data != null)
                     {
                         setUserToyList(r.data);
                     }
