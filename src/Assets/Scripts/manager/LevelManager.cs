@@ -195,7 +195,7 @@ public class LevelManager
         int n = (int)ul.levelNum;
         if (n <= 0) { return true; }
         UserLevel nuls = getUserLevel(t, n - 1);
-        if (nuls.tot8 != null)
+        if (nuls != null && nuls.tot8 != null)
         {
             if (nuls.tot8.Value > 0)
             {
