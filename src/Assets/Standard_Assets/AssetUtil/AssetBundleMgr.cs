@@ -160,7 +160,7 @@ public class AssetBundleMgr: MonoBehaviour
         {
             queueItem = new QueueItem();
             queueItem.ori = url;
-			queueItem.url = withPlatform(url);
+			queueItem.url = url;
             queueItem.add(tag, onSuccess, onFailure);
             mQueue.Enqueue(queueItem);
             mQueuedItem.Add(key, queueItem);
