@@ -146,8 +146,9 @@ public class AssetManager : MonoBehaviour
 	                HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(mUrl[i]);
 	                webRequest.Credentials = CredentialCache.DefaultCredentials;
 	
-	                HttpWebResponse webResponse = (HttpWebResponse)webRequest.GetResponse();
-	                Stream stream = webResponse.GetResponseStream();
+	                using (HttpWebResponse webResponse = (HttpWebResponse)webRequest.GetResponse())
+	                using (Stream stream = webResponse.GetResponseStream())
+	                {
 	                int bufferSize = 1024;
 	                string file = string.Empty;
 	
@@ -174,6 +175,7 @@ public class AssetManager : MonoBehaviour
 	                else
 	                {
 	                    GZipUtil.Decompress(file, mPath[i], null);
+	                }
 	                }
                 }
                 mStatus = STATUS_SUCCESS;
