@@ -22,7 +22,7 @@ public class UpdateCountDown : MonoBehaviour
         addSilverBalance();
     }
 
-    void OnDestory()
+    void OnDestroy()
     {
         UserManager.unregistUpdateAccountListener(UpdateAccountListener);
     }
@@ -169,7 +169,7 @@ public class UpdateCountDown : MonoBehaviour
             {
                 if (mAccount.balance1 < mAccount.maxReturnNum)
                 {
-                    if ((Util.getCurrentTimeInMilliseconds() - mAccount.returnSilverDate.Value) >= (mAccount.returnSilverTimeInterval != null ? mAccount.returnSilverTimeInterval.Value : Int64.MaxValue))
+                    if (mAccount.returnSilverDate != null && (Util.getCurrentTimeInMilliseconds() - mAccount.returnSilverDate.Value) >= (mAccount.returnSilverTimeInterval != null ? mAccount.returnSilverTimeInterval.Value : Int64.MaxValue))
                     {
                         long newBalance = Math.Min(mAccount.maxReturnNum, mAccount.balance1.Value + mAccount.silverReturnNum);
                         mAccount.balance1 = newBalance;
