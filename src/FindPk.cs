@@ -97,8 +97,8 @@ public class FindPk : ScenesBase
 						if(users != null && users.code == 0)
 						{
 							List<WarppedFindUser> data = users.data;
-							UnityEngine.Debug.Log("SearchUserByName: " + data.Count);
-							addFilterUsers(data);
+							UnityEngine.Debug.Log("SearchUserByName: " + (data == null ? 0 : data.Count));
+							addFilterUsers(data ?? new List<WarppedFindUser>());
 													
 							if(data == null || data.Count <= 0)
 							{
@@ -241,7 +241,7 @@ public class FindPk : ScenesBase
 					{
 						UnityEngine.Debug.Log("getUsersByBindId11: " + res);
 						ResultTemplate<List<WarppedFindUser>> found = JsonUtil.DeserializeObject<ResultTemplate<List<WarppedFindUser>>>(res);	
-						if(found != null && found.code == 0)
+						if(found != null && found.code == 0 && found.data != null)
 						{
 							UnityEngine.Debug.Log("getUsersByBindId: " + found.data.Count);
 							addFilterUsers(found.data);
