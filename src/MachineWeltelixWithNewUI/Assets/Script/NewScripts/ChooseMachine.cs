@@ -415,6 +415,10 @@ public class ChooseMachine : ScenesBase
 
         List<NewPkCatcher> ncs = PKManager.getPKCatchers();
         mPk = true;
+        if (ncs == null)
+        {
+            return;
+        }
         foreach (NewPkCatcher nc in ncs)
         {
             if (nc.type == 0)
