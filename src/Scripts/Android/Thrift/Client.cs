@@ -281,6 +281,21 @@ public class Client : MonoBehaviour
 		}
 	}
 	
+	private static bool receiveFully(byte[] buf, int count)
+	{
+		int offset = 0;
+		while(offset < count)
+		{
+			int n = mSocket.Receive(buf, offset, count - offset, SocketFlags.None);
+			if(n <= 0)
+			{
+				return false;
+			}
+			offset += n;
+		}
+		return true;
+	}
+	
     public void read()
     {
         while (mRunning)
@@ -289,10 +304,10 @@ public class Client : MonoBehaviour
 			{
 				Thread.Sleep(50);
 	            byte[] lenData = new byte[8];
-	            int bytesReceived = mSocket.Receive(lenData, 8, 0);
-	            if (bytesReceived < 8)
+	            if (!receiveFully(lenData, 8))
 	            {
-	                continue;
+	                close();
+	                break;
 	            }
 	            byte[] _lenData = new byte[4];
 				byte[] msgTypeData = new byte[4];
@@ -306,10 +321,10 @@ public class Client : MonoBehaviour
 					continue;
 				}
 	            byte[] bu = new byte[___lenData];
-	            int _bytesReceived = mSocket.Receive(bu, ___lenData, 0);
-	            if (_bytesReceived < ___lenData)
+	            if (!receiveFully(bu, ___lenData))
 	            {
-	                continue;
+	                close();
+	                break;
 	            }
 				
 				string msgName = ReflectionUtil.getFieldNameWithValueOf(typeof(MSGTYPE), msgType);
