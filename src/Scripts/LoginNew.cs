@@ -141,8 +141,6 @@ public class LoginNew : ScenesBase
         Platform.App.checkUpdate();
 
 		LoginControl.autoLogin(new LoginControl.OnStart(this.OnLoginStart), new LoginControl.OnSuccess(this.OnLoginSuccess), new LoginControl.OnFailure(this.OnLoginFailed));
-
-		LoginControl.autoLogin(new LoginControl.OnStart(this.OnLoginStart), new LoginControl.OnSuccess(this.OnLoginSuccess), new LoginControl.OnFailure(this.OnLoginFailed));
 	}
 
 	public void appVersionUpdateFinish(string res){
