@@ -132,6 +132,9 @@ public class UserExchangeDialog : ScenesBase
 					
 					groupDics.Add(type,goItem);
 				}
+				if(goItem == null){
+					continue;
+				}
 				
 				
 				UIDragCamera dragCamera = goItem.GetComponent<UIDragCamera>();
