@@ -120,7 +120,10 @@ public class ImageCache : MonoBehaviour
                 saveTextureToDir(entity.fileName, bytes);
             }
         } 
-        mRemoteTextureQueue.Enqueue(new QueueMember(entity.go,entity.url,entity.urlKey,entity.fileName, bytes,entity.reloadTime));
+        lock (mRemoteTextureQueue)
+        {
+            mRemoteTextureQueue.Enqueue(new QueueMember(entity.go,entity.url,entity.urlKey,entity.fileName, bytes,entity.reloadTime));
+        }
     }
 
     private void Start()
@@ -153,7 +156,11 @@ public class ImageCache : MonoBehaviour
 		    while (mRemoteTextureQueue.Count > 0)
 			 {  
 				mustDel = true;
-		        QueueMember entity = mRemoteTextureQueue.Dequeue();
+		        QueueMember entity;
+		        lock (mRemoteTextureQueue)
+		        {
+		            entity = mRemoteTextureQueue.Dequeue();
+		        }
 				string urlKey = entity.key;
        
 		        if (entity == null || entity.go == null || !entity.go.active)
@@ -239,8 +246,9 @@ public class ImageCache : MonoBehaviour
 			Debug.Log("*x*x*x*x*x*x*x*x*x*x Begin Get Url "+url);
             HttpWebRequest req = (HttpWebRequest)WebRequest.Create(url);
             req.Credentials = CredentialCache.DefaultCredentials;
-            HttpWebResponse response = (HttpWebResponse)req.GetResponse();
-            Stream stream = response.GetResponseStream();
+            using (HttpWebResponse response = (HttpWebResponse)req.GetResponse())
+            using (Stream stream = response.GetResponseStream())
+            {
             int count = 1024;
             MemoryStream ms = new MemoryStream(count * 2);
             byte[] data = new byte[count];
@@ -250,6 +258,7 @@ public class ImageCache : MonoBehaviour
                 ms.Write(data,0,r);
             }
             return ms.GetBuffer();
+            }
         }
 		catch (Exception)
         {
