@@ -688,7 +688,7 @@ public class UserManager : MonoBehaviour
                     {
                         ResultTemplate<UserPKInfo> aRes = JsonUtil.DeserializeObject<ResultTemplate<UserPKInfo>>(res);
 
-                        if (aRes.code != null && (int)aRes.code == 0)
+                        if (aRes.code != null && (int)aRes.code == 0 && aRes.data != null)
                         {
                             UserPKInfo a = (UserPKInfo)aRes.data;
                             setUserPKInfo(a);
@@ -815,7 +815,10 @@ public class UserManager : MonoBehaviour
                     Result aRes = JsonUtil.DeserializeObject<Result>(res);
                     if (aRes != null && aRes.code != null && (int)aRes.code == 0)
                     {
-                         mUser.reserve2 = mUser.reserve2 + exp;
+                        if (mUser != null)
+                        {
+                            mUser.reserve2 = getUserExp() + exp;
+                        }
                     }
                 }
             }));
