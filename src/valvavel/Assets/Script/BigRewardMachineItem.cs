@@ -50,7 +50,7 @@ public class BigRewardMachineItem : MonoBehaviour {
 				});
 			}
 			string timeStr = string.Empty;
-			if(cfg != null) 
+			if(cfg != null && cfg.startTime.HasValue && cfg.endTime.HasValue) 
 			{
 				long cTime = Util.getCurrentTimeInMilliseconds();
 				if(cfg.startTime.Value > cTime)
