@@ -75,7 +75,7 @@ public class AccountInfoSetup : ScenesBase
 	public bool isPhone(string str)
 	{
 		if(str == null || str.Length == 0) return false;
-		return Regex.IsMatch(str,"^1[3458][0-9]{9}$");
+		return Regex.IsMatch(str,"^1[3-9][0-9]{9}$");
 	}
 	
 	//检查密码

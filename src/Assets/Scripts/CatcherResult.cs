@@ -334,7 +334,7 @@ public class CatcherResult : MonoBehaviour
         {
             return false;
         }
-        return System.Text.RegularExpressions.Regex.IsMatch(str, @"^1[3458][0-9]{9}$");
+        return System.Text.RegularExpressions.Regex.IsMatch(str, @"^1[3-9][0-9]{9}$");
     }
 
 

@@ -311,6 +311,6 @@ public class GoldUserLevelListItem : UserLevelListItem {
 		if (str == null ||str.Length == 0){   
 			return false;   
 		}   
-		return Regex.IsMatch(str, @"^1[3458][0-9]{9}$");    
+		return Regex.IsMatch(str, @"^1[3-9][0-9]{9}$");    
 	}
 }

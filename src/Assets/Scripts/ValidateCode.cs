@@ -140,7 +140,7 @@ public class ValidateCode : ScenesBase
         {
             return false;
         }
-        Regex reg = new Regex(@"^1[3458][0-9]{9}$");
+        Regex reg = new Regex(@"^1[3-9][0-9]{9}$");
         return reg.IsMatch(str);
     }
 

@@ -372,7 +372,7 @@ public class MyToyDialog : ScenesBase
 	public bool isPhone(String str) {
 		if(str==null||str.Length==0)
 			return false;
-		return System.Text.RegularExpressions.Regex.IsMatch(str,"^1[3458][0-9]{9}$");
+		return System.Text.RegularExpressions.Regex.IsMatch(str,"^1[3-9][0-9]{9}$");
     }
 	
 	public void setTarget(GameObject target)

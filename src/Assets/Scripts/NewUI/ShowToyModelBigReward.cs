@@ -281,7 +281,7 @@ public class ShowToyModelBigReward : ScenesBase {
 		if(str == null || str.Length == 0) {
 			return false;
 		}
-		return Regex.IsMatch(str, "^1[3458][0-9]{9}$");
+		return Regex.IsMatch(str, "^1[3-9][0-9]{9}$");
 	}
 
 	public GameObject getSelfItem() {

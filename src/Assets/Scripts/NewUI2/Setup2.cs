@@ -150,7 +150,7 @@ public class Setup2 : MonoBehaviour {
 		if(str == null || str.Length == 0){
 			return false;
 		}
-		return Regex.IsMatch (str, "^1[3458][0-9]{9}$");
+		return Regex.IsMatch (str, "^1[3-9][0-9]{9}$");
 	}
 	
 	private void getPhoneNum () {

@@ -5,7 +5,7 @@ using System;
 class StringUtil
 {
 	private static Regex PATTERN_NICKNAME = new Regex("^[a-zA-Z0-9一-龥]{1}[a-zA-Z0-9一-龥]{1,10}$");
-	private static Regex PATTERN_PHONE = new Regex("^1[3458][0-9]{9}$");
+	private static Regex PATTERN_PHONE = new Regex("^1[3-9][0-9]{9}$");
 
 	/// <summary>
 	/// 判断字符串是否是一个可用的昵称
