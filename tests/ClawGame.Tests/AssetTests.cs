@@ -1,4 +1,4 @@
-// Issue 8: the resource update after the login (StartPage.updateAssetInfo → AssetLoading2 → AssetManager): an asset whose
+// The resource update after the login (StartPage.updateAssetInfo → AssetLoading2 → AssetManager): an asset whose
 // version differs from the saved one is downloaded with a progress bar, unpacked under persistentDataPath, and saved.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Issue 2: the program starts and a player logs in: the Start button (newer UI), the phone login and the auto login
+// The program starts and a player logs in: the Start button (newer UI), the phone login and the auto login
 // (older UI), the 91 and Xiaomi sign-in callbacks, no server, and the place sent with the login.
 using System;
 using System.Collections.Concurrent;
