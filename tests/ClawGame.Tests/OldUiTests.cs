@@ -346,8 +346,10 @@ public class OldUiTests : IDisposable
 		using (Player p = PhoneSignIn()) {
 			data = p.DataPath;
 		}
-		using (Player p = new Player(server, "ScenesMain", data)) {   // the stored cookie signs in again
+		int sessions = server.Read(() => server.State.Sessions.Count);
+		using (Player p = new Player(server, "ScenesMain", data)) {   // the stored cookie signs in again, once
 			p.Do("wait 1.5");
+			Assert.Equal(sessions + 1, server.Read(() => server.State.Sessions.Count));
 			Assert.True(Shows(p.Do("dump"), "MainChoose(Clone)"));
 			Do(p, "ScenesMain toAccountInfoSetup", 0.5f);
 			Do(p, "AccountInfo(Clone) changeAccount", 1.2f);
