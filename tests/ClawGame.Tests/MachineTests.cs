@@ -94,6 +94,9 @@ public class MachineTests : IDisposable
 			list = Do(p, "send " + List + " ShowTaskIng", "wait 1", "dump");
 			Assert.Equal("", Block(list, "item_0"));
 			Assert.NotEqual("", Block(list, "item_1"));
+			// two switches within the list's delay: its rows once
+			list = Do(p, "send " + List + " ShowTaskEd", "wait 0.2", "send " + List + " ShowTaskIng", "wait 1", "dump");
+			Assert.Single(Regex.Matches(list, @"^ *item_1 \[", RegexOptions.Multiline));
 		}
 	}
 
