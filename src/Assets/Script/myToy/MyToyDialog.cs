@@ -117,8 +117,11 @@ public class MyToyDialog : ScenesBase
 	}
 	
 	public void blackMaskFadeOut(){
-		NGUIUtil.setWidgetColor(toy3DParent,new Color(255,255,255,1));
-		TweenColor tweenPt = TweenColor.Begin(toy3DParent, 0.7f, new Color(1,1,1,0));
+		if(toy3DParent!=null)
+		{
+			NGUIUtil.setWidgetColor(toy3DParent,new Color(255,255,255,1));
+			TweenColor tweenPt = TweenColor.Begin(toy3DParent, 0.7f, new Color(1,1,1,0));
+		}
 		
 		NGUIUtil.setWidgetColor(mGOSprtBlackBack,new Color(255,255,255,1));
 		TweenColor tweenPanel = TweenColor.Begin(mGOSprtBlackBack, 0.7f, new Color(1,1,1,0));
@@ -369,7 +372,7 @@ public class MyToyDialog : ScenesBase
 	public bool isPhone(String str) {
 		if(str==null||str.Length==0)
 			return false;
-		return System.Text.RegularExpressions.Regex.IsMatch(str,"^1[3458][0-9]{9}$");
+		return System.Text.RegularExpressions.Regex.IsMatch(str,"^1[3-9][0-9]{9}$");
     }
 	
 	public void setTarget(GameObject target)
