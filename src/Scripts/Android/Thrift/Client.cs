@@ -303,25 +303,25 @@ public class Client : MonoBehaviour
 			try
 			{
 				Thread.Sleep(50);
-	            byte[] lenData = new byte[8];
-	            if (!receiveFully(lenData, 8))
+	            byte[] headerData = new byte[8];
+	            if (!receiveFully(headerData, 8))
 	            {
 	                close();
 	                break;
 	            }
-	            byte[] _lenData = new byte[4];
+	            byte[] msgLengthData = new byte[4];
 				byte[] msgTypeData = new byte[4];
-				System.Buffer.BlockCopy(lenData,0,_lenData,0,4);
-				System.Buffer.BlockCopy(lenData,4,msgTypeData,0,4);
+				System.Buffer.BlockCopy(headerData,0,msgLengthData,0,4);
+				System.Buffer.BlockCopy(headerData,4,msgTypeData,0,4);
 				
-				int ___lenData = BitConverter.ToInt32(_lenData, 0);
+				int msgLength = BitConverter.ToInt32(msgLengthData, 0);
 				int msgType = BitConverter.ToInt32(msgTypeData, 0);
-				if (___lenData < 0 || ___lenData > mSocket.ReceiveBufferSize)
+				if (msgLength < 0 || msgLength > mSocket.ReceiveBufferSize)
 				{
 					continue;
 				}
-	            byte[] bu = new byte[___lenData];
-	            if (!receiveFully(bu, ___lenData))
+	            byte[] msgData = new byte[msgLength];
+	            if (!receiveFully(msgData, msgLength))
 	            {
 	                close();
 	                break;
@@ -341,7 +341,7 @@ public class Client : MonoBehaviour
 					continue;
 				}
 
-				CSharpBufTransport transport = new CSharpBufTransport(bu);
+				CSharpBufTransport transport = new CSharpBufTransport(msgData);
 				TBinaryProtocol portocol = new TBinaryProtocol(transport);
 				obj.Read(portocol);
 				mReadQueue.Enqueue(obj);
