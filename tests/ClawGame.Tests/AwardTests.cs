@@ -439,6 +439,10 @@ public class AwardTests : IDisposable
 			Assert.True(s.IndexOf(Item(second) + " [AwardItem2") < s.IndexOf(Item(first) + " [AwardItem2"));
 			Assert.Contains(Item(first) + " [AwardItem2", s);
 			Assert.True(Shows(s, "name", "text=\"蓝牙音箱\""));
+			p.Do("send AwardMySelf(Clone) back");
+			p.Do("wait 0.3");
+			var orders = Me.PrizeOrders;
+			AsksAgainAfterAnError(p, "AwardCenter(Clone) myAward", failing => Me.PrizeOrders = failing ? null : orders, "AwardMySelf");
 		}
 	}
 
@@ -620,7 +624,24 @@ public class AwardTests : IDisposable
 			s = p.Do("dump");
 			Assert.True(Shows(s, "label4", "text=\"0\""));
 			Assert.True(Shows(s, "mGORightButton", "sprite=jiantouzuoyou-04"));
+			p.Do("send AwardToyMap(Clone) back");
+			p.Do("wait 0.5");
+			var toys = Me.Toys;
+			AsksAgainAfterAnError(p, "AwardMySelf(Clone) toyMap", failing => Me.Toys = failing ? null : toys, "AwardToyMap");
 		}
+	}
+
+	// an error answer (the server fails while failing(true) holds) takes the overlay away, and the button asks again
+	void AsksAgainAfterAnError(Player p, string button, Action<bool> failing, string page)
+	{
+		lock (server.State) failing(true);
+		p.Do("send " + button);
+		p.Do("wait 0.7");
+		Assert.DoesNotContain("Loading2", p.Do("dump"));
+		lock (server.State) failing(false);
+		p.Do("send " + button);
+		p.Do("wait 0.7");
+		Assert.Contains(page + "(Clone) [", p.Do("dump"));
 	}
 
 	// --- top lists, the show-off wall, the marquee ---

@@ -600,6 +600,16 @@ public class MachineTests : IDisposable
 	}
 
 	[Fact]
+	public void TheProgressRefillFillsUpToTheMaximumOnly()
+	{
+		using (Player p = SignIn(a => { a.Balance1 = 27; a.LastSilverBack = State.Now() + 3600000; })) {
+			p.Set("AddSilverTimecounter", "AddSilverTimecounterInterval", 1000L);
+			string machine = Enter(p, "toSilverMachine", "item_0") + Do(p, "wait 3", "dump");
+			Assert.Equal("30", Text(machine, "coinCountLabel"));
+		}
+	}
+
+	[Fact]
 	public void NewAccountsRefillCountsFromItsMakingOnTheScreenAsOnTheServer()
 	{
 		using (Player p = SignIn(a => { a.Balance1 = 2; a.LastSilverBack = State.Now() + 3600000; })) {

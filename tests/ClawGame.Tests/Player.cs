@@ -26,6 +26,7 @@ public sealed class Player : IDisposable
 	}
 
 	readonly Func<string, string> execute;
+	readonly AssemblyLoadContext context = new Context();
 	public readonly string DataPath;
 
 	public Player(GameServer.Server server, string scene = "Main2", string dataPath = null, string device = null)
@@ -37,7 +38,6 @@ public sealed class Player : IDisposable
 	public Player(string serverUrl, string scene = "Main2", string dataPath = null, string device = null)
 	{
 		DataPath = dataPath ?? Directory.CreateTempSubdirectory("clawgame-").FullName;
-		Context context = new Context();
 		Assembly start = context.LoadFromAssemblyName(new AssemblyName("start"));
 		start.GetType("Game").GetMethod("Setup").Invoke(null, new object[] { serverUrl, DataPath, device });
 		Type host = context.LoadFromAssemblyName(new AssemblyName("UnityEngine")).GetType("UnityEngine.Host");
@@ -56,6 +56,12 @@ public sealed class Player : IDisposable
 		string path = Path.Combine(Directory.CreateTempSubdirectory("clawgame-device-").FullName, "device.json");
 		File.WriteAllText(path, d.ToJsonString());
 		return path;
+	}
+
+	/// <summary>A static field of the game's set, where the game keeps a setting of its own (a client-side interval).</summary>
+	public void Set(string type, string field, object value)
+	{
+		context.Assemblies.Select(a => a.GetType(type)).First(t => t != null).GetField(field).SetValue(null, value);
 	}
 
 	/// <summary>One console command; returns what it printed.</summary>

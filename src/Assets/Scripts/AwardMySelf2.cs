@@ -82,19 +82,22 @@ public class AwardMySelf2 : MonoBehaviour {
 				null,
 				delegate(string res, System.Net.WebHeaderCollection headers) {
 					Debug.Log("AwardMySelf2 toyMap:"+res);
+					mMapToy = true;
+					Loading2.dismiss();
 					if(res != null && res.Length > 0) {
 						ResultTemplate<List<Toy>> temp = JsonUtil.DeserializeObject<ResultTemplate<List<Toy>>>(res);
 						if(temp != null) {
 							if (temp.code == 0) {
-							 	mMapToy = true;
-							 	Loading2.dismiss();
 								AwardManager.setUserToyList(temp.data);
 								ScenesManager2.showPanel("Prefab/NewUI2/AwardToyMap");
 							}
 						}
 					}
 				},
-				null, null)
+				delegate(string msg) {
+					mMapToy = true;
+					Loading2.dismiss();
+				}, null)
 			);
 		}
 	}

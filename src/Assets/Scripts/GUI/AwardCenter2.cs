@@ -195,6 +195,8 @@ public class AwardCenter2 : MonoBehaviour
             PropShop.getExchangeOrderList(0, 1000, new RPC.Callback(null, (res, headers) =>
             {
                 Debug.Log(" AwardCenter2 myAward:" + res);
+                mGoAward = true;
+                Loading2.dismiss();
                 if (res != null && res.Length > 0)
                 {
                     ResultTemplate<List<GoodItem>> rt = JsonUtil.DeserializeObject<ResultTemplate<List<GoodItem>>>(res);
@@ -202,8 +204,6 @@ public class AwardCenter2 : MonoBehaviour
                     {
                         if (rt.code == 0 && rt.code != null && rt.data != null)
                         {
-                            mGoAward = true;
-                            Loading2.dismiss();
                             AwardManager.setExchangeAwardList(rt.data);
                             ScenesManager2.showPanel("Prefab/NewUI2/AwardMySelf");
                         }
@@ -245,6 +245,7 @@ public class AwardCenter2 : MonoBehaviour
                     }
                     else { mGoExchange = true; Loading2.dismiss(); }
                 }
+                else { mGoExchange = true; Loading2.dismiss(); }
             }, msg => { mGoExchange = true; Loading2.dismiss(); }, null));
         }
     }

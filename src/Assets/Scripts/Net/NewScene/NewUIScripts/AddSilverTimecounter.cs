@@ -92,7 +92,10 @@ public class AddSilverTimecounter : MonoBehaviour {
 			mAccount.returnSilverDate = Util.getCurrentTimeInMilliseconds();
 		}
 		
-		UserManager.addSilverBalance(int.Parse("" +mAccount.silverReturnNum));	
+		if (balacne1 < mAccount.maxReturnNum)
+		{
+			UserManager.addSilverBalance(int.Parse("" + System.Math.Min(mAccount.silverReturnNum, mAccount.maxReturnNum - balacne1)));
+		}
 	}
 	
 	public void workingTime(long current)
